@@ -1,0 +1,819 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// Map을 구성하는 스크립트.
+/// </summary>
+public partial class Map : MonoBehaviour
+{
+    /// <summary>
+    /// Checks the combine.
+    /// </summary>
+    /// <returns><c>true</c>, if combine was checked, <c>false</c> otherwise.</returns>
+    public bool CheckCombine()
+    {
+        bool isCheckCombine = false;
+
+        List<Combine> combines = new List<Combine>();
+        List<Item> subCombinesBomb = new List<Item>();
+        
+        List<Item> subCombinesLineRow = new List<Item>();
+        List<Item> subCombinesLineCol = new List<Item>();
+        
+        IsCrossIng = false;
+       
+        for (int i = 0; i < Enum.GetNames(typeof(ItemType)).Length; i++)
+        {
+            bool isClossCombine = false;
+
+            for (int row = 0; row < maxRow; row++)
+            {
+                List<Item>  subCombines = new List<Item>();
+                for (int col = 0; col < maxCol; col++)
+                {
+                    Square square = GetSquare(row, col);
+
+                    if (!square.CanMoveItemOut())
+                    {
+                        if (3 <= subCombines.Count)
+                        {
+                            isClossCombine = true;
+
+                            if (null != subCombines[0].itemObject)
+                            {
+                                for (int j = 0; j < subCombines.Count; j++)
+                                {
+                                	string[] cacheItemType = subCombines[j].defaultImage.Split('-');
+                                	
+                                    if (subCombines[j].staySquare.IsGlassType())
+                                    {
+                                        continue;
+                                    }
+                                    
+                                	if( cacheItemType.Length > 1 ) 
+                                	{
+	                                    if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                    {
+	                                        if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
+	                                        	subCombinesBomb.Add(subCombines[j]);
+	                                    }
+	                                    else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                    {
+	                                        if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
+	                                        	subCombinesLineRow.Add(subCombines[j]);
+	                                    }
+	                                    else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                    {	
+	                                        if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
+	                                        	subCombinesLineCol.Add(subCombines[j]);
+	                                    }
+                                	}
+                                }
+                            }
+
+                            Combine combine = new Combine();
+                            combine.AddItems(subCombines);
+                            combine.isCloss = isClossCombine;
+
+                            if (5 <= subCombines.Count)
+                            {
+                                combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
+                                combine.isCloss = false;
+                            }
+                            else if (subCombines.Count == 4)
+                            {
+                                combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_HORIZONTAL;
+                                combine.specialcolor = (int)subCombines[0].type;
+                            }
+                            else
+                                combine.specialtype = (int)Item.TYPE_SPECIAL.NONE_SPECIAL;
+
+                            combines.Add(combine);
+                        }
+
+                        subCombines.Clear();
+                    
+                    }
+                    else
+                    {
+                        if ((int)square.item.type == i)
+                        {
+                            if(! square.item.isNotChangeitem2 ())
+                                subCombines.Add(square.item);
+                        }
+                        if ((int)square.item.type != i || col == (maxCol - 1))
+                        {
+                            if (3 <= subCombines.Count)
+                            {
+                                isClossCombine = true;
+
+                                if (null != subCombines[0].itemObject)
+                                {
+                                    for (int j = 0; j < subCombines.Count; j++)
+                                    {
+                                        string[] cacheItemType = subCombines[j].defaultImage.Split('-');
+                                        if (subCombines[j].staySquare.IsGlassType())
+                                        {
+                                            continue;
+                                        }
+                                        
+                                        if( cacheItemType.Length > 1 )
+                                        {
+	                                        if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                        {
+	                                            if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
+		                                        	subCombinesBomb.Add(subCombines[j]);
+	                                        }
+	                                        else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                        {
+	                                            if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
+		                                        	subCombinesLineRow.Add(subCombines[j]);
+	                                        }
+	                                        else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                        {
+	                                            if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
+		                                        	subCombinesLineCol.Add(subCombines[j]);
+	                                        }
+                                        }
+                                    }
+                                }
+
+                                Combine combine = new Combine();
+                                combine.AddItems(subCombines);
+                                combine.isCloss = isClossCombine;
+
+                                if (5 <= subCombines.Count)
+                                {
+                                    combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
+                                    combine.isCloss = false;
+                                }
+                                else if (4 == subCombines.Count)
+                                {
+                                    combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_HORIZONTAL;
+                                    combine.specialcolor = (int)subCombines[0].type;
+                                }
+                                else
+                                    combine.specialtype = (int)Item.TYPE_SPECIAL.NONE_SPECIAL;
+
+                                combines.Add(combine);
+                            }
+
+                            subCombines.Clear();
+                        }
+                    }
+                }
+            }
+
+            for (int col = 0; col < maxCol; col++)
+            {
+                List<Item> subCombines = new List<Item>();
+                for (int row = 0; row < maxRow; row++)
+                {
+                    Square square = GetSquare(row, col);
+
+                    if (!square.CanMoveItemOut())
+                    {
+                        if (3 <= subCombines.Count)
+                        {
+                            for (int j = 0; j < combines.Count; j++)
+                            {
+                                if (combines[j].isCloss)
+                                {
+                                    if (combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
+                                        || combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
+                                        || combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col
+                                        || combines[j].items[1].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[1].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
+                                        || combines[j].items[1].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[1].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
+                                        || combines[j].items[1].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[1].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col
+                                        || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
+                                        || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
+                                        || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
+                                    {
+                                        combines[j].isCloss = false;
+                                        combines[j].specialtype = 0;
+                                        IsCrossIng = true;
+                                        break;
+                                    }
+
+
+                                }
+                            }
+
+                            if (null != subCombines[0].itemObject)
+                            {
+                                for (int j = 0; j < subCombines.Count; j++)
+                                {
+                                	string[] cacheItemType = subCombines[j].defaultImage.Split('-');
+                                	
+                                    if (subCombines[j].staySquare.IsGlassType())
+                                    {
+                                        continue;
+                                    }
+                                    
+                                	if( cacheItemType.Length > 1 )
+                                	{
+	                                    if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                    {
+	                                        if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
+		                                    	subCombinesBomb.Add(subCombines[j]);
+	                                    }
+	                                    else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                    {
+	                                        if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
+		                                    	subCombinesLineRow.Add(subCombines[j]);
+	                                    }
+	                                    else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                    {
+	                                        if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
+		                                    	subCombinesLineCol.Add(subCombines[j]);
+	                                    }
+                                	}
+                                }
+                            }
+
+                            Combine combine = new Combine();
+                            combine.AddItems(subCombines);
+
+                            if (5 <= subCombines.Count)
+                            {
+                                combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
+                            }
+                            else if (IsCrossIng)
+                            {
+                                IsCrossIng = false;
+                                combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_CROSS;
+                                combine.specialcolor = (int)subCombines[0].type;
+                            }
+                            else if (4 == subCombines.Count)
+                            {
+                                combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_VERTICAL;
+                                combine.specialcolor = (int)subCombines[0].type;
+                            }
+                            else
+                                combine.specialtype = (int)Item.TYPE_SPECIAL.NONE_SPECIAL;
+
+                            combines.Add(combine);
+                        }
+
+                        subCombines.Clear();
+                    }
+                    else
+                    {
+                        if ((int)square.item.type == i)
+                        {
+                            if(! square.item.isNotChangeitem2 ())
+                                subCombines.Add(square.item);
+                        }
+                        if ((int)square.item.type != i || row == (maxRow - 1))
+                        {
+                            if (3 <= subCombines.Count)
+                            {
+                                for (int j = 0; j < combines.Count; j++)
+                                {
+                                    if (combines[j].isCloss)
+                                    {
+                                        if (combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
+                                            || combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
+                                            || combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col
+                                            || combines[j].items[1].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[1].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
+                                            || combines[j].items[1].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[1].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
+                                            || combines[j].items[1].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[1].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col
+                                            || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
+                                            || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
+                                            || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
+                                        {
+                                            combines[j].isCloss = false;
+                                            combines[j].specialtype = 0;
+                                            IsCrossIng = true;
+                                            break;
+                                        }
+                                    }
+                                }
+
+                                if (null != subCombines[0].itemObject)
+                                {
+                                    for (int j = 0; j < subCombines.Count; j++)
+                                    {
+                                    	string[] cacheItemType = subCombines[j].defaultImage.Split('-');
+                                    	
+                                        if (subCombines[j].staySquare.IsGlassType())
+                                        {
+                                            continue;
+                                        }
+                                        
+ 
+                                    	if( cacheItemType.Length > 1 )
+                                    	{
+	                                        if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                        {
+	                                            if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
+		                                        	subCombinesBomb.Add(subCombines[j]);
+	                                        }
+	                                        else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                        {
+	                                            if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
+		                                        	subCombinesLineRow.Add(subCombines[j]);
+	                                        }
+	                                        else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                        {
+	                                            if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
+		                                        	subCombinesLineCol.Add(subCombines[j]);
+	                                        }
+                                    	}
+                                    }
+                                }
+
+                                Combine combine = new Combine();
+                                combine.AddItems(subCombines);
+
+                                if (5 <= subCombines.Count)
+                                {
+                                    combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
+
+                                }
+                                else if (IsCrossIng)
+                                {
+                                    IsCrossIng = false;
+
+                                    combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_CROSS;
+                                    combine.specialcolor = (int)subCombines[0].type;
+                                }
+                                else if (4 == subCombines.Count)
+                                {
+                                    combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_VERTICAL;
+                                    combine.specialcolor = (int)subCombines[0].type;
+                                }
+                                else
+                                    combine.specialtype = (int)Item.TYPE_SPECIAL.NONE_SPECIAL;
+
+                                combines.Add(combine);
+                            }
+
+                            subCombines.Clear();
+                        }
+                    }
+
+                }
+            }
+        }
+
+        if (combines.Count > 0)
+        {
+            CheckRemoveCombine(combines, subCombinesBomb, subCombinesLineRow, subCombinesLineCol);
+            return true;
+        }
+
+        GamePlay.Instance.selectedItem = null;
+        m_IsSpecialLineFx = false;
+        IsSwapLineBomb = false;
+        m_nRaw = -1;
+        m_nCol = -1;
+        Instance.m_nTargetRaw = -1;
+        Instance.m_nTargetCol = -1;
+        Instance.m_nStayRaw = -1;
+        Instance.m_nStayCol = -1;
+      
+        return isCheckCombine;
+    }
+    
+    public List<Combine> IsCheckCombineforGenItem()
+    {
+        List<Combine> combines = new List<Combine>();
+        List<Item> subCombinesBomb = new List<Item>();
+        
+        List<Item> subCombinesLineRow = new List<Item>();
+        List<Item> subCombinesLineCol = new List<Item>();
+        
+        IsCrossIng = false;
+       
+        for (int i = 0; i < Enum.GetNames(typeof(ItemType)).Length; i++)
+        {
+            bool isClossCombine = false;
+
+            for (int row = 0; row < maxRow; row++)
+            {
+                List<Item>  subCombines = new List<Item>();
+                for (int col = 0; col < maxCol; col++)
+                {
+                    Square square = GetSquare(row, col);
+
+                    if (!square.CanMoveItemOut())
+                    {
+                        if (3 <= subCombines.Count)
+                        {
+                            isClossCombine = true;
+
+                            if (null != subCombines[0].itemObject)
+                            {
+                                for (int j = 0; j < subCombines.Count; j++)
+                                {
+                                	string[] cacheItemType = subCombines[j].defaultImage.Split('-');
+                                	
+                                    if (subCombines[j].staySquare.IsGlassType())
+                                    {
+                                        continue;
+                                    }
+                                    
+                                	if( cacheItemType.Length > 1 ) 
+                                	{
+	                                    if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                    {
+	                                        if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
+	                                        	subCombinesBomb.Add(subCombines[j]);
+	                                    }
+	                                    else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                    {
+	                                        if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
+	                                        	subCombinesLineRow.Add(subCombines[j]);
+	                                    }
+	                                    else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                    {	
+	                                        if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
+	                                        	subCombinesLineCol.Add(subCombines[j]);
+	                                    }
+                                	}
+                                }
+                            }
+
+                            Combine combine = new Combine();
+                            combine.AddItems(subCombines);
+                            combine.isCloss = isClossCombine;
+
+                            if (5 <= subCombines.Count)
+                            {
+                                combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
+                                combine.isCloss = false;
+                            }
+                            else if (subCombines.Count == 4)
+                            {
+                                combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_HORIZONTAL;
+                                combine.specialcolor = (int)subCombines[0].type;
+                            }
+                            else
+                                combine.specialtype = (int)Item.TYPE_SPECIAL.NONE_SPECIAL;
+
+                            combines.Add(combine);
+                        }
+
+                        subCombines.Clear();
+                    
+                    }
+                    else
+                    {
+                        if ((int)square.item.type == i)
+                        {
+                            if(! square.item.isNotChangeitem2 ())
+                                subCombines.Add(square.item);
+                        }
+                        if ((int)square.item.type != i || col == (maxCol - 1))
+                        {
+                            if (3 <= subCombines.Count)
+                            {
+                                isClossCombine = true;
+
+                                if (null != subCombines[0].itemObject)
+                                {
+                                    for (int j = 0; j < subCombines.Count; j++)
+                                    {
+                                        string[] cacheItemType = subCombines[j].defaultImage.Split('-');
+                                        if (subCombines[j].staySquare.IsGlassType())
+                                        {
+                                            continue;
+                                        }
+                                        
+                                        if( cacheItemType.Length > 1 )
+                                        {
+	                                        if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                        {
+	                                            if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
+		                                        	subCombinesBomb.Add(subCombines[j]);
+	                                        }
+	                                        else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                        {
+	                                            if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
+		                                        	subCombinesLineRow.Add(subCombines[j]);
+	                                        }
+	                                        else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                        {
+	                                            if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
+		                                        	subCombinesLineCol.Add(subCombines[j]);
+	                                        }
+                                        }
+                                    }
+                                }
+
+                                Combine combine = new Combine();
+                                combine.AddItems(subCombines);
+                                combine.isCloss = isClossCombine;
+
+                                if (5 <= subCombines.Count)
+                                {
+                                    combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
+                                    combine.isCloss = false;
+                                }
+                                else if (4 == subCombines.Count)
+                                {
+                                    combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_HORIZONTAL;
+                                    combine.specialcolor = (int)subCombines[0].type;
+                                }
+                                else
+                                    combine.specialtype = (int)Item.TYPE_SPECIAL.NONE_SPECIAL;
+
+                                combines.Add(combine);
+                            }
+
+                            subCombines.Clear();
+                        }
+                    }
+
+                }
+            }
+
+            for (int col = 0; col < maxCol; col++)
+            {
+                List<Item> subCombines = new List<Item>();
+                for (int row = 0; row < maxRow; row++)
+                {
+                    Square square = GetSquare(row, col);
+
+                    if (!square.CanMoveItemOut())
+                    {
+                        if (3 <= subCombines.Count)
+                        {
+                            for (int j = 0; j < combines.Count; j++)
+                            {
+                                if (combines[j].isCloss)
+                                {
+                                    if (combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
+                                        || combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
+                                        || combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col
+                                        || combines[j].items[1].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[1].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
+                                        || combines[j].items[1].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[1].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
+                                        || combines[j].items[1].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[1].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col
+                                        || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
+                                        || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
+                                        || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
+                                    {
+                                        combines[j].isCloss = false;
+                                        combines[j].specialtype = 0;
+                                        IsCrossIng = true;
+                                        break;
+                                    }
+
+
+                                }
+                            }
+
+                            if (null != subCombines[0].itemObject)
+                            {
+                                for (int j = 0; j < subCombines.Count; j++)
+                                {
+                                	string[] cacheItemType = subCombines[j].defaultImage.Split('-');
+                                	
+                                    if (subCombines[j].staySquare.IsGlassType())
+                                    {
+                                        continue;
+                                    }
+                                    
+                                	if( cacheItemType.Length > 1 )
+                                	{
+	                                    if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                    {
+	                                        if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
+		                                    	subCombinesBomb.Add(subCombines[j]);
+	                                    }
+	                                    else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                    {
+	                                        if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
+		                                    	subCombinesLineRow.Add(subCombines[j]);
+	                                    }
+	                                    else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                    {
+	                                        if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
+		                                    	subCombinesLineCol.Add(subCombines[j]);
+	                                    }
+                                	}
+                                }
+                            }
+
+                            Combine combine = new Combine();
+                            combine.AddItems(subCombines);
+
+                            if (5 <= subCombines.Count)
+                            {
+                                combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
+                            }
+                            else if (IsCrossIng)
+                            {
+                                IsCrossIng = false;
+                                combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_CROSS;
+                                combine.specialcolor = (int)subCombines[0].type;
+                            }
+                            else if (4 == subCombines.Count)
+                            {
+                                combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_VERTICAL;
+                                combine.specialcolor = (int)subCombines[0].type;
+                            }
+                            else
+                                combine.specialtype = (int)Item.TYPE_SPECIAL.NONE_SPECIAL;
+
+                            combines.Add(combine);
+                        }
+
+                        subCombines.Clear();
+                    }
+                    else
+                    {
+                        if ((int)square.item.type == i)
+                        {
+                            if(! square.item.isNotChangeitem2 ())
+                                subCombines.Add(square.item);
+                        }
+                        if ((int)square.item.type != i || row == (maxRow - 1))
+                        {
+                            if (3 <= subCombines.Count)
+                            {
+                                for (int j = 0; j < combines.Count; j++)
+                                {
+                                    if (combines[j].isCloss)
+                                    {
+                                        if (combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
+                                            || combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
+                                            || combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col
+                                            || combines[j].items[1].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[1].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
+                                            || combines[j].items[1].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[1].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
+                                            || combines[j].items[1].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[1].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col
+                                            || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
+                                            || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
+                                            || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
+                                        {
+                                            combines[j].isCloss = false;
+                                            combines[j].specialtype = 0;
+                                            IsCrossIng = true;
+                                            break;
+                                        }
+                                    }
+                                }
+
+                                if (null != subCombines[0].itemObject)
+                                {
+                                    for (int j = 0; j < subCombines.Count; j++)
+                                    {
+                                    	string[] cacheItemType = subCombines[j].defaultImage.Split('-');
+                                    	
+                                        if (subCombines[j].staySquare.IsGlassType())
+                                        {
+                                            continue;
+                                        }
+                                        
+ 
+                                    	if( cacheItemType.Length > 1 )
+                                    	{
+	                                        if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                        {
+	                                            if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
+		                                        	subCombinesBomb.Add(subCombines[j]);
+	                                        }
+	                                        else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                        {
+	                                            if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
+		                                        	subCombinesLineRow.Add(subCombines[j]);
+	                                        }
+	                                        else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                        {
+	                                            if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
+		                                        	subCombinesLineCol.Add(subCombines[j]);
+	                                        }
+                                    	}
+                                    }
+                                }
+
+                                Combine combine = new Combine();
+                                combine.AddItems(subCombines);
+
+                                if (5 <= subCombines.Count)
+                                {
+                                    combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
+
+                                }
+                                else if (IsCrossIng)
+                                {
+                                    IsCrossIng = false;
+
+                                    combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_CROSS;
+                                    combine.specialcolor = (int)subCombines[0].type;
+                                }
+                                else if (4 == subCombines.Count)
+                                {
+                                    combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_VERTICAL;
+                                    combine.specialcolor = (int)subCombines[0].type;
+                                }
+                                else
+                                    combine.specialtype = (int)Item.TYPE_SPECIAL.NONE_SPECIAL;
+
+                                combines.Add(combine);
+                            }
+
+                            subCombines.Clear();
+                        }
+                    }
+
+                }
+            }
+        }
+
+        if (combines.Count > 0)
+        {
+            return combines;
+        }
+
+        GamePlay.Instance.selectedItem = null;
+        m_IsSpecialLineFx = false;
+        IsSwapLineBomb = false;
+        m_nRaw = -1;
+        m_nCol = -1;
+        Instance.m_nTargetRaw = -1;
+        Instance.m_nTargetCol = -1;
+        Instance.m_nStayRaw = -1;
+        Instance.m_nStayCol = -1;
+      
+        return combines;
+    }
+    
+    /// <summary>
+    /// Checks the remove combine.
+    /// </summary>
+    /// <param name="_combines">combines.</param>
+    /// <param name="_bombItems">Bomb Item.</param>
+    /// <param name="_horLineItems">Horzontal Line Item.</param>
+    /// <param name="_verLineItems">Vertical Line Item.</param>
+    private void CheckRemoveCombine(List<Combine> _combines, List<Item> _bombItems, List<Item> _horLineItems, List<Item> _verLineItems)
+    {
+        m_combines.Clear();
+        m_combines = _combines;
+        
+
+        for (int i = 0; i < _bombItems.Count; i++)
+        {
+            GamePlay.Instance.AreaSpecial(_bombItems[i].itemObject, false, true, _combines);
+        }
+        
+        for (int i = 0; i < _horLineItems.Count; i++)
+        {
+            if (_horLineItems[i] != null && _horLineItems[i].staySquare != null)
+            {
+                m_nRaw = _horLineItems[i].staySquare.row;
+                if (!IsSwapLineBomb)
+                {
+                  	LineSpecialBomb(_combines);
+                }
+            }
+            else
+            {
+            }
+        }
+        for (int i = 0; i < _verLineItems.Count; i++)
+        {
+            if (_verLineItems[i] != null && _verLineItems[i].staySquare != null)
+            {
+                m_nCol = _verLineItems[i].staySquare.col;
+                
+                if (!IsSwapLineBomb)
+                {
+                    LineSpecialBomb(_combines);
+                }
+            }
+            else
+            {
+            }
+        }
+        
+        GamePlay.Instance.UnHint();
+        GamePlay.Instance.isFindHint = false;
+        GamePlay.Instance.findHintDelayTime = 0f;
+        float cachedWaitTime = 0f;
+        cachedWaitTime *= _combines.Count;
+        StartCoroutine(RemoveCombines(_combines, false, false, cachedWaitTime));
+    }
+    
+    /// <summary>
+    /// Gets the score.
+    /// </summary>
+    /// <param name="nCnt">アイテム数</param>
+    public int GetScore( int nCnt )
+    {
+        int	nScore = 100;
+        if( 4 <= nCnt )
+        {
+            nScore = nCnt * 100 + (nCnt*100)*20/100;	// +20%
+        }
+        else
+        {
+            nScore = nCnt*100;
+        }
+
+        return nScore;
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class ScoreMission : MonoBehaviour
+{
+	public UILabel scoretext;
+	
+	void Start ()
+	{
+	
+	}
+	
+	void Update ()
+	{
+	
+	}
+}
