@@ -1,0 +1,5 @@
+// Replacement for NGUI's UILabel: keeps its text.
+public class UILabel : UIWidget
+{
+	public string text = "";
+}
