@@ -87,6 +87,7 @@ namespace UnityEngine
 		{
 			Frame++;
 			Time.Advance(deltaTime);
+			Input.BeginFrame();
 			foreach (MonoBehaviour mb in Behaviours())
 			{
 				if (!mb.m_Started && Runs(mb))
@@ -169,6 +170,8 @@ namespace UnityEngine
 			Errors.Clear();
 			Frame = 0;
 			Time.Reset();
+			Input.Reset();
+			Application.isQuitting = false;
 			Resources.Reset();
 			SceneManager.Reset();
 		}

@@ -14,6 +14,7 @@ namespace Game.Tests
 		protected EngineTest()
 		{
 			Engine.Reset();
+			PlayerPrefs.DeleteAll();
 		}
 
 		protected static void Run(float seconds)
