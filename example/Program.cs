@@ -74,6 +74,20 @@ static class Program
 					GameObject.Find(name).AddComponent(type);
 					break;
 				}
+				case "click":
+				{
+					string name = actions[++i];
+					Console.WriteLine("> click {0}", name);
+					GameObject.Find(name).SendMessage("OnClick");
+					break;
+				}
+				case "send":
+				{
+					string name = actions[++i], method = actions[++i];
+					Console.WriteLine("> send {0} {1}", name, method);
+					GameObject.Find(name).SendMessage(method);
+					break;
+				}
 				default:
 					Console.Error.WriteLine("unknown action " + action);
 					return 2;

@@ -490,7 +490,7 @@ public partial class GamePlay : MonoBehaviour {
 			ishellitem = true;
 		}
 		
-		if(LevelData.mode == LevelMode.Limit_Move) {
+		if(LevelData.mode == GameMode.Moves) {
 			clockIcon.SetActive(false);
 			moveIcon.SetActive(true);
 			if(MyInfo.Instance.SaveLanguage == 2) {

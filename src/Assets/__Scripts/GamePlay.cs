@@ -767,7 +767,7 @@ public partial class GamePlay : MonoBehaviour
             this.scoreLabel.text = mission.amount.ToString();
         }
 
-        if (LevelData.mode == GameMode.Normal)
+        if (LevelData.mode == GameMode.Moves)
         {
             if (LevelData.limitAmount > 0)
             {
@@ -907,7 +907,7 @@ public partial class GamePlay : MonoBehaviour
 
     private IEnumerator OnCheckWin(bool isEmptyCheck)
     {
-        if (LevelData.mode == GameMode.Normal)
+        if (LevelData.mode == GameMode.Moves)
         {
             if ((!m_IsInfinite && LevelData.limitAmount <= 0 && !MissionManager.Instance.IsWin()) || (!m_IsInfinite && LevelData.limitAmount <= 0 && !IsCheckMission()))
             {

@@ -468,7 +468,7 @@ public partial class GamePlay : MonoBehaviour {
         {
             Object.Destroy(m_RevivalPopup);
         }
-        if( LevelData.mode == EnumLevelMode.UntilTheDestruction)
+        if( LevelData.mode == GameMode.Moves)
             LevelData.limitAmount = 10;
         else
             LevelData.limitAmount = 20;

@@ -593,7 +593,7 @@ public partial class GamePlay : MonoBehaviour
 				BonusTurnFx = (GameObject)GameObject.Instantiate( Resources.Load( "Prefabs/BounsTrun/Fx-BonusTurn (RandomPet)" ));
 				fDelTime = 1.0f;
 			}
-			else if( LevelData.mode == GameMode.Move )
+			else if( LevelData.mode == GameMode.Moves )
 			{
 				BonusTurnFx = (GameObject)GameObject.Instantiate( Resources.Load( "Prefabs/BounsTrun/Fx-BonusTurn_move" ));
 			}
