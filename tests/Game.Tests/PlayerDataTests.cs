@@ -141,6 +141,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PlayerDataAndTheLoadingCutOutliveASceneLoad()
+		{
+			MyInfo info = MyInfo.Instance;
+			info.m_nStage = 3;
+			info.ShowLoadingCut();
+			Engine.LoadScene("Main");
+			Assert.Same(info, MyInfo.Instance);
+			Assert.Equal(3, MyInfo.Instance.m_nStage);
+			Assert.Equal(1, info.transform.childCount);
+			info.CloseLoadingCut();
+			Run(Frame);
+			Assert.Equal(0, info.transform.childCount);
+		}
+
+		[Fact]
 		public void StageTablesAreReadByStage()
 		{
 			Assert.Equal(6, MyInfo.Instance.nMaxStage);
