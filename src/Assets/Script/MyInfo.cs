@@ -378,7 +378,10 @@ public class MyInfo : MonoBehaviour
 	public void CloseLoadingCut()
 	{
 		if (m_LoadingCut != null)
+		{
 			Destroy(m_LoadingCut);
+			m_LoadingCut = null;
+		}
 	}
 
 	// 리더보드: 로그인해야 올린다
