@@ -17,6 +17,14 @@ static class Program
 	{
 		{ "Splash", new[] { ("SplashManager", typeof(SplashManager)) } },
 		{ "Intro", new (string, Type)[0] },
+		{ "Main", new[] { ("GamePlay", typeof(GamePlay)), ("Map", typeof(Map)) } },
+	};
+
+	// the board's item colours (ItemType 0 to 5) and the directions of a swap
+	const string Colours = "bgpryo";
+	static readonly Dictionary<string, Vector2> Directions = new Dictionary<string, Vector2>
+	{
+		{ "left", new Vector2(-1, 0) }, { "right", new Vector2(1, 0) }, { "up", new Vector2(0, 1) }, { "down", new Vector2(0, -1) },
 	};
 
 	static float s_Clock;
@@ -27,7 +35,11 @@ static class Program
 		string scene = null;
 		for (int i = 0; i < args.Length; i++)
 		{
-			if (scene == null)
+			if (args[i] == "--stage" && i + 1 < args.Length)
+				MyInfo.Instance.m_nStage = int.Parse(args[++i]) - 1;
+			else if (args[i] == "--seed" && i + 1 < args.Length)
+				UnityEngine.Random.InitState(int.Parse(args[++i]));
+			else if (scene == null)
 				scene = args[i];
 			else
 				actions.Add(args[i]);
@@ -88,6 +100,23 @@ static class Program
 					GameObject.Find(name).SendMessage(method);
 					break;
 				}
+				case "swap":
+				{
+					int row = int.Parse(actions[++i]), col = int.Parse(actions[++i]);
+					string dir = actions[++i];
+					Console.WriteLine("> swap {0} {1} {2}", row, col, dir);
+					if (!Swap(row, col, Directions[dir]))
+						return 2;
+					seconds = Settle();
+					break;
+				}
+				case "key":
+				{
+					KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), actions[++i]);
+					Console.WriteLine("> key {0}", key);
+					Input.ReleaseKey(key);
+					break;
+				}
 				default:
 					Console.Error.WriteLine("unknown action " + action);
 					return 2;
@@ -107,9 +136,143 @@ static class Program
 		}
 	}
 
+	// the board's input is open: the level has started and nothing is falling
+	static bool BoardReady()
+	{
+		GamePlay game = GamePlay.Instance;
+		return game != null && game.currentState == GameState.Playing && !game.isBlockedInput && !game.m_IsMoveCheck;
+	}
+
+	// a finger presses the item on the square, drags it a square's width and lets go
+	static bool Swap(int row, int col, Vector2 dir)
+	{
+		for (int n = 0; n < 300 && !BoardReady(); n++)
+			Run(FrameTime);
+		Square square = Map.Instance == null ? null : Map.Instance.GetSquare(row, col);
+		if (square == null || square.item == null)
+		{
+			Console.Error.WriteLine("no item on square {0} {1}", row, col);
+			return false;
+		}
+		GameObject go = square.item.itemObject.gameObject;
+		Vector3 at = go.transform.position;
+		Input.SetPointer(at, go);
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		Run(FrameTime);
+		Input.SetPointer(at + new Vector3(dir.x, dir.y) * 70f, go);
+		Run(FrameTime);
+		if (go != null)
+			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		Input.SetPointer(at, null);
+		return true;
+	}
+
+	// frames until the board is still again: at least a second, at most ten
+	static float Settle()
+	{
+		float seconds = 1f;
+		Run(1f);
+		while (seconds < 10f && !BoardReady())
+		{
+			Run(FrameTime);
+			seconds += FrameTime;
+		}
+		return 0f;
+	}
+
+	// the board, top row first: an item by its colour's letter (a special in capitals: - row, | column,
+	// + area; U* the unicorn, V1 V2 vaccines, [] a box, a digit the dynamite's count), then the square
+	// under it (. plain, _ plate, = double plate, # glass, ^ vaccine start, v vaccine end); a square
+	// without an item shows its block (Sn stone, Ch chocolate, Bn bomb, Hn shield, Fa/Fh flower,
+	// Bo boss, BB big boss, Za boss attack, Rb random block) or nothing
+	static void PrintBoard()
+	{
+		Map map = Map.Instance;
+		if (map == null || map.squares.Count < Map.maxRow * Map.maxCol)
+			return;
+		for (int row = Map.maxRow - 1; row >= 0; row--)
+		{
+			var line = new List<string>();
+			for (int col = 0; col < Map.maxCol; col++)
+				line.Add(Cell(map.GetSquare(row, col)));
+			Console.WriteLine("{0} |{1}|", row, string.Join(" ", line));
+		}
+		Console.WriteLine("   " + string.Join(" ", Enumerable.Range(0, Map.maxCol).Select(c => " " + c + " ")));
+		GamePlay game = GamePlay.Instance;
+		if (game.m_nStartBoss1Row != -1)
+			Console.WriteLine("boss 1 life {0}/{1}", game.m_nBoss1Life, game.m_nBoss1DataLife);
+		if (game.m_nStartBoss2Row != -1)
+			Console.WriteLine("boss 2 life {0}/{1}", game.m_nBoss2Life, game.m_nBoss2DataLife);
+		if (game.m_nStartBoss3Row != -1)
+			Console.WriteLine("boss 3 life {0}/{1}", game.m_nBoss3Life, game.m_nBoss3DataLife);
+		if (game.m_nBigBoss1Row != -1)
+			Console.WriteLine("big boss life {0}/{1}", game.m_nBigBoss1Life, game.m_nBigBoss1DataLife);
+		var hinted = map.squares.Where(s => s.item != null && s.item.itemObject != null && s.item.itemObject.anim.playing == "ItemHint").ToList();
+		if (hinted.Count > 0)
+			Console.WriteLine("hint: " + string.Join(" ", hinted.Select(s => s.row + "," + s.col)));
+	}
+
+	static string Cell(Square square)
+	{
+		if (square.item != null)
+			return ItemCode(square.item) + SquareCode(square);
+		switch (square.type)
+		{
+			case SquareType.block_stone: return "Sn ";
+			case SquareType.block_choco: case SquareType.block_chocoplate: case SquareType.block2_chocoplate:
+			case SquareType.block_chocoplate_plate: case SquareType.blockchoco_dropstart: case SquareType.blockchoco_dropfinish: return "Ch ";
+			case SquareType.block_Bomb5: case SquareType.block_Bomb7: case SquareType.block_Bomb10:
+				return ("B" + square.blockObjects[0].GetComponentInChildren<UILabel>().text).PadRight(3);
+			case SquareType.block_shield1: case SquareType.block_shield2: case SquareType.block_shield3:
+				return ("H" + square.shieldCounter).PadRight(3);
+			case SquareType.block_flowerA: return "Fa" + square.m_nCheckCnt;
+			case SquareType.block_flowerH: return "Fh" + square.m_nCheckCnt;
+			case SquareType.block_boss: return "Bo ";
+			case SquareType.block_BigBoss1: return "BB ";
+			case SquareType.block_bossattack1: return "Za ";
+			case SquareType.block_RanBlock: return "Rb ";
+		}
+		return square.CanMoveItemIn() ? "  " + SquareCode(square) : "   ";
+	}
+
+	static string ItemCode(Item item)
+	{
+		switch (item.type)
+		{
+			case ItemType.Special: return "U*";
+			case ItemType.VaccineBlue: return "V1";
+			case ItemType.VaccineRed: return "V2";
+			case ItemType.block: return "[]";
+		}
+		if (item.type > ItemType.orange)
+			return "??";
+		char c = Colours[(int)item.type];
+		if (item.defaultImage.EndsWith("-Hor"))
+			return char.ToUpper(c) + "-";
+		if (item.defaultImage.EndsWith("-Ver"))
+			return char.ToUpper(c) + "|";
+		if (item.defaultImage.EndsWith("-Cross"))
+			return char.ToUpper(c) + "+";
+		return c + (item.boomitem > 0 ? Math.Min(item.boomitem, 9).ToString() : " ");
+	}
+
+	static string SquareCode(Square square)
+	{
+		if (square.IsGlassType())
+			return "#";
+		if (square.IsPlatetype())
+			return square.type == SquareType.plateX2 || square.type == SquareType.emptyplateX2 || square.type.ToString().StartsWith("plateX2") || square.type == SquareType.emptyplateX2_dropfinish || square.type == SquareType.item_blockplate2 ? "=" : "_";
+		if (square.type.ToString().EndsWith("dropstart") || square.type == SquareType.drop_start)
+			return "^";
+		if (square.type.ToString().EndsWith("dropfinish") || square.type == SquareType.drop_finish)
+			return "v";
+		return ".";
+	}
+
 	static void Print()
 	{
 		Console.WriteLine("--- {0} [{1:F2} s]", SceneManager.GetActiveScene().name, s_Clock);
+		PrintBoard();
 		string[] shown = Engine.TakeShown();
 		if (shown.Length > 0)
 			Console.WriteLine("shown: " + string.Join(", ", shown));

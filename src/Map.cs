@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public partial class Map : MonoBehaviour
 {
-    IEnumerator RemoveCombines(List<Combine> combines, bool _IsCheck, bool _IsTimeCheck, float fMakeTime, bool IsShowScore, bool IsSound, bool islink, List<Square> removeSquare = null)
+    IEnumerator RemoveCombines(List<Combine> combines, bool _IsCheck, bool _IsTimeCheck, float fMakeTime, bool IsShowScore = true, bool IsSound = true, bool islink = false, List<Square> removeSquare = null)
     {
         GamePlay.Instance.BlockInput(true);
         int nCount = combines.Count;
@@ -924,7 +924,7 @@ public partial class Map : MonoBehaviour
         return false;
     }
 
-    public void SetEmptyDrop(float fTime)
+    public void SetEmptyDrop(float fTime = 0f)
     {
         StartCoroutine(CheckEmptyDrop(fTime));
     }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public partial class GamePlay : MonoBehaviour
 {
-	public void LineASpecial(int _nRow, int _nCol, int nCnt, bool IsWait, bool IsCheck, List<Combine> list)
+	public void LineASpecial(int _nRow, int _nCol, int nCnt = 0, bool IsWait = false, bool IsCheck = true, List<Combine> list = null)
 	{
 		UnHint();
 		this.isFindHint = false;
@@ -19,7 +19,7 @@ public partial class GamePlay : MonoBehaviour
 		Square square = Map.Instance.GetSquare(_nRow, _nCol);
 		if (square != null && square.item != null && square.IsGlassType())
 		{
-			Map.Instance.LinkCheckCombine(_nRow, _nCol, list, 1, false);
+			Map.Instance.LinkCheckCombine(_nRow, _nCol, list, 1);
 			return;
 		}
 		int num = 0;
@@ -67,7 +67,7 @@ public partial class GamePlay : MonoBehaviour
 				}
 				if (!square4.item.isColorDie)
 				{
-					Map.Instance.LinkCheckCombine(_nRow, k, list, 1, false);
+					Map.Instance.LinkCheckCombine(_nRow, k, list, 1);
 				}
 			}
 			else if (square4 != null && square4.item == null && !square4.NewCahMoveItemOut())
@@ -158,12 +158,12 @@ public partial class GamePlay : MonoBehaviour
 		{
 			delay = (float)num * 0.05f;
 		}
-		Map.Instance.LinkRemove(delay, false, true, true, false);
+		Map.Instance.LinkRemove(delay, false, true, true);
 		this.IsCheckLineASpecial = false;
 		this.IsItemUse = false;
 	}
 
-	public void LineASpecial_(int _nRow, int _nCol, int nCnt, bool isEffect, bool isCenter)
+	public void LineASpecial_(int _nRow, int _nCol, int nCnt, bool isEffect, bool isCenter = false)
 	{
 		for (int i = 0; i < Map.maxCol; i++)
 		{
@@ -208,7 +208,7 @@ public partial class GamePlay : MonoBehaviour
 					}
 					if (!square2.item.isColorDie)
 					{
-						Map.Instance.LinkCheckCombine(_nRow, j, null, 1, false);
+						Map.Instance.LinkCheckCombine(_nRow, j, null, 1);
 					}
 				}
 			}
@@ -325,7 +325,7 @@ public partial class GamePlay : MonoBehaviour
 		return num;
 	}
 
-	public void LineBSpecial(int _nCol, int _nRow, int nCnt, bool IsWait, bool IsCheck, List<Combine> list)
+	public void LineBSpecial(int _nCol, int _nRow, int nCnt = 0, bool IsWait = false, bool IsCheck = true, List<Combine> list = null)
 	{
 		UnHint();
 		this.isFindHint = false;
@@ -341,7 +341,7 @@ public partial class GamePlay : MonoBehaviour
 		Square square = Map.Instance.GetSquare(_nRow, _nCol);
 		if (square != null && square.item != null && square.IsGlassType())
 		{
-			Map.Instance.LinkCheckCombine(_nRow, _nCol, list, 1, false);
+			Map.Instance.LinkCheckCombine(_nRow, _nCol, list, 1);
 			return;
 		}
 		int num = 0;
@@ -389,7 +389,7 @@ public partial class GamePlay : MonoBehaviour
 				}
 				if (!square4.item.isColorDie)
 				{
-					Map.Instance.LinkCheckCombine(k, _nCol, list, 2, false);
+					Map.Instance.LinkCheckCombine(k, _nCol, list, 2);
 				}
 			}
 			else if (square4 != null && square4.item == null && !square4.NewCahMoveItemOut())
@@ -480,12 +480,12 @@ public partial class GamePlay : MonoBehaviour
 		{
 			delay = (float)num * 0.05f;
 		}
-		Map.Instance.LinkRemove(delay, false, true, true, false);
+		Map.Instance.LinkRemove(delay, false, true, true);
 		this.IsCheckLineBSpecial = false;
 		this.IsItemUse = false;
 	}
 
-	public void LineBSpecial_(int _nCol, int _nRow, int nCnt, bool isEffect, bool isCenter)
+	public void LineBSpecial_(int _nCol, int _nRow, int nCnt, bool isEffect, bool isCenter = false)
 	{
 		for (int i = 0; i < Map.maxRow; i++)
 		{
@@ -530,7 +530,7 @@ public partial class GamePlay : MonoBehaviour
 					}
 					if (!square2.item.isColorDie)
 					{
-						Map.Instance.LinkCheckCombine(j, _nCol, null, 2, false);
+						Map.Instance.LinkCheckCombine(j, _nCol, null, 2);
 					}
 				}
 			}
@@ -633,7 +633,7 @@ public partial class GamePlay : MonoBehaviour
 		}
 	}
 
-	public void AreaSpecial(ItemObject Itemobj, bool IsBig, bool IsRemove, List<Combine> list = null)
+	public void AreaSpecial(ItemObject Itemobj, bool IsBig = false, bool IsRemove = true, List<Combine> list = null)
 	{
 		if (this.m_IsUpdateBreak)
 		{
@@ -651,7 +651,7 @@ public partial class GamePlay : MonoBehaviour
 		int col = Itemobj.itemScript.staySquare.col;
 		if (Itemobj.itemScript.staySquare.IsGlassType())
 		{
-			Map.Instance.LinkCheckCombine(rt, col, list, 0, false);
+			Map.Instance.LinkCheckCombine(rt, col, list, 0);
 			return;
 		}
 		this.RoundFx(Itemobj.itemScript.staySquare.row, Itemobj.itemScript.staySquare.col, (int)Itemobj.itemScript.staySquare.item.type, IsBig);
@@ -782,16 +782,16 @@ public partial class GamePlay : MonoBehaviour
 		this.AreaLinckCheck(row6, col7, list);
 		this.AreaLinckCheck(row7, col8, list);
 		this.AreaLinckCheck(row8, col9, list);
-		Map.Instance.LinkCheckCombine(rt, col, list, 0, false);
+		Map.Instance.LinkCheckCombine(rt, col, list, 0);
 		if (IsRemove)
 		{
 			if (!this.IsEnd)
 			{
-				Map.Instance.LinkRemove(0.1f, false, true, true, false);
+				Map.Instance.LinkRemove(0.1f, false, true, true);
 			}
 			else
 			{
-				Map.Instance.LinkRemove(0f, false, true, true, false);
+				Map.Instance.LinkRemove(0f, false, true, true);
 			}
 		}
 		this.IsItemUse = false;
@@ -934,18 +934,18 @@ public partial class GamePlay : MonoBehaviour
 		this.AreaLinckCheck(row7, col7, list);
 		this.AreaLinckCheck(row8, col8, list);
 		this.AreaLinckCheck(row9, col9, list);
-		Map.Instance.LinkCheckCombine(row, col, list, 0, false);
+		Map.Instance.LinkCheckCombine(row, col, list, 0);
 	}
 
 	private void AreaLinckCheck(int row, int col, List<Combine> list)
 	{
 		if (row != -1 && col != -1 && row < Map.maxRow && col < Map.maxCol && Map.Instance.GetSquare(row, col) != null && Map.Instance.GetSquare(row, col).item != null && !Map.Instance.GetSquare(row, col).item.isColorDie)
 		{
-			Map.Instance.LinkCheckCombine(row, col, list, 0, false);
+			Map.Instance.LinkCheckCombine(row, col, list, 0);
 		}
 	}
 
-	public void BonusColorSpecial(ItemType _itemtype, int _row, int _col, bool IsWait)
+	public void BonusColorSpecial(ItemType _itemtype, int _row, int _col, bool IsWait = false)
 	{
 		UnHint();
 		isFindHint = false;

@@ -190,7 +190,7 @@ public partial class GamePlay : MonoBehaviour
         IsCheckLineElec2 = false;
     }
 
-    public void HLineFx(int nRow, int nCol, int nType,bool IsBig, bool IsMission, bool IsFx)
+    public void HLineFx(int nRow, int nCol, int nType,bool IsBig, bool IsMission, bool IsFx = true)
     {
         if (IsFx)
         {
@@ -255,7 +255,7 @@ public partial class GamePlay : MonoBehaviour
 
     }
 
-    public void VLineFx(int nRow, int nCol, int nType, bool IsBig, bool IsMission, bool IsFx)
+    public void VLineFx(int nRow, int nCol, int nType, bool IsBig, bool IsMission, bool IsFx = true)
     {
         if (IsFx == true)
         {

@@ -816,4 +816,88 @@ public partial class Map : MonoBehaviour
 
         return nScore;
     }
+
+    /// <summary>
+    /// Finds the next move: the items of one swap that makes a line of three.
+    /// </summary>
+    /// <returns>the moved item and the two it lines up with, or an empty list.</returns>
+    public List<Item> FindNextMove()
+    {
+        nextMoveItems = new List<Item>();
+
+        for (int row = 0; row < maxRow; row++)
+        {
+            for (int col = 0; col < maxCol; col++)
+            {
+                Square square = GetSquare(row, col);
+                if (!IsSwapItem(square))
+                    continue;
+
+                Square[] others = { GetSquare(row, col + 1), GetSquare(row + 1, col) };
+                foreach (Square other in others)
+                {
+                    if (!IsSwapItem(other))
+                        continue;
+
+                    List<Item> line = GetMoveLine(other, square.item, square, other.item);
+                    if (line.Count == 0)
+                    {
+                        line = GetMoveLine(square, other.item, other, square.item);
+                        if (line.Count != 0)
+                            nextMoveItems.Add(other.item);
+                    }
+                    else
+                    {
+                        nextMoveItems.Add(square.item);
+                    }
+
+                    if (nextMoveItems.Count != 0)
+                    {
+                        nextMoveItems.AddRange(line);
+                        return nextMoveItems;
+                    }
+                }
+            }
+        }
+        return nextMoveItems;
+    }
+
+    bool IsSwapItem(Square square)
+    {
+        return square != null && square.CanMoveItemOut() && square.item.type != ItemType.block;
+    }
+
+    // the two items that line up with _item once it stands on _square (_from then holds _fromItem)
+    List<Item> GetMoveLine(Square _square, Item _item, Square _from, Item _fromItem)
+    {
+        List<Item> line = new List<Item>();
+        if (_item.isNotChangeitem2())
+            return line;
+
+        int[,] dirs = { { 0, 1 }, { 1, 0 } };
+        for (int d = 0; d < 2; d++)
+        {
+            line.Clear();
+            for (int sign = -1; sign <= 1; sign += 2)
+            {
+                for (int step = 1; step < 3; step++)
+                {
+                    Square next = GetSquare(_square.row + dirs[d, 0] * step * sign, _square.col + dirs[d, 1] * step * sign);
+                    if (next == null || !next.CanMoveItemOut())
+                        break;
+                    Item nextItem = next == _from ? _fromItem : next.item;
+                    if (nextItem.isNotChangeitem2() || nextItem.type != _item.type)
+                        break;
+                    line.Add(nextItem);
+                }
+            }
+            if (line.Count >= 2)
+            {
+                line.RemoveRange(2, line.Count - 2);
+                return line;
+            }
+        }
+        line.Clear();
+        return line;
+    }
 }

@@ -87,7 +87,7 @@ public partial class Map : MonoBehaviour {
         return false;
     }
 	
-	public void LinkCheckCombine(int _row, int _col, List<Combine> list, int isHorVerCross)
+	public void LinkCheckCombine(int _row, int _col, List<Combine> list = null, int isHorVerCross = 0)
 	{
 		List<Item> combine = new List<Item>();
 
@@ -224,7 +224,7 @@ public partial class Map : MonoBehaviour {
         }
         combine.Clear();
     }
-    public void LinkRemove(float fMakeTime, bool IsShowScore, bool IsSound,bool IsCheck = true)
+    public void LinkRemove(float fMakeTime = 0f, bool IsShowScore = false, bool IsSound = true,bool IsCheck = true)
     {
         if (IsCheck)
         {

@@ -978,4 +978,20 @@ public partial class GamePlay : MonoBehaviour
 		StartCoroutine(boxani(obj));
 	}
 
+	// 보스가 떠난 자리의 박스: 보스 이동이 끝나면 보인다
+	IEnumerator boxani(GameObject obj)
+	{
+		yield return new WaitForSeconds(0.5f);
+
+		if (obj != null)
+		{
+			UISprite[] uiss = obj.GetComponentsInChildren<UISprite>();
+			for (int i = 0; i < uiss.Length; i++)
+				uiss[i].enabled = true;
+
+			Animation ani = obj.GetComponent<Animation>();
+			ani.Play();
+		}
+	}
+
 }

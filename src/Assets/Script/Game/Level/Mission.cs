@@ -11,7 +11,10 @@ public enum MissionType
 	STRONG_BOX  = 6,
 	DIA_HARD    = 7,
 	SPEC_HARD	= 8,
-	VACCINE		= 9
+	VACCINE		= 9,
+	Score		= COLLECT1,	// 점수 (IsWin 이 m_nMissionScore 와 비교)
+	MBox_		= 10,	// 깬 박스 수
+	MBlock_		= 11	// 지운 접시 수
 }
 
 public class Mission {

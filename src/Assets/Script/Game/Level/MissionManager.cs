@@ -3,6 +3,13 @@ using System.Collections.Generic;
 
 public class MissionManager {
 	
+	// 미션 번호 중 떨어뜨리는 백신 (파랑 300, 빨강 301)
+	public enum InGameTargetType
+	{
+		itemToDrop3 = 300,
+		itemToDrop4 = 301
+	}
+
 	public static MissionManager Instance;
     
 	//모든 mission list

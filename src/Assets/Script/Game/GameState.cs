@@ -1,0 +1,8 @@
+public enum GameState
+{
+	Wait,
+	WaitConfirm,
+	Ready,
+	Playing,
+	GameOver
+}
