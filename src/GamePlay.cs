@@ -285,11 +285,11 @@ public partial class GamePlay : MonoBehaviour {
 		if (nSkill == 4)
 		{			
 			Map.Instance.m_nSpecial = 1;
-			if (nITemType == (int)ItemType.green)
+			if (nITemType == (int)ItemType.blue)
 			{
 				TestMakeSnack (ItemType.hbline, _item);
 			}
-			else if (nITemType == (int)ItemType.blue)
+			else if (nITemType == (int)ItemType.green)
 			{
 				TestMakeSnack (ItemType.hgline, _item);
 			}
@@ -314,11 +314,11 @@ public partial class GamePlay : MonoBehaviour {
 		else if(nSkill == 5)
 		{
 			Map.Instance.m_nSpecial = 2;
-			if (nITemType == (int)ItemType.green)
+			if (nITemType == (int)ItemType.blue)
 			{
 				TestMakeSnack (ItemType.vbline, _item);
 			}
-			else if (nITemType == (int)ItemType.blue)
+			else if (nITemType == (int)ItemType.green)
 			{
 				TestMakeSnack (ItemType.vgline, _item);
 			}
