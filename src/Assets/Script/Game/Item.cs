@@ -194,6 +194,10 @@ public class Item
 		Exchange(other);
 		yield return new WaitForSeconds(SWAP_TIME);
 
+		// 판이 아직 터지는 중이라 바꾼 아이템이 없어졌다: 그 흐름이 입력을 다시 연다
+		if (staySquare == null || other.staySquare == null)
+			yield break;
+
 		Map map = Map.Instance;
 		GamePlay gamePlay = GamePlay.Instance;
 

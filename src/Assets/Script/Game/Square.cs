@@ -428,10 +428,10 @@ public class Square
 		return IsItemSquare() || type == SquareType.empty1 || type == SquareType.empty3;
 	}
 
-	// 아이템이 떨어지지 못하게 막는 칸
+	// 아이템이 떨어지지 못하게 막는 칸 (empty3 은 막지만 위에서 채우는 아이템은 지나간다)
 	public bool CanDropItemOut()
 	{
-		return IsBlockType() || IsGlassType() || type == SquareType.empty3;
+		return IsBlockType() || IsGlassType() || type == SquareType.empty || type == SquareType.empty2 || type == SquareType.empty3;
 	}
 
 	#endregion

@@ -11,7 +11,8 @@ public enum SquareType
 	block_emptyblock = 5,
 	emptyplateX2 = 6,
 
-	// 빈칸: empty 아이템이 못 들어가는 구멍, empty1 아래로 새 아이템이 나오는 구멍, empty2 옆에서 비스듬히 채워지는 구멍, empty3 아이템이 지나가는 막힌 칸, emptynormal/emptyplate 바닥 타일 없는 구멍, Path 길
+	// 구멍: empty 막힌 구멍, empty1 바로 아래에 새 아이템이 나오는 구멍, empty2 아래 칸이 옆에서 비스듬히 채워지는 구멍,
+	// empty3 위에서 채우는 아이템만 지나가는 구멍, emptynormal/emptyplate 바닥 타일 없는 구멍, Path 길
 	empty = 7,
 	empty1 = 8,
 	empty2 = 9,
@@ -20,7 +21,7 @@ public enum SquareType
 	emptyplate = 12,
 	Path = 13,
 
-	// 장애물 (아이템 없음, 아이템이 지나가지 못함)
+	// 장애물: 아이템이 지나가지 못한다 (block_glass 는 아이템 위에 놓인 병, 나머지는 아이템이 없다)
 	block_stone = 14,
 	block_glass = 15,
 	block_choco = 16,
