@@ -158,7 +158,7 @@ namespace Game.Tests
 		[Fact]
 		public void StageTablesAreReadByStage()
 		{
-			Assert.Equal(6, MyInfo.Instance.nMaxStage);
+			Assert.Equal(13, MyInfo.Instance.nMaxStage);
 			Assert.Equal(new[] { 1, 0, 0 }, DataManager.instance.itemData.data[1].items);
 			Assert.Equal(2500, DataManager.instance.gradeData.data[3].Grade1);
 			Assert.Equal(-1, DataManager.instance.bonusTrunData.data[0].NMaxCnt);
