@@ -107,7 +107,8 @@ static class Program
 					Console.WriteLine("> swap {0} {1} {2}", row, col, dir);
 					if (!Swap(row, col, Directions[dir]))
 						return 2;
-					seconds = Settle();
+					seconds = 0f;
+					Settle();
 					break;
 				}
 				case "key":
@@ -168,16 +169,11 @@ static class Program
 	}
 
 	// frames until the board is still again: at least a second, at most ten
-	static float Settle()
+	static void Settle()
 	{
-		float seconds = 1f;
 		Run(1f);
-		while (seconds < 10f && !BoardReady())
-		{
+		for (float seconds = 1f; seconds < 10f && !BoardReady(); seconds += FrameTime)
 			Run(FrameTime);
-			seconds += FrameTime;
-		}
-		return 0f;
 	}
 
 	// the board, top row first: an item by its colour's letter (a special in capitals: - row, | column,
@@ -207,6 +203,9 @@ static class Program
 			Console.WriteLine("boss 3 life {0}/{1}", game.m_nBoss3Life, game.m_nBoss3DataLife);
 		if (game.m_nBigBoss1Row != -1)
 			Console.WriteLine("big boss life {0}/{1}", game.m_nBigBoss1Life, game.m_nBigBoss1DataLife);
+		Animation notice = game.spriteNoMatchMore.GetComponent<Animation>();
+		if (notice.isPlaying)
+			Console.WriteLine("notice: " + notice.playing);
 		var hinted = map.squares.Where(s => s.item != null && s.item.itemObject != null && s.item.itemObject.anim.playing == "ItemHint").ToList();
 		if (hinted.Count > 0)
 			Console.WriteLine("hint: " + string.Join(" ", hinted.Select(s => s.row + "," + s.col)));

@@ -55,9 +55,36 @@ namespace Game.Tests
 			Settle();
 		}
 
-		protected static ItemType TypeAt(int row, int col)
+		// the hinted move: the item that moves and the square it moves to
+		protected static Square[] HintMove()
 		{
-			return Map.Instance.GetSquare(row, col).item.type;
+			List<Item> move = Map.Instance.FindNextMove();
+			Square from = move[0].staySquare;
+			return new[] { from, Neighbours(from).First(s => InLine(s, move[1].staySquare, move[2].staySquare)) };
+		}
+
+		protected static void HintSwap()
+		{
+			Square[] move = HintMove();
+			Swap(move[0].row, move[0].col, move[1].col - move[0].col, move[1].row - move[0].row);
+		}
+
+		protected static IEnumerable<Square> Neighbours(Square s)
+		{
+			return new[] { Map.Instance.GetSquare(s.row + 1, s.col), Map.Instance.GetSquare(s.row - 1, s.col),
+				Map.Instance.GetSquare(s.row, s.col + 1), Map.Instance.GetSquare(s.row, s.col - 1) }.Where(n => n != null);
+		}
+
+		static bool InLine(Square a, Square b, Square c)
+		{
+			int[] rows = { a.row, b.row, c.row }, cols = { a.col, b.col, c.col };
+			return (rows.Distinct().Count() == 1 && cols.Distinct().Count() == 3 && cols.Max() - cols.Min() == 2)
+				|| (cols.Distinct().Count() == 1 && rows.Distinct().Count() == 3 && rows.Max() - rows.Min() == 2);
+		}
+
+		protected static Transform[] Popups()
+		{
+			return GameObject.Find("Popup").transform.Cast<Transform>().Where(t => t.gameObject != null).ToArray();
 		}
 	}
 
@@ -85,13 +112,9 @@ namespace Game.Tests
 		public void SwapThatLinesUpThreeRemovesThemScoresTakesAMoveAndRefills()
 		{
 			StartStage(3, 7);
-			List<Item> move = Map.Instance.FindNextMove();
-			Square from = move[0].staySquare;
-			Square[] line = { move[1].staySquare, move[2].staySquare };
-			ItemType colour = move[1].type;
-			Square to = Neighbours(from).First(s => InLine(s, line[0], line[1]));
+			ItemType colour = Map.Instance.FindNextMove()[1].type;
 
-			Swap(from.row, from.col, to.col - from.col, to.row - from.row);
+			HintSwap();
 
 			Assert.Equal(17, LevelData.limitAmount);
 			Assert.True(Score >= 300);
@@ -164,19 +187,6 @@ namespace Game.Tests
 			Map.Instance.SetEmptyDrop();
 			Run(2f);
 			Assert.All(Map.Instance.squares, s => Assert.NotNull(s.item));
-		}
-
-		static IEnumerable<Square> Neighbours(Square s)
-		{
-			return new[] { Map.Instance.GetSquare(s.row + 1, s.col), Map.Instance.GetSquare(s.row - 1, s.col),
-				Map.Instance.GetSquare(s.row, s.col + 1), Map.Instance.GetSquare(s.row, s.col - 1) }.Where(n => n != null);
-		}
-
-		static bool InLine(Square a, Square b, Square c)
-		{
-			int[] rows = { a.row, b.row, c.row }, cols = { a.col, b.col, c.col };
-			return (rows.Distinct().Count() == 1 && cols.Distinct().Count() == 3 && cols.Max() - cols.Min() == 2)
-				|| (cols.Distinct().Count() == 1 && rows.Distinct().Count() == 3 && rows.Max() - rows.Min() == 2);
 		}
 
 		// whether swapping the items of a and b lines up three of a colour

@@ -683,6 +683,8 @@ public partial class GamePlay : MonoBehaviour
     {
         Animation anim = m_PlayItem1.GetComponentInChildren<Animation>();
         anim.Play("Booster-1(SavePet)");
+        BreakBlock();
+        EndItem1();
     }
 
     void OnPlayEndItem2()

@@ -233,6 +233,15 @@ public class Item
 		gamePlay.m_IsMakeChoco = true;
 		gamePlay.m_IsMakeBossAttack = true;
 		gamePlay.m_IsMakeBossMove = true;
+
+		// 첫 스테이지의 가이드: 맞출 때마다 다음 가이드 (1-2, 1-3), 1-3 부터는 동그라미를 눌러 넘긴다
+		MyInfo info = MyInfo.Instance;
+		if (info.m_nStage == 0 && info.SaveTuto1 == 0 && info.m_nTutoCnt < 2)
+		{
+			info.m_nTutoCnt++;
+			gamePlay.EndTutorialPopup();
+			gamePlay.AddTutorialPopup(1, info.m_nTutoCnt + 1, info.m_nTutoCnt == 2);
+		}
 	}
 
 	// 스페셜끼리, 유니콘과 바꾸면 조합이 터진다

@@ -73,6 +73,27 @@ public partial class GamePlay : MonoBehaviour
 		StartItem3TurnPlay();
 	}
 
+	void OnItem3()
+	{
+		if( IsEnd ) return;
+		if( m_ItemChoice != null ) return;
+
+		InitItemUse();
+		m_nSelItemIdx = 2;
+		int nCount = MyInfo.Instance.GetItemCount(2);
+
+		if(nCount == 0 )
+		{
+			ShowBuyItemPopup();
+		}
+		else
+		{
+			MyInfo.Instance.UpdateSubItemCount( 2, 1 );
+			UpdateItemCount();
+			UseItem3();
+		}
+	}
+
 	public void UseItem4()
 	{
 		IsItem4Use = true;
