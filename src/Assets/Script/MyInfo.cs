@@ -33,7 +33,7 @@ public class MyInfo : MonoBehaviour
 	// 플레이 중의 상태
 	public int m_nStage;				// 지금 스테이지 (0부터)
 	public int m_nArea;					// 지금 지역 (0: Map1, 1: Map2, 2: Map3)
-	public int m_nRealNowstage;			// 맵에서 내비가 서 있는 스테이지 (-1: 지역이 바뀜)
+	public int m_nRealNowstage = -1;	// 맵에서 내비가 서 있는 스테이지 (-1: 지역이 바뀜)
 	public int m_myinfoRealStage;		// -1: 방금 테마의 마지막 스테이지를 깸
 	public int m_nCurStageId;
 	public int m_nCheckClearGrade;		// 이번 판에서 보여 준 별 수
