@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -17,6 +18,9 @@ static class Program
 	{
 		{ "Splash", new[] { ("SplashManager", typeof(SplashManager)) } },
 		{ "Intro", new (string, Type)[0] },
+		{ "Map1", new[] { ("StageMain", typeof(StageMain)) } },
+		{ "Map2", new[] { ("StageMain", typeof(StageMain)) } },
+		{ "Map3", new[] { ("StageMain", typeof(StageMain)) } },
 		{ "Main", new[] { ("GamePlay", typeof(GamePlay)), ("Map", typeof(Map)) } },
 	};
 
@@ -57,9 +61,16 @@ static class Program
 			else
 			{
 				foreach (var (obj, script) in scripts)
-					new GameObject(obj).AddComponent(script);
+				{
+					Component added = new GameObject(obj).AddComponent(script);
+					if (added is StageMain map)
+						HoldMap(map, int.Parse(s.name.Substring(3)) - 1);
+				}
 			}
 		};
+		// a map started directly: its area, as the game sets it before it loads that map
+		if (scene.StartsWith("Map"))
+			MyInfo.Instance.m_nArea = int.Parse(scene.Substring(3)) - 1;
 		Engine.LoadScene(scene);
 		Run(FrameTime);
 		Print();
@@ -123,13 +134,18 @@ static class Program
 			}
 			Run(seconds);
 			Print();
+			if (Application.isQuitting)
+			{
+				Console.WriteLine("the game quit");
+				break;
+			}
 		}
 		return Engine.Errors.Count == 0 ? 0 : 1;
 	}
 
 	static void Run(float seconds)
 	{
-		for (float t = 0f; t < seconds - 1e-4f; t += FrameTime)
+		for (float t = 0f; t < seconds - 1e-4f && !Application.isQuitting; t += FrameTime)
 		{
 			s_Clock += FrameTime;
 			Engine.Step(FrameTime);
@@ -269,13 +285,38 @@ static class Program
 		return ".";
 	}
 
+	// what a map scene holds for StageMain: its arrays sized a place for each of the area's 300 stages, the area's
+	// five themes in its theme list, and, a theme every 60 stages, the stage buttons and navi places up the map
+	// with the theme locks (10001 + i) between the themes
+	static void HoldMap(StageMain map, int area)
+	{
+		map.m_NaviViewPos = new GameObject[300];
+		map.m_ClearStage = new GameObject[300];
+		Transform contents = map.m_Panel.transform.Find("Drag contents");
+		for (int i = 5 * area + 1; i <= 5 * area + 5; i++)
+			map.themelist.Add(new ThemeObj { themeObject = contents.Find("Theme" + i).gameObject, themeStage = contents.Find("ThemeStage" + i).gameObject });
+		for (int i = 0; i < 300; i++)
+		{
+			int stage = 300 * area + i + 1, theme = 5 * area + i / 60 + 1;
+			var place = new Vector3(0f, StageGap * i, 0f);
+			map.m_Panel.transform.Find(string.Format("Navi Location/Theme{0}/Stage{1}", theme, stage)).localPosition = place;
+			contents.Find(string.Format("Theme{0}/Stage-{1}", theme, stage)).localPosition = place;
+		}
+		for (int i = 4 * area; i < 4 * area + 4; i++)
+			contents.Find(string.Format("Theme{0}/Stage-{1}", i + i / 4 + 1, 10001 + i)).localPosition = new Vector3(0f, StageGap * (60 * (i % 4 + 1) - 0.5f), 0f);
+	}
+
+	const float StageGap = 88f;
+
 	static void Print()
 	{
 		Console.WriteLine("--- {0} [{1:F2} s]", SceneManager.GetActiveScene().name, s_Clock);
 		PrintBoard();
 		string[] shown = Engine.TakeShown();
 		if (shown.Length > 0)
-			Console.WriteLine("shown: " + string.Join(", ", shown));
+			Console.WriteLine("shown: " + string.Join(", ", Runs(shown)));
+		if (StageMain.instance != null && StageMain.instance.gameObject.activeInHierarchy)
+			PrintMap(StageMain.instance);
 		foreach (GameObject go in Engine.Objects.Where(o => o.activeInHierarchy))
 		{
 			foreach (UILabel label in go.GetComponents<UILabel>())
@@ -295,5 +336,53 @@ static class Program
 			}
 			Console.WriteLine("Popup: " + string.Join(", ", open));
 		}
+	}
+
+	// the world map: the area, the stage the navi stands on, the grade marks of the cleared stages, the jewels
+	static void PrintMap(StageMain map)
+	{
+		int area = MyInfo.Instance.m_nArea;
+		string navi = "-";
+		if (map.m_Navi != null)
+		{
+			Transform at = map.m_Navi.transform.parent?.Cast<Transform>().FirstOrDefault(t => t.name.StartsWith("Stage-") && t.localPosition == map.m_Navi.transform.localPosition);
+			navi = at != null ? at.name : "(no stage button)";
+		}
+		var marks = new List<string>();
+		for (int i = 0; i < map.m_ClearStage.Length; i++)
+		{
+			if (map.m_ClearStage[i] != null)
+				marks.Add(string.Format("{0}:{1}", 300 * area + i + 1, map.m_ClearStage[i].name.Replace("Stage-Level-", "").Replace("(Clone)", "")));
+		}
+		Console.WriteLine("map: area {0}, saved stage {1}, navi at {2}, jewels {3}, cleared (stage:grade) {4}", area + 1, MyInfo.Instance.SaveStage, navi,
+			MyInfo.Instance.SaveJewel, marks.Count > 0 ? string.Join(" ", marks) : "none");
+	}
+
+	// names that differ only in a number that counts up are written as one run: "Sprite (Road) D-1..300"
+	static List<string> Runs(string[] names)
+	{
+		var runs = new List<string>();
+		string prefix = null;
+		int first = 0, last = 0;
+		foreach (string name in names.Append(""))
+		{
+			Match m = Regex.Match(name, @"^(.*\D)(\d+)$");
+			if (m.Success && m.Groups[1].Value == prefix && int.TryParse(m.Groups[2].Value, out int n) && n == last + 1)
+			{
+				last = n;
+				continue;
+			}
+			if (prefix != null)
+				runs.Add(last > first ? string.Format("{0}{1}..{2}", prefix, first, last) : prefix + first);
+			prefix = null;
+			if (m.Success && int.TryParse(m.Groups[2].Value, out first))
+			{
+				prefix = m.Groups[1].Value;
+				last = first;
+			}
+			else if (name != "")
+				runs.Add(name);
+		}
+		return runs;
 	}
 }
