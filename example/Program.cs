@@ -341,7 +341,7 @@ static class Program
 	// the world map: the area, the stage the navi stands on, the grade marks of the cleared stages, the jewels
 	static void PrintMap(StageMain map)
 	{
-		int area = MyInfo.Instance.m_nArea;
+		int area = int.Parse(SceneManager.GetActiveScene().name.Substring(3)) - 1;
 		string navi = "-";
 		if (map.m_Navi != null)
 		{

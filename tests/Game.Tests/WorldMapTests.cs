@@ -16,16 +16,16 @@ namespace Game.Tests
 		public override void Dispose()
 		{
 			SceneManager.sceneLoaded -= AddMap;
-			if (m_ShippedStages >= 0)
+			if (m_Shipped != null)
 			{
-				DataManager.instance.stageIndexdata.list.RemoveRange(m_ShippedStages, DataManager.instance.stageIndexdata.list.Count - m_ShippedStages);
-				DataManager.instance.gradeData.data.RemoveRange(m_ShippedStages, DataManager.instance.gradeData.data.Count - m_ShippedStages);
+				DataManager.instance.stageIndexdata.list.RemoveRange(m_Shipped.Value.stages, DataManager.instance.stageIndexdata.list.Count - m_Shipped.Value.stages);
+				DataManager.instance.gradeData.data.RemoveRange(m_Shipped.Value.grades, DataManager.instance.gradeData.data.Count - m_Shipped.Value.grades);
 			}
 			base.Dispose();
 		}
 
-		// the map scene as the example holds it: StageMain, its arrays a place a stage of the area, the area's
-		// five themes, the stage buttons up the map
+		// the map scene as the example holds it: StageMain, its arrays sized a place for each of the area's 300
+		// stages, the area's five themes and the stage buttons up the map
 		static void AddMap(Scene scene, LoadSceneMode mode)
 		{
 			if (!scene.name.StartsWith("Map"))
@@ -50,20 +50,20 @@ namespace Game.Tests
 			return StageMain.instance;
 		}
 
-		int m_ShippedStages = -1;
+		(int stages, int grades)? m_Shipped;
 
 		// the shipped stages end long before the first theme lock (after stage 60) and the next area (stage 301):
 		// for the map's rules there, the stages past the shipped ones repeat the last one, until the test ends
 		void StagesUpTo(int stages)
 		{
-			DataManager data = DataManager.instance;
-			if (m_ShippedStages < 0)
-				m_ShippedStages = data.stageIndexdata.list.Count;
-			while (data.stageIndexdata.list.Count < stages)
-			{
-				data.stageIndexdata.list.Add(data.stageIndexdata.list[m_ShippedStages - 1]);
-				data.gradeData.data.Add(data.gradeData.data[m_ShippedStages - 1]);
-			}
+			var list = DataManager.instance.stageIndexdata.list;
+			var grades = DataManager.instance.gradeData.data;
+			if (m_Shipped == null)
+				m_Shipped = (list.Count, grades.Count);
+			while (list.Count < stages)
+				list.Add(list[list.Count - 1]);
+			while (grades.Count < stages)
+				grades.Add(grades[grades.Count - 1]);
 		}
 
 		static GameObject StageButton(StageMain map, int stage)
@@ -115,7 +115,8 @@ namespace Game.Tests
 			StageButton(map, 3).SendMessage("OnClick");
 			Assert.Contains("Stage(Clone)", Popups());
 			Assert.Equal("关卡 3", Text("Label (Stage)"));
-			Assert.Equal(MyInfo.Instance.m_nMissionScore.ToString(), Text("Label Mission-Score"));
+			Assert.Equal("15", Text("Label (Mission)-2-0"));
+			Assert.Equal("2000", Text("Label Mission-Score"));
 			Click("Button (Play)");
 			Assert.Equal("Main", SceneManager.GetActiveScene().name);
 			Assert.Equal(2, MyInfo.Instance.m_nStage);
