@@ -68,7 +68,7 @@ namespace Game.Tests
 
 		static GameObject StageButton(StageMain map, int stage)
 		{
-			return map.m_Panel.transform.Find(string.Format("Drag contents/Theme{0}/Stage-{1}", stage >= 10001 ? stage - 10000 : (stage - 1) / 60 + 1, stage)).gameObject;
+			return map.m_Panel.transform.Find(string.Format("Drag contents/Theme{0}/Stage-{1}", stage >= 10001 ? stage - 10000 + (stage - 10001) / 4 : (stage - 1) / 60 + 1, stage)).gameObject;
 		}
 
 		static void Click(string name)
@@ -274,6 +274,21 @@ namespace Game.Tests
 			map = OpenAtThemeLock(0);
 			StageButton(map, 61).SendMessage("OnClick");
 			Assert.DoesNotContain("Stage(Clone)", Popups());
+		}
+
+		[Fact]
+		public void ALockInTheNextAreaCountsTheFlowersOfTheThemeBeforeIt()
+		{
+			StagesUpTo(361);
+			for (int i = 300; i < 350; i++)
+				MyInfo.Instance.SetStageScore(i, 9000);
+			StageMain map = Open(1, 10005);
+			StageButton(map, 10005).SendMessage("OnClick");
+			Assert.Contains("UnlockPopup", Popups());
+			Assert.Equal("50", Text("Label (NowFlower)"));
+			Click("Button (Unlock Flower)");
+			Assert.Equal(1, MyInfo.Instance.GetSaveUnLock(5));
+			Assert.Equal(361, MyInfo.Instance.SaveStage);
 		}
 
 		[Fact]

@@ -2558,7 +2558,7 @@ public class StageMain : MonoBehaviour
 		{
 			if (MyInfo.Instance.GetSaveUnLock(i + 1) == 0)
 			{
-				for (int j = 60 * i; j < 60 * (i + 1); j++)
+				for (int j = 60 * (i + i / 4); j < 60 * (i + i / 4 + 1); j++)
 				{
 					if (MyInfo.Instance.GetClearCnt(j) == 3)
 					{
@@ -2629,7 +2629,7 @@ public class StageMain : MonoBehaviour
 				{
 					if (MyInfo.Instance.GetSaveUnLock(j + 1) == 0)
 					{
-						for (int k = 60 * j; k < 60 * (j + 1); k++)
+						for (int k = 60 * (j + j / 4); k < 60 * (j + j / 4 + 1); k++)
 						{
 							if (MyInfo.Instance.GetClearCnt(k) == 3)
 							{
