@@ -101,7 +101,12 @@ static class Program
 				{
 					string name = actions[++i];
 					Console.WriteLine("> click {0}", name);
-					GameObject.Find(name).SendMessage("OnClick");
+					GameObject clicked = GameObject.Find(name);
+					// NGUI touches only what has its collider on (a button the game turned off)
+					if (clicked.GetComponents<Collider>().Any(c => !c.enabled))
+						Console.WriteLine("  ({0} takes no touch: its collider is off)", name);
+					else
+						clicked.SendMessage("OnClick");
 					break;
 				}
 				case "send":
@@ -285,13 +290,14 @@ static class Program
 		return ".";
 	}
 
-	// what a map scene holds for StageMain: its arrays sized a place for each of the area's 300 stages, the area's
-	// five themes in its theme list, and, a theme every 60 stages, the stage buttons and navi places up the map
-	// with the theme locks (10001 + i) between the themes
+	// what a map scene holds for StageMain: its arrays sized a place for each of the area's 300 stages, the popups'
+	// layer under its anchor, the area's five themes in its theme list, and, a theme every 60 stages, the stage
+	// buttons and navi places up the map with the theme locks (10001 + i) between the themes
 	static void HoldMap(StageMain map, int area)
 	{
 		map.m_NaviViewPos = new GameObject[300];
 		map.m_ClearStage = new GameObject[300];
+		map.anchor.transform.Find("Panel (NoneDrag)/Popup");
 		Transform contents = map.m_Panel.transform.Find("Drag contents");
 		for (int i = 5 * area + 1; i <= 5 * area + 5; i++)
 			map.themelist.Add(new ThemeObj { themeObject = contents.Find("Theme" + i).gameObject, themeStage = contents.Find("ThemeStage" + i).gameObject });
@@ -325,16 +331,20 @@ static class Program
 					Console.WriteLine("{0}: {1}", go.name, label.text);
 			}
 		}
-		GameObject popup = Engine.Objects.FirstOrDefault(o => o.name == "Popup" && o.activeInHierarchy);
-		if (popup != null && popup.transform.childCount > 0)
+		// the popups, and the world map's daily bonus, which opens under "HUD"
+		foreach (string layer in new[] { "Popup", "HUD" })
 		{
-			var open = new List<string>();
-			for (int i = 0; i < popup.transform.childCount; i++)
+			GameObject popup = Engine.Objects.FirstOrDefault(o => o.name == layer && o.activeInHierarchy);
+			if (popup != null && popup.transform.childCount > 0)
 			{
-				if (popup.transform.GetChild(i).gameObject.activeSelf)
-					open.Add(popup.transform.GetChild(i).name);
+				var open = new List<string>();
+				for (int i = 0; i < popup.transform.childCount; i++)
+				{
+					if (popup.transform.GetChild(i).gameObject.activeSelf)
+						open.Add(popup.transform.GetChild(i).name);
+				}
+				Console.WriteLine(layer + ": " + string.Join(", ", open));
 			}
-			Console.WriteLine("Popup: " + string.Join(", ", open));
 		}
 	}
 
@@ -346,7 +356,7 @@ static class Program
 		if (map.m_Navi != null)
 		{
 			Transform at = map.m_Navi.transform.parent?.Cast<Transform>().FirstOrDefault(t => t.name.StartsWith("Stage-") && t.localPosition == map.m_Navi.transform.localPosition);
-			navi = at != null ? at.name : "(no stage button)";
+			navi = at != null ? at.name : "(between stages)";
 		}
 		var marks = new List<string>();
 		for (int i = 0; i < map.m_ClearStage.Length; i++)
