@@ -194,6 +194,10 @@ public class Item
 		Exchange(other);
 		yield return new WaitForSeconds(SWAP_TIME);
 
+		// 판이 아직 터지는 중이라 바꾼 아이템이 없어졌다: 그 흐름이 입력을 다시 연다
+		if (staySquare == null || other.staySquare == null)
+			yield break;
+
 		Map map = Map.Instance;
 		GamePlay gamePlay = GamePlay.Instance;
 
@@ -229,6 +233,15 @@ public class Item
 		gamePlay.m_IsMakeChoco = true;
 		gamePlay.m_IsMakeBossAttack = true;
 		gamePlay.m_IsMakeBossMove = true;
+
+		// 첫 스테이지의 가이드: 맞출 때마다 다음 가이드 (1-2, 1-3), 1-3 부터는 동그라미를 눌러 넘긴다
+		MyInfo info = MyInfo.Instance;
+		if (info.m_nStage == 0 && info.SaveTuto1 == 0 && info.m_nTutoCnt < 2)
+		{
+			info.m_nTutoCnt++;
+			gamePlay.EndTutorialPopup();
+			gamePlay.AddTutorialPopup(1, info.m_nTutoCnt + 1, info.m_nTutoCnt == 2);
+		}
 	}
 
 	// 스페셜끼리, 유니콘과 바꾸면 조합이 터진다
