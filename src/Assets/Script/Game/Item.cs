@@ -207,12 +207,15 @@ public class Item
 		map.m_nTargetRaw = other.staySquare.row;
 		map.m_nTargetCol = other.staySquare.col;
 
+		// 이 턴에 초코가 깨지면 (Square.RemoveChoco) 번지지 않는다: 터지기 전에 세운다
+		gamePlay.m_IsMakeChoco = isMove;
 		if (SpecialSwap(other) || map.CheckCombine())
 		{
 			if (isMove)
 				UseTurn();
 			yield break;
 		}
+		gamePlay.m_IsMakeChoco = false;
 
 		if (isMove)
 		{
@@ -230,7 +233,6 @@ public class Item
 		if (LevelData.mode != GameMode.TimeLimit && LevelData.limitAmount > 0)
 			LevelData.limitAmount--;
 		gamePlay.m_IsStartTime = true;
-		gamePlay.m_IsMakeChoco = true;
 		gamePlay.m_IsMakeBossAttack = true;
 		gamePlay.m_IsMakeBossMove = true;
 
