@@ -187,8 +187,10 @@ namespace Game.Tests
 			Game.m_nBigBoss1Life = 1;
 			Square beside = Map.Instance.squares.First(s => s.CanMoveItemOut() && Neighbours(s).Any(n => n.type == SquareType.block_BigBoss1));
 			Hit(beside.row, beside.col);
+			Run(Frame);
 			Assert.Equal(0, Count(SquareType.block_BigBoss1));
 			Assert.Equal(1, MyInfo.Instance.GetCheckMission(210));
+			Assert.Equal("", GameObject.Find("BlockNumber_1_1").GetComponent<UILabel>().text);
 		}
 	}
 }
