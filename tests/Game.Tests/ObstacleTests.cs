@@ -24,12 +24,11 @@ namespace Game.Tests
 			new Item(type, -1).Replace(Map.Instance.GetSquare(row, col).item);
 		}
 
-		// a match of the items on these squares: the squares beside them take a hit
-		static void Hit(params int[] rowCol)
+		// the pet on this square is matched: the squares beside it take a hit
+		static void Hit(int row, int col)
 		{
 			var combine = new Combine();
-			for (int i = 0; i < rowCol.Length; i += 2)
-				combine.AddItems(new[] { Map.Instance.GetSquare(rowCol[i], rowCol[i + 1]).item }.ToList());
+			combine.AddItems(new[] { Map.Instance.GetSquare(row, col).item }.ToList());
 			combine.Destroy(false);
 		}
 
