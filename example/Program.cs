@@ -40,7 +40,10 @@ static class Program
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--stage" && i + 1 < args.Length)
+			{
 				MyInfo.Instance.m_nStage = int.Parse(args[++i]) - 1;
+				LevelData.LoadDataFromLocal(MyInfo.Instance.m_nStage);
+			}
 			else if (args[i] == "--seed" && i + 1 < args.Length)
 				UnityEngine.Random.InitState(int.Parse(args[++i]));
 			else if (scene == null)
@@ -230,6 +233,10 @@ static class Program
 		var hinted = map.squares.Where(s => s.item != null && s.item.itemObject != null && s.item.itemObject.anim.playing == "ItemHint").ToList();
 		if (hinted.Count > 0)
 			Console.WriteLine("hint: " + string.Join(" ", hinted.Select(s => s.row + "," + s.col)));
+		// the clear popup's stars: the grade's prefab under its star sprite
+		GameObject stars = Engine.Objects.FirstOrDefault(o => o.name == "Sprite (Clear-Star)");
+		if (Engine.Objects.Any(o => o.name == "ClearPopup" && o.activeInHierarchy) && stars != null && stars.transform.childCount > 0)
+			Console.WriteLine("clear stars: " + stars.transform.GetChild(stars.transform.childCount - 1).name.Replace("ClearPop-Level-", "").Replace("(Clone)", ""));
 	}
 
 	static string Cell(Square square)

@@ -31,10 +31,11 @@ namespace UnityEngine
 			Debug.Log("the game quits");
 		}
 
-		// nothing is rendered: records the request only
+		// nothing is rendered: the screenshot is a blank placeholder file in persistentDataPath
 		public static void CaptureScreenshot(string filename)
 		{
-			Debug.Log("screenshot " + filename + " (nothing is rendered)");
+			File.WriteAllBytes(Path.Combine(persistentDataPath, filename), new byte[0]);
+			Debug.Log("screenshot " + filename + " (a blank placeholder: nothing is rendered)");
 		}
 	}
 

@@ -101,6 +101,7 @@ public partial class GamePlay : MonoBehaviour
         GameObject Popups = GameObject.Find("Popup");
         m_ExitPopup = (GameObject)Instantiate(Resources.Load("Prefabs/Popup/Option (InGame)"));
         m_ExitPopup.name = "OptionInGamePopup";
+        MyInfo.Instance.popupstack.Push(m_ExitPopup);
         m_ExitPopup.transform.parent = Popups.transform;
         m_ExitPopup.transform.localPosition = new Vector3(0, 0, 0);
         m_ExitPopup.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -283,6 +284,7 @@ public partial class GamePlay : MonoBehaviour
 
         GameObject Popups = GameObject.Find("Popup");
         m_ItemBuyPopup = (GameObject)Instantiate(Resources.Load("Prefabs/Popup/ItemBuy"));
+        MyInfo.Instance.popupstack.Push(m_ItemBuyPopup);
         m_ItemBuyPopup.transform.parent = Popups.transform;
         m_ItemBuyPopup.transform.localPosition = new Vector3(0, 0, 0);
         m_ItemBuyPopup.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -395,6 +397,7 @@ public partial class GamePlay : MonoBehaviour
         GameObject Popups = GameObject.Find("Popup");
         m_CashShopPopup = (GameObject)Instantiate(Resources.Load("Prefabs/Popup/Shop/CashShopPopup"));
         m_CashShopPopup.SetParent(Popups);
+        MyInfo.Instance.popupstack.Push(m_CashShopPopup);
 
         GameObject obj = GameObject.Find("Button (CloseCashItemShop)");
         UIEventTrigger eventTrigger = null;

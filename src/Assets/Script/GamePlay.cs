@@ -400,6 +400,7 @@ public partial class GamePlay : MonoBehaviour {
 	
 	void OnMissionClose()
 	{
+		Destroy(m_MissionPopup);
 		int nowStage = MyInfo.Instance.m_nStage;
 		
 		//Guide Popup Tuto 0 = 레벨 0의 가이드 팝업

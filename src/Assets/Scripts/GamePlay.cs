@@ -750,6 +750,7 @@ public partial class GamePlay : MonoBehaviour
                 "Prefabs/Popup/OutOfMoves"));
             m_RevivalPopup.SetParent(popupManager);
             m_RevivalPopup.name = "OutOfMovesPopup";
+            MyInfo.Instance.popupstack.Push(m_RevivalPopup);
 
             string PricePattern = string.Format(
                 "Label (Price)", new object[] { });
@@ -900,6 +901,7 @@ public partial class GamePlay : MonoBehaviour
             m_FailPopup = (GameObject)Instantiate(Resources.Load("Prefabs/Popup/Fail"));
             m_FailPopup.SetParent(popupManager);
             m_FailPopup.name = "FailPopup";
+            MyInfo.Instance.popupstack.Push(m_FailPopup);
 
             GameObject BtnClose = GameObject.Find("Button (Close)");
             if (null != BtnClose)
@@ -1008,6 +1010,7 @@ public partial class GamePlay : MonoBehaviour
         MyInfo.Instance.m_IsOkNext = false;
         isOption = false;
         Time.timeScale = 1.0f;      
+        OnExit();
     }
 
     private void StageClearEvent()

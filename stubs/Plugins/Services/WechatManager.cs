@@ -26,9 +26,10 @@ public class WechatManager
 		Debug.Log("billing: goods " + goodsId + " not paid (stand-in)");
 	}
 
+	// the share button shows: sharing is the stand-in that logs
 	public bool isInstalledWechatApplication()
 	{
-		return false;
+		return true;
 	}
 
 	public void SendMessageToWechatTimeline(string imagePath)

@@ -56,6 +56,7 @@ public partial class GamePlay : MonoBehaviour {
             m_ClearPopup = (GameObject)Instantiate(Resources.Load("Prefabs/Popup/Clear"));
             m_ClearPopup.SetParent (target);
 			m_ClearPopup.name = "ClearPopup";
+			MyInfo.Instance.popupstack.Push(m_ClearPopup);
 
             GameObject isclose = GameObject.Find("Button (Close)");
             UIEventTrigger uievent2;
