@@ -218,9 +218,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void EscapePausesAndResumeGoesOn()
+		public void EscapePausesAndTheExitPopupResumesRestartsClosesAndLeaves()
 		{
 			StartStage(7, 3);
+			HintSwap();
 			Input.ReleaseKey(KeyCode.Escape);
 			Run(Frame * 2);
 			Assert.Equal(0f, Time.timeScale);
@@ -229,6 +230,24 @@ namespace Game.Tests
 			Run(Frame);
 			Assert.Equal(1f, Time.timeScale);
 			Assert.DoesNotContain(Popups(), t => t.name == "OptionInGamePopup");
+
+			Input.ReleaseKey(KeyCode.Escape);
+			Run(Frame * 2);
+			GameObject.Find("Button (Restart)").SendMessage("OnClick");
+			Run(Frame);
+			Assert.Equal(25, LevelData.limitAmount);
+			Assert.Equal(1f, Time.timeScale);
+
+			Input.ReleaseKey(KeyCode.Escape);
+			Run(Frame * 2);
+			Input.ReleaseKey(KeyCode.Escape);
+			Run(Frame * 2);
+			Assert.DoesNotContain(Popups(), t => t.name == "OptionInGamePopup");
+			Input.ReleaseKey(KeyCode.Escape);
+			Run(Frame * 2);
+			GameObject.Find("Button (Exit)").SendMessage("OnClick");
+			Run(Frame);
+			Assert.Equal("Map1", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		}
 
 		[Fact]
