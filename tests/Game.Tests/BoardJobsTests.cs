@@ -199,9 +199,13 @@ namespace Game.Tests
 			MyInfo.Instance.m_nMissionScore = 0;
 			MyInfo.Instance.m_nMissionBlockCnt_box = 0;
 			Game.nMission1 = 0;
+			int moves = LevelData.limitAmount;
 			Game.CheckWin(true);
 			Run(30f);
 			Assert.Contains(Popups(), t => t.name == "ClearPopup");
+			Assert.Equal(0, LevelData.limitAmount);
+			Assert.InRange(Score, 500 * moves, int.MaxValue);
+			Assert.Equal(0, Map.Instance.squares.Count(s => s.item != null && Game.IsSpecialImgType(s.item.defaultImage) != 0));
 			Assert.Equal(9, MyInfo.Instance.SaveStage);
 		}
 

@@ -33,9 +33,12 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void StarsFollowTheScoreTheBestGradeStaysSavedAndNextGoesToTheMap()
+		public void MissionsCountDownStarsFollowTheScoreTheBestGradeStaysAndNextGoesToTheMap()
 		{
 			StartStage(7, 3);
+			Game.missionManager.GetMission(MissionType.MBlock_).amount = 10;
+			Run(Frame);
+			Assert.Equal("4", GameObject.Find("BlockNumber_3_2").GetComponent<UILabel>().text);
 			Game.missionManager.GetMission(MissionType.Score).amount = 6500;
 			Game.SendMessage("ClearGame");
 			Run(Frame);
