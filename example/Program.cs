@@ -43,6 +43,7 @@ static class Program
 			{
 				MyInfo.Instance.m_nStage = int.Parse(args[++i]) - 1;
 				LevelData.LoadDataFromLocal(MyInfo.Instance.m_nStage);
+				MyInfo.Instance.m_nRealNowstage = MyInfo.Instance.SaveStage;
 			}
 			else if (args[i] == "--seed" && i + 1 < args.Length)
 				UnityEngine.Random.InitState(int.Parse(args[++i]));
