@@ -199,9 +199,13 @@ namespace Game.Tests
 			MyInfo.Instance.m_nMissionScore = 0;
 			MyInfo.Instance.m_nMissionBlockCnt_box = 0;
 			Game.nMission1 = 0;
+			int moves = LevelData.limitAmount;
 			Game.CheckWin(true);
 			Run(30f);
 			Assert.Contains(Popups(), t => t.name == "ClearPopup");
+			Assert.Equal(0, LevelData.limitAmount);
+			Assert.InRange(Score, 500 * moves, int.MaxValue);
+			Assert.Equal(0, Map.Instance.squares.Count(s => s.item != null && Game.IsSpecialImgType(s.item.defaultImage) != 0));
 			Assert.Equal(9, MyInfo.Instance.SaveStage);
 		}
 
@@ -218,9 +222,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void EscapePausesAndResumeGoesOn()
+		public void EscapePausesAndTheExitPopupResumesRestartsClosesAndLeaves()
 		{
 			StartStage(7, 3);
+			HintSwap();
 			Input.ReleaseKey(KeyCode.Escape);
 			Run(Frame * 2);
 			Assert.Equal(0f, Time.timeScale);
@@ -229,6 +234,24 @@ namespace Game.Tests
 			Run(Frame);
 			Assert.Equal(1f, Time.timeScale);
 			Assert.DoesNotContain(Popups(), t => t.name == "OptionInGamePopup");
+
+			Input.ReleaseKey(KeyCode.Escape);
+			Run(Frame * 2);
+			GameObject.Find("Button (Restart)").SendMessage("OnClick");
+			Run(Frame);
+			Assert.Equal(25, LevelData.limitAmount);
+			Assert.Equal(1f, Time.timeScale);
+
+			Input.ReleaseKey(KeyCode.Escape);
+			Run(Frame * 2);
+			Input.ReleaseKey(KeyCode.Escape);
+			Run(Frame * 2);
+			Assert.DoesNotContain(Popups(), t => t.name == "OptionInGamePopup");
+			Input.ReleaseKey(KeyCode.Escape);
+			Run(Frame * 2);
+			GameObject.Find("Button (Exit)").SendMessage("OnClick");
+			Run(Frame);
+			Assert.Equal("Map1", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		}
 
 		[Fact]
