@@ -2678,6 +2678,7 @@ public class StageMain : MonoBehaviour
 					}
 
 					m_LockPopup.SetParent(popupObj2);
+					MyInfo.Instance.popupstack.Push(m_LockPopup);
 					GameObject flowerLabelObj = GameObject.Find("Label (NowFlower)");
 					if (null != flowerLabelObj)
 					{
