@@ -119,10 +119,15 @@ namespace Game.Tests
 			PlainBoard();
 			Put(0, 0, ItemType.hgline);
 			Put(8, 7, ItemType.bcross);
+			// a unicorn boxed in has no move either
+			Put(8, 0, ItemType.Special);
+			Put(7, 0, ItemType.block);
+			Put(8, 1, ItemType.block);
 			Game.FindHintItems();
 			Run(3f);
 			Assert.Equal("NoMatchMore", Game.spriteNoMatchMore.GetComponent<Animation>().playing);
-			Assert.Equal(2, Items(s => Game.IsSpecialImgType(s.item.defaultImage) != 0).Length);
+			// one each of the row line, the area and the unicorn, moved elsewhere
+			Assert.Equal(new[] { 1, 0, 1, 1 }, Enumerable.Range(1, 4).Select(n => Items(s => Game.IsSpecialImgType(s.item.defaultImage) == n).Length));
 			Assert.NotEmpty(Map.Instance.FindNextMove());
 
 			PlainBoard();

@@ -395,10 +395,10 @@ public class Item
 		return type > ItemType.orange || boomitem > 0;
 	}
 
-	// 색이 없어 맞춰지지 않는 아이템 (유니콘, 백신, 박스)
+	// 색이 없어 맞춰지지 않는 아이템 (백신, 박스, 초코): 유니콘은 섞기에서 다른 스페셜처럼 자리를 옮긴다
 	public bool isNotChangeitem2()
 	{
-		return type > ItemType.orange;
+		return type > ItemType.orange && type != ItemType.Special;
 	}
 
 	// 스페셜에 맞아도 없어지지 않는 아이템 (백신은 바닥으로 빠진다)
