@@ -1,4 +1,5 @@
 // 아이템 종류: 0~5 기본 색, 6~17 가로/세로 라인 (색마다 가로, 세로), 18~23 크로스, 24 유니콘(컬러 스페셜)
+// 이름은 30개 (skyBlue 포함): Map.GenItem/SpecialGenItem 은 이름 수에서 색이 아닌 이름 24개를 빼고 색을 고른다
 public enum ItemType
 {
 	blue		= 0,

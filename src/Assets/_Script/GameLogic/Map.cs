@@ -80,10 +80,10 @@ public partial class Map : MonoBehaviour
 					m_nTutoAddCnt++;
 				}
 				else
-					nIndex = UnityEngine.Random.Range (0, remainTypes.Count - 21 - addcnt);
+					nIndex = UnityEngine.Random.Range (0, remainTypes.Count - 24 - addcnt);
 			}
 			else
-				nIndex = UnityEngine.Random.Range (0, remainTypes.Count - 21 - addcnt);
+				nIndex = UnityEngine.Random.Range (0, remainTypes.Count - 24 - addcnt);
 
 			type = (ItemType)nIndex;
 		}
@@ -236,10 +236,10 @@ public partial class Map : MonoBehaviour
 					m_nTutoAddCnt++;
 				}
 				else
-					nIndex = UnityEngine.Random.Range (0, remainTypes.Count - 21 - addcnt);
+					nIndex = UnityEngine.Random.Range (0, remainTypes.Count - 24 - addcnt);
 			}
 			else
-				nIndex = UnityEngine.Random.Range (0, remainTypes.Count - 21 - addcnt);
+				nIndex = UnityEngine.Random.Range (0, remainTypes.Count - 24 - addcnt);
 		
 
 			int nSpecialCnts = GamePlay.Instance.m_nSpecialItems.Count;
