@@ -113,7 +113,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MatchesBreakPlatesUnderAndBoxesGlassAndChocolateBeside()
+		public void MatchesBreakPlatesUnderAndBoxesAndChocolateBeside()
 		{
 			StartStage(6, 1);
 			Game.missionManager.missionScores.Add(new Mission(0, MissionType.MBlock_));
@@ -125,8 +125,6 @@ namespace Game.Tests
 			plate2.type = SquareType.plateX2;
 			Square box = Map.Instance.GetSquare(1, 1);
 			Put(1, 1, ItemType.block);
-			Square glass = Map.Instance.GetSquare(2, 4);
-			glass.type = SquareType.item_green_glass;
 			Square choco = Map.Instance.GetSquare(3, 2);
 			choco.item.Destroy2();
 			choco.type = SquareType.block_choco;
@@ -137,7 +135,6 @@ namespace Game.Tests
 			Swap(3, 3, 0, -1);
 			Assert.Equal(SquareType.normal, plate.type);
 			Assert.Equal(SquareType.plate, plate2.type);
-			Assert.Equal(SquareType.item_green, glass.type);
 			Assert.Equal(SquareType.normal, choco.type);
 			Assert.Equal(1, Game.missionManager.GetMission(MissionType.MBlock_).amount);
 			Assert.Equal(1, Game.missionManager.GetMission(MissionType.MBox_).amount);

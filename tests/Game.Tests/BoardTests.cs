@@ -155,7 +155,7 @@ namespace Game.Tests
 			new Item(ItemType.red, -1).SetStaySquare(normal);
 			new Item(ItemType.red, -1).SetStaySquare(glass);
 			Assert.True(normal.CanMoveItemOut() && !normal.CanMoveItemIn());
-			Assert.False(glass.CanMoveItemOut());
+			Assert.True(glass.CanMoveItemOut() && !glass.CanMoveItemThrough());
 			Assert.True(glass.CanDropItemOut() && stone.CanDropItemOut());
 			Assert.False(stone.CanMoveItemIn() || stone.CanMoveItemThrough() || stone.NewCahMoveItemOut());
 			Assert.True(spawner.CanMoveItemThrough() && !spawner.CanMoveItemIn() && !spawner.CanDropItemOut());
@@ -166,7 +166,7 @@ namespace Game.Tests
 			plate.RemoveBlock();
 			stone.RemoveBlock();
 			Assert.Equal(SquareType.item_red, glass.type);
-			Assert.True(glass.CanMoveItemOut());
+			Assert.True(glass.CanMoveItemThrough() && !glass.CanDropItemOut());
 			Assert.Equal(SquareType.plate, plate.type);
 			Assert.Equal(SquareType.normal, stone.type);
 		}

@@ -70,6 +70,44 @@ namespace Game.Tests
 			Assert.Equal(before + 1, Count(choco));
 		}
 
+		// glass: its pet lines up with others but is never swapped, hinted to move or taken by a booster, and stays put;
+		// a match or a blast that takes it only breaks the glass, its special unfired, and the freed pet then falls
+		[Fact]
+		public void GlassPetsLineUpButStayAndWhatTakesThemOnlyBreaksTheGlass()
+		{
+			StartStage(10, 1);
+			Pattern();
+			Put(4, 0, ItemType.orange);
+			Put(2, 0, ItemType.orange);
+			Put(3, 1, ItemType.orange);
+			Square glass = Map.Instance.GetSquare(4, 0);
+			Item pet = glass.item;
+			Assert.Equal(new[] { Map.Instance.GetSquare(3, 1).item, Map.Instance.GetSquare(2, 0).item, pet }, Map.Instance.FindNextMove());
+			Swap(4, 0, 0, -1);
+			Assert.Equal(25, LevelData.limitAmount);
+			Assert.Same(pet, glass.item);
+
+			int oranges = MyInfo.Instance.GetCheckMission(60);
+			Swap(3, 1, -1, 0);
+			Assert.False(glass.IsGlassType());
+			Assert.Same(pet, Map.Instance.GetSquare(2, 0).item);
+			Assert.Equal(oranges + 2, MyInfo.Instance.GetCheckMission(60));
+
+			// a column blast takes the row special in glass at (4, 2): the glass breaks, the row stays
+			Put(4, 2, ItemType.hbline);
+			Item special = Map.Instance.GetSquare(4, 2).item;
+			Game.LineBSpecial(2, 6);
+			Settle();
+			Assert.Same(special, Map.Instance.GetSquare(0, 2).item);
+			Assert.True(Map.Instance.GetSquare(4, 1).IsGlassType() && Map.Instance.GetSquare(4, 3).IsGlassType());
+
+			// nor does a booster take a glass pet: the hammer waits
+			Game.SendMessage("OnItem1");
+			Swap(4, 1, 0, 0);
+			Assert.Equal(3, MyInfo.Instance.GetItemCount(0));
+			Assert.True(Map.Instance.GetSquare(4, 1).IsGlassType());
+		}
+
 		[Fact]
 		public void VaccineThatReachesTheBottomDropsOutAndCounts()
 		{

@@ -862,9 +862,10 @@ public partial class Map : MonoBehaviour
         return nextMoveItems;
     }
 
+    // an item the player can swap: not a box, not in glass (a glass item only lines up)
     bool IsSwapItem(Square square)
     {
-        return square != null && square.CanMoveItemOut() && square.item.type != ItemType.block;
+        return square != null && square.CanMoveItemOut() && !square.IsGlassType() && square.item.type != ItemType.block;
     }
 
     // the two items that line up with _item once it stands on _square (_from then holds _fromItem)

@@ -60,10 +60,6 @@ public class Combine
 				square.ishitfower = true;
 				square.RemoveBlock();
 			}
-			else if (square.IsGlassType())
-			{
-				square.RemoveBlock();
-			}
 			else if (square.item != null && square.item.type == ItemType.block)
 			{
 				square.item.Destroy(true);

@@ -152,15 +152,15 @@ public class Item
 
 	#region 바꾸기
 
-	// 손가락으로 민 방향의 아이템과 자리를 바꾼다
+	// 손가락으로 민 방향의 아이템과 자리를 바꾼다 (유리 안의 아이템은 바꾸지 못한다)
 	public void Swap(Vector2 direction)
 	{
 		GamePlay.Instance.selectedItem = null;
-		if (staySquare == null || type == ItemType.block)
+		if (staySquare == null || type == ItemType.block || staySquare.IsGlassType())
 			return;
 
 		Square target = Map.Instance.GetSquare(staySquare.row + (int)direction.y, staySquare.col + (int)direction.x);
-		if (target == null || !target.CanMoveItemOut() || target.item.type == ItemType.block)
+		if (target == null || !target.CanMoveItemOut() || target.IsGlassType() || target.item.type == ItemType.block)
 			return;
 
 		GamePlay.Instance.UnHint();
@@ -303,11 +303,17 @@ public class Item
 
 	#region 없애기
 
-	// 맞춰지거나 스페셜에 맞아 없어진다: 미션을 세고 아래의 접시, 유리를 깬다
+	// 맞춰지거나 스페셜에 맞아 없어진다: 미션을 세고 아래의 접시를 깬다. 유리 안의 아이템은 유리만 깨지고 남는다
 	public void Destroy(bool islink)
 	{
 		if (staySquare == null)
 			return;
+
+		if (staySquare.IsGlassType())
+		{
+			staySquare.RemoveBlock();
+			return;
+		}
 
 		GamePlay gamePlay = GamePlay.Instance;
 		if (type <= ItemType.orange)
@@ -323,7 +329,7 @@ public class Item
 			MissionManager.Instance.AddScore(1, MissionType.MBox_);
 		}
 
-		if (staySquare.IsPlatetype() || staySquare.IsGlassType())
+		if (staySquare.IsPlatetype())
 			staySquare.RemoveBlock();
 
 		Remove();
@@ -407,10 +413,10 @@ public class Item
 		return type == ItemType.VaccineBlue || type == ItemType.VaccineRed;
 	}
 
-	// 부스터로 고를 수 없는 아이템
+	// 부스터로 고를 수 없는 아이템 (유리 안의 아이템도)
 	public bool isNotChangeitem4()
 	{
-		return isNotChangeitem3() || type == ItemType.block;
+		return isNotChangeitem3() || type == ItemType.block || (staySquare != null && staySquare.IsGlassType());
 	}
 
 	#endregion

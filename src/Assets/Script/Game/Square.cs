@@ -365,7 +365,7 @@ public class Square
 		return SquareType.block_stone <= type && type <= SquareType.block_bossattack1 && type != SquareType.block_glass;
 	}
 
-	// 유리 안의 아이템은 움직이지도, 떨어지지도 않는다
+	// 유리 안의 아이템은 바꾸지도, 떨어지지도 않는다 (맞춰지면 유리만 깨진다)
 	public bool IsGlassType()
 	{
 		return type == SquareType.block_glass || (SquareType.item_blue_glass <= type && type <= SquareType.item_boomran_glass);
@@ -410,10 +410,10 @@ public class Square
 		return IsItemSquare();
 	}
 
-	// 움직일 수 있는 아이템이 있다
+	// 줄에 낄 수 있는 아이템이 있다 (유리 안의 아이템도: 바꾸거나 떨어지지는 못하지만 옆에서 맞춰 준다)
 	public bool CanMoveItemOut()
 	{
-		return item != null && IsItemSquare();
+		return item != null && (IsItemSquare() || IsGlassType());
 	}
 
 	// 비어 있어서 아이템이 들어올 수 있다 (유리 칸은 처음에 한 번 채워진다)
