@@ -189,6 +189,22 @@ namespace Game.Tests
 			Assert.All(Map.Instance.squares, s => Assert.NotNull(s.item));
 		}
 
+		[Fact]
+		public void NewItemsTakeOnlyTheStageColours()
+		{
+			StartStage(6, 3);
+			Square square = Map.Instance.GetSquare(3, 2);
+			for (int i = 0; i < 60; i++)
+			{
+				square.item.Destroy2();
+				Map.Instance.GenItem(square).SetStaySquare(square);
+				Assert.InRange((int)square.item.type, 0, Game.m_nMaxCnt - 1);
+				square.item.Destroy2();
+				Map.Instance.SpecialGenItem(square).SetStaySquare(square);
+				Assert.InRange((int)square.item.type, 0, Game.m_nMaxCnt - 1);
+			}
+		}
+
 		// whether swapping the items of a and b lines up three of a colour
 		static bool MakesLine(Square a, Square b)
 		{
