@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -158,12 +159,33 @@ namespace Game.Tests
 		[Fact]
 		public void StageTablesAreReadByStage()
 		{
-			Assert.Equal(13, MyInfo.Instance.nMaxStage);
+			Assert.Equal(900, MyInfo.Instance.nMaxStage);
 			Assert.Equal(new[] { 1, 0, 0 }, DataManager.instance.itemData.data[1].items);
 			Assert.Equal(2500, DataManager.instance.gradeData.data[3].Grade1);
 			Assert.Equal(-1, DataManager.instance.bonusTrunData.data[0].NMaxCnt);
 			Assert.Equal(3, MyInfo.Instance.GetClearNum(1000, 2500, 4000, 4000));
 			Assert.Equal(0, MyInfo.Instance.GetClearNum(1000, 2500, 4000, 999));
+		}
+
+		// the map and the board read every table at each stage below the saved one: each stage ships its level
+		// map and a row in every table, with boss data where its map holds bosses, and grades that rise
+		[Fact]
+		public void EveryStageShipsItsLevelAndItsRows()
+		{
+			DataManager data = DataManager.instance;
+			int stages = MyInfo.Instance.nMaxStage;
+			Assert.All(new[] { data.itemData.data.Count, data.gradeData.data.Count, data.bonusTrunData.data.Count, data.bossData.data.Count,
+				data.bigbossData.data.Count, data.vaccineData.data.Count, data.shieldData.data.Count }, n => Assert.Equal(stages, n));
+			for (int i = 0; i < stages; i++)
+			{
+				LevelData.LoadDataFromLocal(i);
+				Assert.Equal(Map.maxRow * Map.maxCol, LevelData.map.Length);
+				BossData.Attribute boss = data.bossData.data[i];
+				Assert.Equal(LevelData.map.Count(v => v == (int)SquareType.block_boss), new[] { boss.Boss1Life, boss.Boss2Life, boss.Boss3Life }.Count(l => l > 0));
+				Assert.Equal(LevelData.map.Contains((int)SquareType.block_BigBoss1), data.bigbossData.data[i].bigBossLife > 0);
+				GradeData.Attribute grade = data.gradeData.data[i];
+				Assert.True(grade.Grade1 < grade.Grade2 && grade.Grade2 < grade.Grade3 && grade.Grade3 <= grade.MaxGrade);
+			}
 		}
 	}
 }

@@ -16,11 +16,6 @@ namespace Game.Tests
 		public override void Dispose()
 		{
 			SceneManager.sceneLoaded -= AddMap;
-			if (m_Shipped != null)
-			{
-				DataManager.instance.stageIndexdata.list.RemoveRange(m_Shipped.Value.stages, DataManager.instance.stageIndexdata.list.Count - m_Shipped.Value.stages);
-				DataManager.instance.gradeData.data.RemoveRange(m_Shipped.Value.grades, DataManager.instance.gradeData.data.Count - m_Shipped.Value.grades);
-			}
 			base.Dispose();
 		}
 
@@ -50,20 +45,11 @@ namespace Game.Tests
 			return StageMain.instance;
 		}
 
-		(int stages, int grades)? m_Shipped;
-
-		// the shipped stages end long before the first theme lock (after stage 60) and the next area (stage 301):
-		// for the map's rules there, the stages past the shipped ones repeat the last one, until the test ends
-		void StagesUpTo(int stages)
+		// the stages (from 0) cleared with three stars: a score at their third grade
+		static void ThreeStars(int first, int count)
 		{
-			var list = DataManager.instance.stageIndexdata.list;
-			var grades = DataManager.instance.gradeData.data;
-			if (m_Shipped == null)
-				m_Shipped = (list.Count, grades.Count);
-			while (list.Count < stages)
-				list.Add(list[list.Count - 1]);
-			while (grades.Count < stages)
-				grades.Add(grades[grades.Count - 1]);
+			for (int i = first; i < first + count; i++)
+				MyInfo.Instance.SetStageScore(i, DataManager.instance.gradeData.data[i].Grade3);
 		}
 
 		static GameObject StageButton(StageMain map, int stage)
@@ -160,11 +146,9 @@ namespace Game.Tests
 		}
 
 		// a theme lock stands after stage 60: its stars (flowers) are the stages of the theme cleared with 3 stars
-		StageMain OpenAtThemeLock(int flowers)
+		static StageMain OpenAtThemeLock(int flowers)
 		{
-			StagesUpTo(61);
-			for (int i = 0; i < flowers; i++)
-				MyInfo.Instance.SetStageScore(i, 9000);
+			ThreeStars(0, flowers);
 			return Open(0, 10001);
 		}
 
@@ -200,7 +184,6 @@ namespace Game.Tests
 		[Fact]
 		public void TheAreaButtonsChangeTheArea()
 		{
-			StagesUpTo(301);
 			StageMain map = Open(0, 301);
 			Assert.True(map.areanextbtn.activeSelf);
 			Assert.False(map.areaprevbtn.activeSelf);
@@ -279,9 +262,7 @@ namespace Game.Tests
 		[Fact]
 		public void ALockInTheNextAreaCountsTheFlowersOfTheThemeBeforeIt()
 		{
-			StagesUpTo(361);
-			for (int i = 300; i < 350; i++)
-				MyInfo.Instance.SetStageScore(i, 9000);
+			ThreeStars(300, 50);
 			StageMain map = Open(1, 10005);
 			StageButton(map, 10005).SendMessage("OnClick");
 			Assert.Contains("UnlockPopup", Popups());
@@ -294,7 +275,6 @@ namespace Game.Tests
 		[Fact]
 		public void TheAreaButtonsStayWithinTheAreasReached()
 		{
-			StagesUpTo(601);
 			Assert.False(Open(0, 300).m_ChangeAreaBtn.activeSelf);
 			StageMain map = Open(1, 601);
 			Assert.True(map.m_ChangeAreaBtn.activeSelf);
