@@ -207,12 +207,15 @@ public class Item
 		map.m_nTargetRaw = other.staySquare.row;
 		map.m_nTargetCol = other.staySquare.col;
 
+		// 이 턴에 초코가 깨지면 (Square.RemoveChoco) 번지지 않는다: 터지기 전에 세운다
+		gamePlay.m_IsMakeChoco = isMove;
 		if (SpecialSwap(other) || map.CheckCombine())
 		{
 			if (isMove)
 				UseTurn();
 			yield break;
 		}
+		gamePlay.m_IsMakeChoco = false;
 
 		if (isMove)
 		{
@@ -230,7 +233,6 @@ public class Item
 		if (LevelData.mode != GameMode.TimeLimit && LevelData.limitAmount > 0)
 			LevelData.limitAmount--;
 		gamePlay.m_IsStartTime = true;
-		gamePlay.m_IsMakeChoco = true;
 		gamePlay.m_IsMakeBossAttack = true;
 		gamePlay.m_IsMakeBossMove = true;
 
@@ -393,10 +395,10 @@ public class Item
 		return type > ItemType.orange || boomitem > 0;
 	}
 
-	// 색이 없어 맞춰지지 않는 아이템 (유니콘, 백신, 박스)
+	// 색이 없어 맞춰지지 않는 아이템 (백신, 박스, 초코): 유니콘은 섞기에서 다른 스페셜처럼 자리를 옮긴다
 	public bool isNotChangeitem2()
 	{
-		return type > ItemType.orange;
+		return type > ItemType.orange && type != ItemType.Special;
 	}
 
 	// 스페셜에 맞아도 없어지지 않는 아이템 (백신은 바닥으로 빠진다)
