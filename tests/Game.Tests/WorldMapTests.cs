@@ -270,6 +270,11 @@ namespace Game.Tests
 			Click("Button (Unlock Flower)");
 			Assert.Equal(1, MyInfo.Instance.GetSaveUnLock(5));
 			Assert.Equal(361, MyInfo.Instance.SaveStage);
+
+			// the unlocked lock opens the theme's last stage
+			Run(3f);
+			StageButton(map, 10005).SendMessage("OnClick");
+			Assert.Equal(360, map.m_nEnterStage);
 		}
 
 		[Fact]

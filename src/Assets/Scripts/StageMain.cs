@@ -2749,7 +2749,7 @@ public class StageMain : MonoBehaviour
 				int unlockIndex = l + 1;
 				if (stageId == lockStageId && MyInfo.Instance.GetSaveUnLock(unlockIndex) == 1)
 				{
-					enterStage = 60 * unlockIndex;
+					enterStage = 60 * (unlockIndex + l / 4);
 					break;
 				}
 			}
