@@ -34,6 +34,5 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int width = 640;
-		public static int height = 960;
 	}
 }

@@ -93,10 +93,5 @@ namespace UnityEngine
 					mb.OnEnabledChanged();
 			}
 		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return m_Enabled && gameObject.activeInHierarchy; }
-		}
 	}
 }

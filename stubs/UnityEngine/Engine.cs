@@ -1,5 +1,5 @@
 // The engine loop of the stand-in: the host (the example or a test) calls Step once a frame.
-// It keeps the scene's objects, runs Start, Update, Invoke and coroutines in Unity's order,
+// It keeps the scene's objects, runs Start, Update and coroutines in Unity's order,
 // ends destroyed objects and performs a pending scene load.
 using System;
 using System.Collections;
@@ -12,17 +12,8 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		class Invocation
-		{
-			public MonoBehaviour owner;
-			public string method;
-			public float at;
-			public float repeat;
-		}
-
 		static readonly List<GameObject> s_Objects = new List<GameObject>();
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-		static readonly List<Invocation> s_Invokes = new List<Invocation>();
 		static readonly List<(Object obj, float at)> s_Destroys = new List<(Object, float)>();
 		static readonly List<string> s_Shown = new List<string>();
 		static string s_PendingScene;
@@ -101,7 +92,6 @@ namespace UnityEngine
 				if (mb.m_Started && Runs(mb))
 					mb.Message("Update");
 			}
-			RunInvokes();
 			RunCoroutines();
 			foreach (var d in s_Destroys.ToArray())
 			{
@@ -163,7 +153,6 @@ namespace UnityEngine
 			}
 			s_Objects.Clear();
 			s_Coroutines.Clear();
-			s_Invokes.Clear();
 			s_Destroys.Clear();
 			s_Shown.Clear();
 			s_PendingScene = null;
@@ -295,37 +284,6 @@ namespace UnityEngine
 			{
 				if (co.m_Owner == (object)owner && (which == null || which(co)))
 					Finish(co);
-			}
-		}
-
-		// ---- Invoke ----
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-		{
-			s_Invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time, repeat = repeat });
-		}
-
-		internal static void CancelInvokes(MonoBehaviour owner, string method)
-		{
-			s_Invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_Invokes.Exists(i => i.owner == (object)owner && i.method == method);
-		}
-
-		static void RunInvokes()
-		{
-			foreach (Invocation inv in s_Invokes.ToArray())
-			{
-				if (inv.at > Time.time + 1e-4f || !s_Invokes.Contains(inv))
-					continue;
-				if (inv.repeat > 0f)
-					inv.at += inv.repeat;
-				else
-					s_Invokes.Remove(inv);
-				if (!inv.owner.m_Destroyed)
-					inv.owner.CallMessage(inv.method, null);
 			}
 		}
 	}

@@ -7,8 +7,6 @@ namespace UnityEngine
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static int Abs(int a) { return a < 0 ? -a : a; }
-		public static float Abs(float a) { return a < 0 ? -a : a; }
 		public const float PI = (float)System.Math.PI;
 		public static float Sin(float f) { return (float)System.Math.Sin(f); }
 		public static float Cos(float f) { return (float)System.Math.Cos(f); }
@@ -34,11 +32,6 @@ namespace UnityEngine
 		public static float Range(float min, float max)
 		{
 			return min + (float)s_Random.NextDouble() * (max - min);
-		}
-
-		public static float value
-		{
-			get { return (float)s_Random.NextDouble(); }
 		}
 	}
 }

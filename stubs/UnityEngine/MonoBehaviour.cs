@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.MonoBehaviour: the message methods as Unity orders them, coroutines and Invoke.
+// Stand-in for UnityEngine.MonoBehaviour: the message methods as Unity orders them, and coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -145,7 +145,6 @@ namespace UnityEngine
 			if (m_Awoken)
 				Message("OnDestroy");
 			Engine.StopCoroutines(this, null);
-			Engine.CancelInvokes(this, null);
 		}
 
 		// ---- coroutines ----
@@ -185,40 +184,5 @@ namespace UnityEngine
 			Engine.StopCoroutines(this, c => c == routine);
 		}
 
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines(this, null);
-		}
-
-		// ---- Invoke ----
-		public void Invoke(string methodName, float time)
-		{
-			Engine.AddInvoke(this, methodName, time, -1f);
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Engine.AddInvoke(this, methodName, time, repeatRate);
-		}
-
-		public void CancelInvoke()
-		{
-			Engine.CancelInvokes(this, null);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			Engine.CancelInvokes(this, methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Engine.IsInvoking(this, methodName);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 }

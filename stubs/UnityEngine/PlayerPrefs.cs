@@ -42,11 +42,6 @@ namespace UnityEngine
 			File.WriteAllLines(FilePath, Values.Select(p => p.Key + "\t" + p.Value));
 		}
 
-		public static bool HasKey(string key)
-		{
-			return Values.ContainsKey(key);
-		}
-
 		public static int GetInt(string key)
 		{
 			return GetInt(key, 0);
@@ -58,16 +53,6 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value)
-		{
-			Set(key, value.ToString(CultureInfo.InvariantCulture));
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			return Values.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-		}
-
-		public static void SetFloat(string key, float value)
 		{
 			Set(key, value.ToString(CultureInfo.InvariantCulture));
 		}

@@ -13,11 +13,6 @@ public abstract class UITweener : MonoBehaviour
 
 	float mFactor;
 
-	public float tweenFactor
-	{
-		get { return mFactor; }
-	}
-
 	void Update()
 	{
 		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
