@@ -29,8 +29,6 @@ namespace UnityEngine
 			get { return m_GameObject.transform; }
 		}
 
-		public string tag { get; set; } = "Untagged";
-
 		public T GetComponent<T>()
 		{
 			return m_GameObject.GetComponent<T>();

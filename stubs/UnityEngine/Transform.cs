@@ -29,11 +29,6 @@ namespace UnityEngine
 			get { return m_Parent == null ? this : m_Parent.root; }
 		}
 
-		public void SetParent(Transform p)
-		{
-			SetParent(p, true);
-		}
-
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == m_Parent)
