@@ -289,7 +289,7 @@ static class Program
 		if (square.IsGlassType())
 			return "#";
 		if (square.IsPlatetype())
-			return square.type == SquareType.plateX2 || square.type == SquareType.emptyplateX2 || square.type.ToString().StartsWith("plateX2") || square.type == SquareType.emptyplateX2_dropfinish || square.type == SquareType.item_blockplate2 ? "=" : "_";
+			return square.type.ToString().Contains("plateX2") || square.type == SquareType.item_blockplate2 ? "=" : "_";
 		if (square.type.ToString().EndsWith("dropstart") || square.type == SquareType.drop_start)
 			return "^";
 		if (square.type.ToString().EndsWith("dropfinish") || square.type == SquareType.drop_finish)

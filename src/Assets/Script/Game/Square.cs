@@ -193,10 +193,7 @@ public class Square
 
 		GameObject obj = AddBlock("Boss");
 		obj.name = "Boss" + nBoss;
-		obj.GetComponent<BossAni>();
-		AddLabel(obj, "ZombieHP");
-		for (int i = 0; i < 3; i++)
-			AddLabel(obj, "Damage-" + i);
+		AddLifeLabels(obj);
 	}
 
 	// 큰 보스는 2x2 칸: 첫 칸에만 오브젝트가 있다
@@ -208,17 +205,19 @@ public class Square
 		string name = Loader.StageResourcesLoader.Instance.GetBigBossResourceName(MyInfo.Instance.m_nStage, "BigBoss-{0}{1}", "BigBoss-1A");
 		GameObject obj = AddBlock(name);
 		obj.name = "BigBoss";
-		obj.GetComponent<BossAni>();
-		AddLabel(obj, "ZombieHP");
-		for (int i = 0; i < 3; i++)
-			AddLabel(obj, "Damage-" + i);
+		AddLifeLabels(obj);
 	}
 
-	static void AddLabel(GameObject parent, string name)
+	// 보스의 애니와 생명 막대 (ZombieHP), 피해 숫자 (Damage-0~2)
+	static void AddLifeLabels(GameObject boss)
 	{
-		GameObject obj = new GameObject(name);
-		obj.AddComponent<UILabel>();
-		obj.transform.parent = parent.transform;
+		boss.GetComponent<BossAni>();
+		foreach (string name in new string[] { "ZombieHP", "Damage-0", "Damage-1", "Damage-2" })
+		{
+			GameObject obj = new GameObject(name);
+			obj.AddComponent<UILabel>();
+			obj.transform.parent = boss.transform;
+		}
 	}
 
 	// 폭탄 장애물의 남은 턴
