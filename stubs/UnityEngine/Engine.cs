@@ -79,7 +79,8 @@ namespace UnityEngine
 			Frame++;
 			Time.Advance(deltaTime);
 			Input.BeginFrame();
-			foreach (MonoBehaviour mb in Behaviours())
+			List<MonoBehaviour> behaviours = Behaviours();
+			foreach (MonoBehaviour mb in behaviours)
 			{
 				if (!mb.m_Started && Runs(mb))
 				{
@@ -87,7 +88,8 @@ namespace UnityEngine
 					mb.Message("Start");
 				}
 			}
-			foreach (MonoBehaviour mb in Behaviours())
+			// what a Start added starts in the next frame
+			foreach (MonoBehaviour mb in behaviours)
 			{
 				if (mb.m_Started && Runs(mb))
 					mb.Message("Update");
