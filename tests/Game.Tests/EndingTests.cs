@@ -109,7 +109,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void GuidesOfStagesTwoAndFiveGoOnWithTheirClicks()
+		public void GuidesOfStagesTwoFiveAndSixGoOnWithTheirClicks()
 		{
 			StartStage(2, 7);
 			Run(1f);
@@ -145,6 +145,16 @@ namespace Game.Tests
 			Run(Frame);
 			Escape();
 			Assert.True(Open("OptionInGamePopup"));
+
+			StartStage(6, 5);
+			Run(1f);
+			Assert.True(Open("Tutorial (TimeMission)-1(Clone)"));
+			Game.SendMessage("OnTuto71End");
+			Run(Frame);
+			Click("Fx-Circle-2");
+			Click("Fx-Circle-3");
+			Click("Fx-Circle-4");
+			Assert.DoesNotContain(Popups(), t => t.name.StartsWith("Tutorial"));
 		}
 	}
 }

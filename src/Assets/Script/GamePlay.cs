@@ -433,6 +433,13 @@ public partial class GamePlay : MonoBehaviour {
 				ShowTuto6(1);
 			}
 		}
+		else if(nowStage == 5)
+		{
+			if(null == m_MissionTutoObj)
+			{
+				ShowTuto7(1);
+			}
+		}
 	}
 	
 	void Start()
