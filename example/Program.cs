@@ -57,6 +57,8 @@ static class Program
 			Console.Error.WriteLine("usage: SCENE [ACTION ...]");
 			return 2;
 		}
+		// the layers the game's popups open under: the scenes' Popup, and HUD for the world map's daily bonus
+		Engine.PopupLayers.UnionWith(new[] { "Popup", "HUD" });
 		SceneManager.sceneLoaded += (s, mode) =>
 		{
 			Console.WriteLine("[{0:F2} s] scene {1} loaded", s_Clock, s.name);
@@ -338,8 +340,8 @@ static class Program
 					Console.WriteLine("{0}: {1}", go.name, label.text);
 			}
 		}
-		// the popups, and the world map's daily bonus, which opens under "HUD"
-		foreach (string layer in new[] { "Popup", "HUD" })
+		// the popups, and the world map's daily bonus
+		foreach (string layer in Engine.PopupLayers)
 		{
 			GameObject popup = Engine.Objects.FirstOrDefault(o => o.name == layer && o.activeInHierarchy);
 			if (popup != null && popup.transform.childCount > 0)

@@ -57,14 +57,49 @@ namespace UnityEngine
 			s_Objects.Add(go);
 		}
 
+		// the host names the layers that popups open under; see OpenedPopup
+		public static readonly HashSet<string> PopupLayers = new HashSet<string>();
+		static readonly List<GameObject> s_Clones = new List<GameObject>();
+		static int s_ClonesFrame;
+		static bool s_SceneStarting;
+
+		internal static void Instantiated(GameObject clone)
+		{
+			if (s_ClonesFrame != Frame)
+				s_Clones.Clear();
+			s_ClonesFrame = Frame;
+			s_Clones.Add(clone);
+		}
+
+		// the popup the code has just opened: the newest prefab clone of this frame, alive and placed under a popup
+		// layer; none while a scene starts (its load and first frame), when the scripts look up the scene's own objects
+		internal static Transform OpenedPopup()
+		{
+			if (s_ClonesFrame != Frame || s_SceneStarting)
+				return null;
+			GameObject popup = s_Clones.LastOrDefault(c => !c.m_Destroyed && c.transform.parent != null && PopupLayers.Contains(c.transform.parent.name));
+			return popup?.transform;
+		}
+
 		internal static GameObject FindActive(string name)
 		{
 			foreach (GameObject go in s_Objects)
 			{
-				if (!go.m_Destroyed && go.name == name && go.activeInHierarchy)
+				if (!go.m_Destroyed && go.name == name && go.activeInHierarchy && !(go.m_IsPlaceholder && Closing(go.transform)))
 					return go;
 			}
 			return null;
+		}
+
+		// a placeholder in a popup that the code has closed this frame is no longer found: it closed with its popup
+		static bool Closing(Transform t)
+		{
+			for (; t != null; t = t.parent)
+			{
+				if (s_Destroys.Exists(d => d.obj == t.gameObject && d.at <= Time.time + 1e-4f))
+					return true;
+			}
+			return false;
 		}
 
 		internal static void ReportException(Exception e)
@@ -103,6 +138,7 @@ namespace UnityEngine
 					DestroyNow(d.obj);
 				}
 			}
+			s_SceneStarting = false;
 			if (s_PendingScene != null)
 			{
 				string scene = s_PendingScene;
@@ -142,6 +178,7 @@ namespace UnityEngine
 					DestroyNow(go);
 			}
 			s_Destroys.RemoveAll(d => d.obj.m_Destroyed);
+			s_SceneStarting = true;
 			SceneManager.Activate(name);
 		}
 
@@ -158,8 +195,10 @@ namespace UnityEngine
 			s_Destroys.Clear();
 			s_Shown.Clear();
 			s_PendingScene = null;
+			s_Clones.Clear();
 			Errors.Clear();
 			Frame = 0;
+			s_SceneStarting = false;
 			Time.Reset();
 			Input.Reset();
 			Application.isQuitting = false;

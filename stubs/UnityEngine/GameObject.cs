@@ -255,7 +255,7 @@ namespace UnityEngine
 			string[] parts = name.TrimStart('/').Split('/');
 			GameObject found = Engine.FindActive(parts[0]);
 			if (found == null)
-				found = Placeholder(parts[0], null);
+				found = Placeholder(parts[0], Engine.OpenedPopup());
 			for (int i = 1; i < parts.Length; i++)
 				found = found.transform.Find(parts[i]).gameObject;
 			return found;

@@ -103,6 +103,8 @@ namespace UnityEngine
 			clone.transform.localScale = original.transform.localScale;
 			clone.transform.localRotation = original.transform.localRotation;
 			Engine.Register(clone);
+			if (original.IsAsset)
+				Engine.Instantiated(clone);
 			clone.Activate();
 			return clone;
 		}

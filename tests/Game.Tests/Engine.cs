@@ -14,6 +14,7 @@ namespace Game.Tests
 		protected EngineTest()
 		{
 			Engine.Reset();
+			Engine.PopupLayers.UnionWith(new[] { "Popup", "HUD" });
 			PlayerPrefs.DeleteAll();
 		}
 

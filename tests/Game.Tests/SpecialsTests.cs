@@ -142,6 +142,16 @@ namespace Game.Tests
 		public void SwapBoosterExchangesTwoItemsAnywhereAndCrossAndBombBoostersClearTheirReach()
 		{
 			StartStage(6, 1);
+			foreach (string booster in new[] { "OnItem4", "OnItem2" })
+			{
+				Game.SendMessage(booster);
+				GameObject close = GameObject.Find("Btn (BoosterChoiceClose)");
+				Assert.True(close.GetComponent<Collider>().enabled);
+				close.SendMessage("OnClick");
+				Run(1f);
+			}
+			Assert.DoesNotContain(Popups(), t => t.name == "Booster Choice(Clone)");
+
 			PlainBoard();
 			Item red = Map.Instance.GetSquare(4, 0).item, purple = Map.Instance.GetSquare(4, 4).item;
 			Game.SendMessage("OnItem2");

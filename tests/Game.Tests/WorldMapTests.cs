@@ -172,6 +172,7 @@ namespace Game.Tests
 			Assert.Contains("Unlock Stage (NeedFlowers)(Clone)", Popups());
 			Assert.Equal(0, MyInfo.Instance.GetSaveUnLock(1));
 			Assert.Equal(10001, MyInfo.Instance.SaveStage);
+			Click("Button (NotEnoughEgg)");
 
 			MyInfo.Instance.SaveJewel = 80;
 			StageButton(map, 10001).SendMessage("OnClick");
