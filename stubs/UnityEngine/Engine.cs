@@ -59,15 +59,12 @@ namespace UnityEngine
 
 		// the host names the layers that popups open under; see OpenedPopup
 		public static readonly HashSet<string> PopupLayers = new HashSet<string>();
+		// the prefab clones made this frame
 		static readonly List<GameObject> s_Clones = new List<GameObject>();
-		static int s_ClonesFrame;
 		static bool s_SceneStarting;
 
 		internal static void Instantiated(GameObject clone)
 		{
-			if (s_ClonesFrame != Frame)
-				s_Clones.Clear();
-			s_ClonesFrame = Frame;
 			s_Clones.Add(clone);
 		}
 
@@ -75,7 +72,7 @@ namespace UnityEngine
 		// layer; none while a scene starts (its load and first frame), when the scripts look up the scene's own objects
 		internal static Transform OpenedPopup()
 		{
-			if (s_ClonesFrame != Frame || s_SceneStarting)
+			if (s_SceneStarting)
 				return null;
 			GameObject popup = s_Clones.LastOrDefault(c => !c.m_Destroyed && c.transform.parent != null && PopupLayers.Contains(c.transform.parent.name));
 			return popup?.transform;
@@ -96,7 +93,7 @@ namespace UnityEngine
 		{
 			for (; t != null; t = t.parent)
 			{
-				if (s_Destroys.Exists(d => d.obj == t.gameObject && d.at <= Time.time + 1e-4f))
+				if (s_Destroys.Exists(d => d.obj == t.gameObject && Due(d)))
 					return true;
 			}
 			return false;
@@ -112,6 +109,7 @@ namespace UnityEngine
 		public static void Step(float deltaTime)
 		{
 			Frame++;
+			s_Clones.Clear();
 			Time.Advance(deltaTime);
 			Input.BeginFrame();
 			List<MonoBehaviour> behaviours = Behaviours();
@@ -132,7 +130,7 @@ namespace UnityEngine
 			RunCoroutines();
 			foreach (var d in s_Destroys.ToArray())
 			{
-				if (d.at <= Time.time + 1e-4f)
+				if (Due(d))
 				{
 					s_Destroys.Remove(d);
 					DestroyNow(d.obj);
@@ -207,6 +205,12 @@ namespace UnityEngine
 		}
 
 		// ---- destruction ----
+		// a destroy whose time has come: it happens at the end of this frame
+		static bool Due((Object obj, float at) d)
+		{
+			return d.at <= Time.time + 1e-4f;
+		}
+
 		internal static void ScheduleDestroy(Object obj, float t)
 		{
 			s_Destroys.Add((obj, Time.time + t));
