@@ -92,6 +92,14 @@ namespace Game.Tests
 			Assert.Equal(StageButton(map, 4).transform.localPosition, map.m_Navi.transform.localPosition);
 			Assert.Equal("250", Part(map, "jewelLabel").GetComponent<UILabel>().text);
 			Assert.Contains("AdsReward(Clone)", Popups());
+
+			// the keys that clear, reset or skip stages are the editor's, not the player's
+			Input.ReleaseKey(KeyCode.A);
+			Input.ReleaseKey(KeyCode.H);
+			Input.ReleaseKey(KeyCode.Backspace);
+			Run(Frame);
+			Assert.Equal(4, MyInfo.Instance.SaveStage);
+			Assert.Equal(0, MyInfo.Instance.m_nArea);
 		}
 
 		[Fact]

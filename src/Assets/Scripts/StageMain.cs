@@ -1142,6 +1142,7 @@ public class StageMain : MonoBehaviour
 			}
 		}
 		
+#if UNITY_EDITOR
 		if(Input.GetKeyUp(KeyCode.Backspace))
 		{
 			UnityEngine.PlayerPrefs.DeleteKey("SAVE_DAILY_REWARD_YEAR");
@@ -1165,6 +1166,7 @@ public class StageMain : MonoBehaviour
 		{
 			this.CheatH();
 		}
+#endif
 		UpdateMapTheme();
 	}
 
