@@ -2431,7 +2431,7 @@ public class StageMain : MonoBehaviour
 		{
 			int lockIndex = m_nNowStage - 10001;
 			int areaOffset = lockIndex / 4 * 60;
-			currentStage = lockIndex * 60 + areaOffset;
+			currentStage = 60 * (lockIndex + 1) + 1 + areaOffset;
 		}
 		int nArea = MyInfo.Instance.m_nArea;
 		int firstStage = nArea * 300 + 1;
@@ -2471,8 +2471,9 @@ public class StageMain : MonoBehaviour
 					int lockStageId = 10001 + i;
 					lockStageObj = GameObject.Find(string.Format("Stage-{0}", lockStageId));
 					nextStageObj = GameObject.Find(string.Format("Stage-{0}", nextStage));
-					clearName = string.Format("Clear-{0}", nextStage - 1);
-					lockClearObj = GameObject.Find(string.Format("Clear-{0}", lockStageId));
+					string clearFormat = MyInfo.Instance.m_nArea == 0 ? "Clear-{0}" : "Clear" + (MyInfo.Instance.m_nArea + 1) + "-{0}";
+					clearName = string.Format(clearFormat, nextStage - 1 - 300 * MyInfo.Instance.m_nArea);
+					lockClearObj = GameObject.Find(string.Format(clearFormat, 10001 + i % 4));
 					roadObj = GameObject.Find(string.Format("Sprite (Road)-{0}", lockStageId));
 					roadDisabledObj = GameObject.Find(string.Format("Sprite (Road) D-{0}", lockStageId));
 					lockStageObj.GetComponent<BoxCollider>().enabled = false;
