@@ -15,7 +15,9 @@ public class SoundEffect : MonoBehaviour
 	public static SoundEffect Instance {
 		get {
 			if (s_Instance == null)
-				s_Instance = GameObject.Find ("SoundEffect").GetComponent<SoundEffect> () ?? GameObject.Find ("SoundEffect").AddComponent<SoundEffect> ();
+				s_Instance = GameObject.Find ("SoundEffect").GetComponent<SoundEffect> ();
+			if (s_Instance == null)
+				s_Instance = GameObject.Find ("SoundEffect").AddComponent<SoundEffect> ();
 			return s_Instance;
 		}
 	}
