@@ -170,6 +170,7 @@ namespace UnityEngine
 		// ends every object not kept with DontDestroyOnLoad, then raises SceneManager.sceneLoaded
 		public static void LoadScene(string name)
 		{
+			SceneManager.Unload();
 			foreach (GameObject go in s_Objects.ToArray())
 			{
 				if (!go.m_Destroyed && go.transform.parent == null && !go.m_KeepOnLoad)

@@ -55,6 +55,11 @@ namespace UnityEngine
 			get { return m_Transform; }
 		}
 
+		public SceneManagement.Scene scene
+		{
+			get { return SceneManagement.SceneManager.GetActiveScene(); }
+		}
+
 		public GameObject gameObject
 		{
 			get { return this; }

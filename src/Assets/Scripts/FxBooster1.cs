@@ -4,6 +4,8 @@ public class FxBooster1 : MonoBehaviour
 {
 	void OnDestroy ()
 	{
+		if (!gameObject.scene.isLoaded)
+			return;
 		var obj = (GameObject)Instantiate (Resources.Load ("Prefabs/Fx/Booster/Fx-Booster (exchangewing)3"));
 		obj.transform.parent = transform.parent;
 		obj.transform.localPosition = transform.localPosition;

@@ -13,6 +13,8 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
+		// false while its objects end as another scene loads
+		public bool isLoaded { get; internal set; }
 	}
 
 	public static class SceneManager
@@ -34,13 +36,18 @@ namespace UnityEngine.SceneManagement
 
 		internal static void Activate(string name)
 		{
-			s_Active = new Scene { name = name };
+			s_Active = new Scene { name = name, isLoaded = true };
 			sceneLoaded?.Invoke(s_Active, LoadSceneMode.Single);
+		}
+
+		internal static void Unload()
+		{
+			s_Active.isLoaded = false;
 		}
 
 		internal static void Reset()
 		{
-			s_Active = new Scene { name = "" };
+			s_Active = new Scene { name = "", isLoaded = true };
 		}
 	}
 }
