@@ -41,6 +41,7 @@ public partial class GamePlay : MonoBehaviour {
 					onExit();
 			}
 		}
+#if UNITY_EDITOR
 		if(Input.GetKeyUp(KeyCode.Z))
 		{
 			SceneManager.LoadScene(MyInfo.Instance.mapscene);
@@ -57,6 +58,7 @@ public partial class GamePlay : MonoBehaviour {
 			isOption = false;
             Time.timeScale=1;
 		}
+#endif
 		if(Input.GetKeyUp(KeyCode.L))
 		{
 			ReviewPopup.Show(GameObject.Find("Popup"));
@@ -117,6 +119,7 @@ public partial class GamePlay : MonoBehaviour {
 				UpdateMissionCount();
 			if(!isBlockedInput)
 			{	
+#if UNITY_EDITOR
 				if (Input.GetKeyUp(KeyCode.A))
 				{
 					MakeBossAttack(1);											
@@ -169,6 +172,7 @@ public partial class GamePlay : MonoBehaviour {
 					MakeSpecialItem(selectedItem, _specialtype);
 					InitSel ();
 				}
+#endif
 				if (IsItem1Use && selectedItem != null && selectedItem.isNotChangeitem4() == false)
 				{
 					Destroy(m_ItemChoice);

@@ -222,6 +222,10 @@ namespace Game.Tests
 		public void EscapePausesAndTheExitPopupResumesRestartsClosesAndLeaves()
 		{
 			StartStage(7, 3);
+			// the keys that skip a stage or make specials are the editor's, not the player's
+			Input.ReleaseKey(KeyCode.Z);
+			Run(Frame * 2);
+			Assert.Equal(6, MyInfo.Instance.m_nStage);
 			HintSwap();
 			Input.ReleaseKey(KeyCode.Escape);
 			Run(Frame * 2);
