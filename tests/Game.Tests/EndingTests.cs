@@ -59,6 +59,39 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WithoutAFirstMissionBoxesAndPlatesCountOnTheLabelsShown()
+		{
+			StageIndexData.Attribute row = DataManager.instance.stageIndexdata.list[7];
+			int type = row.mission1Type;
+			row.mission1Type = 0;
+			GamePlay.isTesting = true;
+			try
+			{
+				// stage 8 with no first mission: boxes and a score, boxes and plates, both and a score, plates and a score
+				foreach (var (score, box, plate, label, left) in new[] { (4000, 6, 0, "BlockNumber_1_1", "2"),
+					(0, 6, 14, "BlockNumber_2_2", "10"), (4000, 6, 14, "BlockNumber_3_1", "2"), (4000, 0, 14, "BlockNumber_1_1", "10") })
+				{
+					LevelData.LoadDataFromLocal(7);
+					LevelData.requestMissions.Add(new Mission(plate, MissionType.MBlock_));
+					MyInfo.Instance.m_nMissionScore = score;
+					MyInfo.Instance.m_nMissionBlockCnt_box = box;
+					MyInfo.Instance.m_nMissionBlockCnt_plate = plate;
+					StartStage(8, 3);
+					Game.missionManager.GetMission(MissionType.MBox_).amount = 4;
+					Game.missionManager.GetMission(MissionType.MBlock_).amount = 4;
+					Game.missionManager.GetMission(MissionType.Score).amount = 5000;
+					Run(Frame);
+					Assert.Equal(left, GameObject.Find(label).GetComponent<UILabel>().text);
+				}
+			}
+			finally
+			{
+				row.mission1Type = type;
+				GamePlay.isTesting = false;
+			}
+		}
+
+		[Fact]
 		public void RevivalBuysTenMovesElseOpensTheShopAndClosingItFailsToHome()
 		{
 			StartStage(7, 5);

@@ -36,11 +36,16 @@ public partial class GamePlay : MonoBehaviour {
 				}
 			} else {
 				if(MyInfo.Instance.m_nMissionBlockCnt_plate != 0) {
-					label1 = BlockNumber_2_1;
-					label2 = BlockNumber_2_2;
+					if(MyInfo.Instance.m_nMissionScore != 0) {
+						label2 = BlockNumber_3_1;
+						label3 = BlockNumber_3_3;
+					} else {
+						label2 = BlockNumber_2_1;
+						label3 = BlockNumber_2_2;
+					}
 
 				} else {
-					label1 = BlockNumber_1_1;
+					label2 = BlockNumber_1_1;
 
 				}
 			}
@@ -84,7 +89,7 @@ public partial class GamePlay : MonoBehaviour {
 				}
 			} else {
 				if(MyInfo.Instance.m_nMissionBlockCnt_plate != 0) {
-					label1 = BlockNumber_1_1;
+					label2 = BlockNumber_1_1;
 				}
 			}
 		}
@@ -156,7 +161,7 @@ public partial class GamePlay : MonoBehaviour {
 				Mission mScore = missionManager.GetMission(MissionType.Score);
 				int resultNum_Score = MyInfo.Instance.m_nMissionScore - mScore.amount;
 
-				if(resultNum_Score <= 0) {
+				if(resultNum_Score <= 0 && null != label3) {
 					if(null == m_MissionCheck3) {
 						m_MissionCheck3 = (GameObject)Instantiate(Resources.Load("Prefabs/Mission/Sprite (MissioinCheck)"));
 						m_MissionCheck3.transform.parent = label3.transform.parent;
@@ -378,7 +383,7 @@ public partial class GamePlay : MonoBehaviour {
 					if(MyInfo.Instance.m_nMissionScore != 0) {
 						Mission mScore = missionManager.GetMission(MissionType.Score);
 						int resultNum_Score = MyInfo.Instance.m_nMissionScore - mScore.amount;
-						if(resultNum_Score <= 0) {
+						if(resultNum_Score <= 0 && null != label3) {
 							if(null == m_MissionCheck3) {
 								m_MissionCheck3 = (GameObject)Instantiate(Resources.Load("Prefabs/Mission/Sprite (MissioinCheck)"));
 								m_MissionCheck3.transform.parent = label3.transform.parent;
