@@ -553,6 +553,7 @@ public partial class GamePlay : MonoBehaviour
             yield return new WaitForSeconds(2f);
 
             StartCoroutine(OnReLastBonusTime4(_IsEnd));
+            yield break;
         }
         else if (IsBonusTime1())
         {
@@ -586,6 +587,7 @@ public partial class GamePlay : MonoBehaviour
             }
 
             StartCoroutine(OnReLastBonusTime4(_IsEnd));
+            yield break;
         }
         else if (IsBonusTime3())
         {
@@ -598,6 +600,7 @@ public partial class GamePlay : MonoBehaviour
 
             yield return new WaitForSeconds(1.0f);
             StartCoroutine(OnReLastBonusTime4(_IsEnd));
+            yield break;
         }
         else if (IsBonusTime2())
         {
@@ -630,6 +633,7 @@ public partial class GamePlay : MonoBehaviour
             }
 
             StartCoroutine(OnReLastBonusTime4(_IsEnd));
+            yield break;
         }
 
         yield return new WaitForSeconds(1f);
