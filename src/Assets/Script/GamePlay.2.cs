@@ -652,6 +652,7 @@ public partial class GamePlay : MonoBehaviour
 		if (Itemobj.itemScript.staySquare.IsGlassType())
 		{
 			Map.Instance.LinkCheckCombine(rt, col, list, 0);
+			this.IsItemUse = false;
 			return;
 		}
 		this.RoundFx(Itemobj.itemScript.staySquare.row, Itemobj.itemScript.staySquare.col, (int)Itemobj.itemScript.staySquare.item.type, IsBig);
