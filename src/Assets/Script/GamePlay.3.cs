@@ -329,7 +329,7 @@ public partial class GamePlay : MonoBehaviour
         } else {
             eventTrigger4 = objMyCash.GetComponent<UIEventTrigger>();
         }
-        if (false == eventTrigger4.onClick.Exists(value => value == new EventDelegate(this, "OnMissionClose"))) {
+        if (false == eventTrigger4.onClick.Exists(value => value == new EventDelegate(this, "OnRubs"))) {
             eventTrigger4.onClick.Add(new EventDelegate(this, "OnRubs"));
         }
 
