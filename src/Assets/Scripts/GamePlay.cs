@@ -563,7 +563,7 @@ public partial class GamePlay : MonoBehaviour
         int nCheck = 0;
         if (m_nCheckBoss1AttackTurn == (m_nBoss1AttackTurn - 1) && m_nStartBoss1Row != -1)
         {
-            nCheck = 1;
+            nCheck |= 1;
             Square square1 = Map.Instance.GetSquare(m_nStartBoss1Row, m_nStartBoss1Col);
             square1.blockObjects[0].GetComponent<BossAni>().PlayAttackReadyAni();
             
@@ -572,14 +572,14 @@ public partial class GamePlay : MonoBehaviour
 
         if (m_nCheckBoss2AttackTurn == (m_nBoss2AttackTurn - 1) && m_nStartBoss2Row != -1)
         {
-            nCheck = 2;
+            nCheck |= 2;
             Square square2 = Map.Instance.GetSquare(m_nStartBoss2Row, m_nStartBoss2Col);
             square2.blockObjects[0].GetComponent<BossAni>().PlayAttackReadyAni();
         }
 
         if (m_nCheckBoss3AttackTurn == (m_nBoss3AttackTurn - 1) && m_nStartBoss3Row != -1)
         {
-            nCheck = 3;
+            nCheck |= 4;
             Square square3 = Map.Instance.GetSquare(m_nStartBoss3Row, m_nStartBoss3Col);
             square3.blockObjects[0].GetComponent<BossAni>().PlayAttackReadyAni();
         }
@@ -591,7 +591,7 @@ public partial class GamePlay : MonoBehaviour
         int nCheck = IsUpdateBossDamage();
         if (ani.name == "Boss1")
         {
-            if (nCheck != 1)
+            if ((nCheck & 1) == 0)
             {
                 if (nType == 1)
                 {
@@ -609,7 +609,7 @@ public partial class GamePlay : MonoBehaviour
         }
         else if (ani.name == "Boss2")
         {
-            if (nCheck != 2)
+            if ((nCheck & 2) == 0)
             {
                 if (nType == 1)
                 {
@@ -625,7 +625,7 @@ public partial class GamePlay : MonoBehaviour
                 }
             }
         }
-        else if (ani.name == "Boss3" && nCheck != 3)
+        else if (ani.name == "Boss3" && (nCheck & 4) == 0)
         {
             if (nType == 1)
             {
