@@ -824,15 +824,15 @@ public partial class GamePlay : MonoBehaviour
 
     private void OnRevival()
     {
-        int RevivalCount = PlayerPrefs.GetInt("GameRevivalCount", 0);
-        PlayerPrefs.SetInt("GameRevivalCount", RevivalCount + 1);
-
-        if(RevivalCount + 1 == 10)
-        {
-            GamecenterMgr.Instance.ReportAchievement("ACHIEVEMENT_ID_PLACEHOLDER", 100);
-        }
         if (MyInfo.Instance.SaveJewel >= 5)
         {
+            int RevivalCount = PlayerPrefs.GetInt("GameRevivalCount", 0);
+            PlayerPrefs.SetInt("GameRevivalCount", RevivalCount + 1);
+
+            if(RevivalCount + 1 == 10)
+            {
+                GamecenterMgr.Instance.ReportAchievement("ACHIEVEMENT_ID_PLACEHOLDER", 100);
+            }
             MyInfo.Instance.SaveJewel -= 5;
             MyInfo.Instance.curGameRevivalCount++;
             ReStartLevel(string.Empty);
