@@ -497,7 +497,7 @@ public partial class GamePlay : MonoBehaviour
             {
                 return false;
             }
-            if (nCol < 4 && nCol > 6)
+            if (nCol < 4 || nCol > 6)
             {
                 return false;
             }
@@ -534,7 +534,7 @@ public partial class GamePlay : MonoBehaviour
                 return false;
             }
 
-            if (nCol < 1 && nCol > 5)
+            if (nCol < 1 || nCol > 5)
             {
                 return false;
             }
