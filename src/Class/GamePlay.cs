@@ -1266,6 +1266,7 @@ public partial class GamePlay : MonoBehaviour
         Square square = null;
         if (bAttackOn2 == true || nRow == -1 || nCol == -1)
         {
+            bossAttacklist.RemoveAll(square4List.Contains);
             square = Map.Instance.GetSquare(m_nBigBoss1Row, m_nBigBoss1Col);
             if (square != null)
             {
