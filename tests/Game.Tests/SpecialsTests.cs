@@ -83,6 +83,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LinesCrossingAtAnyItemMakeAnAreaAndAColumnOfFiveThroughARowLeavesNoneForTheNextLine()
+		{
+			StartStage(6, 1);
+			// a fall leaves row 2's columns 1 to 4 (the last one red already), whose last item starts a column of three
+			PlainBoard();
+			foreach (int col in new[] { 1, 2, 3 })
+				Put(2, col, ItemType.red);
+			Put(3, 4, ItemType.red);
+			Put(4, 4, ItemType.red);
+			Map.Instance.CheckCombine();
+			Settle();
+			Assert.Single(Items(s => Game.IsSpecialImgType(s.item.defaultImage) == 3));
+
+			// green makes column 3's rows 2 to 6 through row 4's columns 3 to 5, red then column 2's rows 3 to 5
+			PlainBoard();
+			foreach (int row in new[] { 2, 3, 5, 6 })
+				Put(row, 3, ItemType.green);
+			foreach (int col in new[] { 3, 4, 5 })
+				Put(4, col, ItemType.green);
+			foreach (int row in new[] { 3, 4, 5 })
+				Put(row, 2, ItemType.red);
+			Assert.DoesNotContain(Map.Instance.IsCheckCombineforGenItem(), c => c.specialtype == 3);
+			Put(4, 2, ItemType.green);
+			Put(4, 3, ItemType.red);
+			Swap(4, 2, 1, 0);
+			Assert.Empty(Items(s => Game.IsSpecialImgType(s.item.defaultImage) == 3));
+		}
+
+		[Fact]
 		public void UnicornTurnsTheColourOfALineOrAreaIntoThatSpecialAndTwoUnicornsClearTheBoard()
 		{
 			StartStage(6, 1);

@@ -189,6 +189,7 @@ public partial class Map : MonoBehaviour
                                         || combines[j].items[1].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[1].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col
                                         || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
                                         || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
+                                        || combines[j].items.Exists(subCombines.Contains)
                                         || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
                                     {
                                         combines[j].isCloss = false;
@@ -239,6 +240,7 @@ public partial class Map : MonoBehaviour
                             if (5 <= subCombines.Count)
                             {
                                 combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
+                                IsCrossIng = false;
                             }
                             else if (IsCrossIng)
                             {
@@ -282,6 +284,7 @@ public partial class Map : MonoBehaviour
                                             || combines[j].items[1].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[1].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col
                                             || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
                                             || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
+                                            || combines[j].items.Exists(subCombines.Contains)
                                             || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
                                         {
                                             combines[j].isCloss = false;
@@ -331,7 +334,7 @@ public partial class Map : MonoBehaviour
                                 if (5 <= subCombines.Count)
                                 {
                                     combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
-
+                                    IsCrossIng = false;
                                 }
                                 else if (IsCrossIng)
                                 {
@@ -554,6 +557,7 @@ public partial class Map : MonoBehaviour
                                         || combines[j].items[1].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[1].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col
                                         || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
                                         || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
+                                        || combines[j].items.Exists(subCombines.Contains)
                                         || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
                                     {
                                         combines[j].isCloss = false;
@@ -604,6 +608,7 @@ public partial class Map : MonoBehaviour
                             if (5 <= subCombines.Count)
                             {
                                 combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
+                                IsCrossIng = false;
                             }
                             else if (IsCrossIng)
                             {
@@ -647,6 +652,7 @@ public partial class Map : MonoBehaviour
                                             || combines[j].items[1].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[1].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col
                                             || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
                                             || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
+                                            || combines[j].items.Exists(subCombines.Contains)
                                             || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
                                         {
                                             combines[j].isCloss = false;
@@ -696,7 +702,7 @@ public partial class Map : MonoBehaviour
                                 if (5 <= subCombines.Count)
                                 {
                                     combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
-
+                                    IsCrossIng = false;
                                 }
                                 else if (IsCrossIng)
                                 {
