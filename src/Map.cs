@@ -1148,6 +1148,7 @@ public partial class Map : MonoBehaviour
 
                 if (IsItemAbove)
                 {
+                    IsItemAbove = false;
                     continue;
                 }
 
