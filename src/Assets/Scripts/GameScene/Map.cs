@@ -111,7 +111,7 @@ public partial class Map : MonoBehaviour
 						}
 						else 
 						{
-							if ((square3.item == null || square3.IsGlassType()) && ((square1.item == null || square1.IsGlassType()) && (square2.item == null || square2.IsGlassType())))
+							if ((square3.item == null || square3.IsGlassType()) && ((square1 == null || square1.item == null || square1.IsGlassType()) && (square2 == null || square2.item == null || square2.IsGlassType())))
 							{
 								continue;
 							}
