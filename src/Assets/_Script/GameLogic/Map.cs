@@ -18,7 +18,7 @@ public partial class Map : MonoBehaviour
 		List<ItemType> remainTypes = new List<ItemType> ();
 		for (int i = 0; i < Enum.GetNames(typeof(ItemType)).Length; ++i) {
 			bool bGen = true;
-			if (col > 1) {
+			if (col > 0) {
 				Square left = GetSquare (row, col - 1);
 				if (left.CanMoveItemOut ()) {
 					if (left.item.type == (ItemType)i) {
@@ -34,7 +34,7 @@ public partial class Map : MonoBehaviour
 					}
 				}
 			}
-			if (row > 1) {
+			if (row > 0) {
 				Square up = GetSquare (row - 1, col);
 				if (up.CanMoveItemOut ()) {
 					if (up.item.type == (ItemType)i) {
@@ -85,7 +85,7 @@ public partial class Map : MonoBehaviour
 			else
 				nIndex = UnityEngine.Random.Range (0, remainTypes.Count - 24 - addcnt);
 
-			type = (ItemType)nIndex;
+			type = remainTypes [nIndex];
 		}
 		
 		Item item = null;
@@ -172,7 +172,7 @@ public partial class Map : MonoBehaviour
 		List<ItemType> remainTypes = new List<ItemType> ();
 		for (int i = 0; i < Enum.GetNames(typeof(ItemType)).Length; ++i) {
 			bool bGen = true;
-			if (col > 1) {
+			if (col > 0) {
 				Square left = GetSquare (row, col - 1);
 				if (left.CanMoveItemOut ()) {
 					if (left.item.type == (ItemType)i) {
@@ -188,7 +188,7 @@ public partial class Map : MonoBehaviour
 					}
 				}
 			}
-			if (row > 1) {
+			if (row > 0) {
 				Square up = GetSquare (row - 1, col);
 				if (up.CanMoveItemOut ()) {
 					if (up.item.type == (ItemType)i) {
