@@ -612,7 +612,7 @@ public partial class Map : MonoBehaviour
 		{
 			for (int i = 0; i < nMaxCnt; ++i) {
 				bool bGen = true;
-				if (col > 1) {
+				if (col > 0) {
 					bool bGen1 = true;
 					Square left = GetSquare (row, col - 1);
 					if (left.CanMoveItemOut ()) {
@@ -620,7 +620,7 @@ public partial class Map : MonoBehaviour
 							bGen1 = false;      
 						}
 					}
-					if(!bGen1 && col > 2)
+					if(!bGen1 && col > 1)
 					{
 						Square left1 = GetSquare (row, col - 2);
 						if (left1.CanMoveItemOut ()) {
