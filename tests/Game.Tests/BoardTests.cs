@@ -106,6 +106,13 @@ namespace Game.Tests
 			Assert.Empty(Map.Instance.IsCheckCombineforGenItem());
 			Assert.Equal(60, LevelData.limitAmount);
 			Assert.Equal(3000, MyInfo.Instance.m_nMissionScore);
+
+			// a map that places area specials: the first four in a row (row 1) still makes its line special
+			StartStage(13, 1);
+			new Item(ItemType.red, -1).Replace(Map.Instance.GetSquare(1, 1).item);
+			new Item(ItemType.red, -1).Replace(Map.Instance.GetSquare(1, 3).item);
+			Swap(2, 2, 0, -1);
+			Assert.Single(Map.Instance.squares, s => s.item != null && s.item.type == ItemType.red && Game.IsSpecialImgType(s.item.defaultImage) == 1);
 		}
 
 		[Fact]

@@ -158,6 +158,14 @@ namespace Game.Tests
 			// one each of the row line, the area and the unicorn, moved elsewhere
 			Assert.Equal(new[] { 1, 0, 1, 1 }, Enumerable.Range(1, 4).Select(n => Items(s => Game.IsSpecialImgType(s.item.defaultImage) == n).Length));
 			Assert.NotEmpty(Map.Instance.FindNextMove());
+			// the next four in a row still makes its own line special
+			PlainBoard();
+			Put(2, 1, ItemType.red);
+			Put(2, 2, ItemType.red);
+			Put(2, 4, ItemType.red);
+			Put(3, 3, ItemType.red);
+			Swap(3, 3, 0, -1);
+			Assert.Single(Items(s => s.item.type == ItemType.red && Game.IsSpecialImgType(s.item.defaultImage) == 1));
 
 			PlainBoard();
 			Game.m_nNoMoreMatchCheckCnt = 3;

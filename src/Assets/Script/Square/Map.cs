@@ -269,6 +269,7 @@ public partial class Map : MonoBehaviour
 			}
 		}
 
+		m_IsCorss = false;
 		//최초 자동 매칭
 		if (isnotTuto)
 			AutoMatchingSyetem (true);
@@ -352,6 +353,7 @@ public partial class Map : MonoBehaviour
 			specialSquarelist.Add (ransqure);
 		}
 		GamePlay.Instance.m_nSpecialItems.Clear ();
+		m_IsCorss = false;
 
 		for (int row = 0; row < maxRow; row ++) {
 			for (int col = 0; col < maxCol; col ++) {
