@@ -6,7 +6,7 @@ public class Combine
 	public List<Item> items = new List<Item>();
 	public int specialtype;		// Item.TYPE_SPECIAL: 이 조합이 만드는 스페셜
 	public int specialcolor;	// 스페셜의 색 (ItemType 0~5)
-	public bool isCloss;		// 가로 조합: 세로 조합과 겹치면 크로스가 된다
+	public bool isCross;		// 가로 조합: 세로 조합과 겹치면 크로스가 된다
 
 	public void AddItems(List<Item> list)
 	{
@@ -57,7 +57,7 @@ public class Combine
 			}
 			else if (square.item == null && square.CanDropItemOut())
 			{
-				square.ishitfower = true;
+				square.ishitflower = true;
 				square.RemoveBlock();
 			}
 			else if (square.item != null && square.item.type == ItemType.block)

@@ -26,7 +26,7 @@ public partial class Map : MonoBehaviour
        
         for (int i = 0; i < Enum.GetNames(typeof(ItemType)).Length; i++)
         {
-            bool isClossCombine = false;
+            bool isCrossCombine = false;
 
             for (int row = 0; row < maxRow; row++)
             {
@@ -39,7 +39,7 @@ public partial class Map : MonoBehaviour
                     {
                         if (3 <= subCombines.Count)
                         {
-                            isClossCombine = true;
+                            isCrossCombine = true;
 
                             if (null != subCombines[0].itemObject)
                             {
@@ -75,12 +75,12 @@ public partial class Map : MonoBehaviour
 
                             Combine combine = new Combine();
                             combine.AddItems(subCombines);
-                            combine.isCloss = isClossCombine;
+                            combine.isCross = isCrossCombine;
 
                             if (5 <= subCombines.Count)
                             {
                                 combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
-                                combine.isCloss = false;
+                                combine.isCross = false;
                             }
                             else if (subCombines.Count == 4)
                             {
@@ -107,7 +107,7 @@ public partial class Map : MonoBehaviour
                         {
                             if (3 <= subCombines.Count)
                             {
-                                isClossCombine = true;
+                                isCrossCombine = true;
 
                                 if (null != subCombines[0].itemObject)
                                 {
@@ -142,12 +142,12 @@ public partial class Map : MonoBehaviour
 
                                 Combine combine = new Combine();
                                 combine.AddItems(subCombines);
-                                combine.isCloss = isClossCombine;
+                                combine.isCross = isCrossCombine;
 
                                 if (5 <= subCombines.Count)
                                 {
                                     combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
-                                    combine.isCloss = false;
+                                    combine.isCross = false;
                                 }
                                 else if (4 == subCombines.Count)
                                 {
@@ -179,7 +179,7 @@ public partial class Map : MonoBehaviour
                         {
                             for (int j = 0; j < combines.Count; j++)
                             {
-                                if (combines[j].isCloss)
+                                if (combines[j].isCross)
                                 {
                                     if (combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
                                         || combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
@@ -192,7 +192,7 @@ public partial class Map : MonoBehaviour
                                         || combines[j].items.Exists(subCombines.Contains)
                                         || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
                                     {
-                                        combines[j].isCloss = false;
+                                        combines[j].isCross = false;
                                         combines[j].specialtype = 0;
                                         IsCrossIng = true;
                                         break;
@@ -274,7 +274,7 @@ public partial class Map : MonoBehaviour
                             {
                                 for (int j = 0; j < combines.Count; j++)
                                 {
-                                    if (combines[j].isCloss)
+                                    if (combines[j].isCross)
                                     {
                                         if (combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
                                             || combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
@@ -287,7 +287,7 @@ public partial class Map : MonoBehaviour
                                             || combines[j].items.Exists(subCombines.Contains)
                                             || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
                                         {
-                                            combines[j].isCloss = false;
+                                            combines[j].isCross = false;
                                             combines[j].specialtype = 0;
                                             IsCrossIng = true;
                                             break;
@@ -393,7 +393,7 @@ public partial class Map : MonoBehaviour
        
         for (int i = 0; i < Enum.GetNames(typeof(ItemType)).Length; i++)
         {
-            bool isClossCombine = false;
+            bool isCrossCombine = false;
 
             for (int row = 0; row < maxRow; row++)
             {
@@ -406,7 +406,7 @@ public partial class Map : MonoBehaviour
                     {
                         if (3 <= subCombines.Count)
                         {
-                            isClossCombine = true;
+                            isCrossCombine = true;
 
                             if (null != subCombines[0].itemObject)
                             {
@@ -442,12 +442,12 @@ public partial class Map : MonoBehaviour
 
                             Combine combine = new Combine();
                             combine.AddItems(subCombines);
-                            combine.isCloss = isClossCombine;
+                            combine.isCross = isCrossCombine;
 
                             if (5 <= subCombines.Count)
                             {
                                 combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
-                                combine.isCloss = false;
+                                combine.isCross = false;
                             }
                             else if (subCombines.Count == 4)
                             {
@@ -474,7 +474,7 @@ public partial class Map : MonoBehaviour
                         {
                             if (3 <= subCombines.Count)
                             {
-                                isClossCombine = true;
+                                isCrossCombine = true;
 
                                 if (null != subCombines[0].itemObject)
                                 {
@@ -509,12 +509,12 @@ public partial class Map : MonoBehaviour
 
                                 Combine combine = new Combine();
                                 combine.AddItems(subCombines);
-                                combine.isCloss = isClossCombine;
+                                combine.isCross = isCrossCombine;
 
                                 if (5 <= subCombines.Count)
                                 {
                                     combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
-                                    combine.isCloss = false;
+                                    combine.isCross = false;
                                 }
                                 else if (4 == subCombines.Count)
                                 {
@@ -547,7 +547,7 @@ public partial class Map : MonoBehaviour
                         {
                             for (int j = 0; j < combines.Count; j++)
                             {
-                                if (combines[j].isCloss)
+                                if (combines[j].isCross)
                                 {
                                     if (combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
                                         || combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
@@ -560,7 +560,7 @@ public partial class Map : MonoBehaviour
                                         || combines[j].items.Exists(subCombines.Contains)
                                         || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
                                     {
-                                        combines[j].isCloss = false;
+                                        combines[j].isCross = false;
                                         combines[j].specialtype = 0;
                                         IsCrossIng = true;
                                         break;
@@ -642,7 +642,7 @@ public partial class Map : MonoBehaviour
                             {
                                 for (int j = 0; j < combines.Count; j++)
                                 {
-                                    if (combines[j].isCloss)
+                                    if (combines[j].isCross)
                                     {
                                         if (combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
                                             || combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
@@ -655,7 +655,7 @@ public partial class Map : MonoBehaviour
                                             || combines[j].items.Exists(subCombines.Contains)
                                             || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
                                         {
-                                            combines[j].isCloss = false;
+                                            combines[j].isCross = false;
                                             combines[j].specialtype = 0;
                                             IsCrossIng = true;
                                             break;

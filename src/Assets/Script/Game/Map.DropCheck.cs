@@ -297,7 +297,7 @@ public partial class Map : MonoBehaviour
 				{
 					if(square.type == SquareType.block_flowerA || square.type == SquareType.block_flowerH)
 					{
-						if(!square.ishitfower)
+						if(!square.ishitflower)
 						{
 							if(square.m_nCheckCnt<3)
 							{
@@ -314,7 +314,7 @@ public partial class Map : MonoBehaviour
 						}
 						else
 						{
-							square.ishitfower = false;
+							square.ishitflower = false;
 						}
 					}
 				}

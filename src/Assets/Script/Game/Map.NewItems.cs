@@ -541,7 +541,7 @@ public partial class Map : MonoBehaviour
 		return nIndex;
 	}
 	
-	public Item GetItemPosion (Square square,int nCnt, int nCheck)
+	public Item GetItemPosition (Square square,int nCnt, int nCheck)
 	{
 		if (square.type == SquareType.Path) {
 			return null;

@@ -42,7 +42,7 @@ public partial class Map : MonoBehaviour
                     }
                     if (removeSquare[i].type == SquareType.block_flowerA || removeSquare[i].type == SquareType.block_flowerH)
                     {
-                        removeSquare[i].ishitfower = true;
+                        removeSquare[i].ishitflower = true;
                         removeSquare[i].RemoveBlock();
                     }
                 }
@@ -1007,7 +1007,7 @@ public partial class Map : MonoBehaviour
                 if (goBelow.CanMoveItemIn())
                 {
                     IsMake = true;
-                    GetItemPosion(goBelow, 1, nCheck).DropIn2(goBelow);
+                    GetItemPosition(goBelow, 1, nCheck).DropIn2(goBelow);
 
                     Square goEmpty = GetEmptySquare2(nCol, emptySquares[i].row - 1);
                     if (goEmpty != null)
@@ -1049,7 +1049,7 @@ public partial class Map : MonoBehaviour
 
                 if (goTop.CanMoveItemIn())
                 {
-                    GetItemPosion(goTop, 1, nCheck).DropIn2(goTop);
+                    GetItemPosition(goTop, 1, nCheck).DropIn2(goTop);
 
                     Square goEmpty = GetEmptySquare2(nCol, -1);
                     if (goEmpty != null)

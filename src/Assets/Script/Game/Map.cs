@@ -272,7 +272,7 @@ public partial class Map : MonoBehaviour
 		m_IsCorss = false;
 		//최초 자동 매칭
 		if (isnotTuto)
-			AutoMatchingSyetem (true);
+			AutoMatchingSystem (true);
 
 		//해당 드랍으로 최초 이벤트가 생길수도있기때문에 딜레이
 		yield return new WaitForSeconds (1);
@@ -314,7 +314,7 @@ public partial class Map : MonoBehaviour
 		//셔플시 스페셜 블럭 대체
 		yield return new WaitForSeconds (0.5f);
 
-		List<Square> onsqure = new List<Square> ();
+		List<Square> onsquare = new List<Square> ();
 		List<Square> tempsquare = new List<Square> ();
 		List<Square> specialSquarelist = new List<Square> ();
 		for (int row = 0; row < maxRow; row ++) {
@@ -326,15 +326,15 @@ public partial class Map : MonoBehaviour
 						if (s.item.type == ItemType.orange)
 							continue;
 
-					onsqure.Add (s);
+					onsquare.Add (s);
 				}
 
 			}
 		}
-		tempsquare = onsqure;
+		tempsquare = onsquare;
 		for (int i = 0; i < GamePlay.Instance.m_nSpecialItems.Count; i++) {
 			int ran = Random.Range(0, tempsquare.Count);
-			Square ransqure = tempsquare [ran];
+			Square ransquare = tempsquare [ran];
 			tempsquare.RemoveAt (ran);
 
 			if (GamePlay.Instance.m_nSpecialItems [i] >= 6 && GamePlay.Instance.m_nSpecialItems [i] <= 17) {
@@ -344,13 +344,13 @@ public partial class Map : MonoBehaviour
 			}
 			
 			Item item = new Item ((ItemType)GamePlay.Instance.m_nSpecialItems [i], -1);
-			item.SetPosition (new Vector3 (ransqure.PositionX, ransqure.PositionY, ransqure.PositionZ));
+			item.SetPosition (new Vector3 (ransquare.PositionX, ransquare.PositionY, ransquare.PositionZ));
 			TweenScale ts = item.itemObject.gameObject.GetComponent<TweenScale> ();
 			ts.enabled = false;
-			item.Replace (ransqure.item);
+			item.Replace (ransquare.item);
 
-			iTween.ScaleTo(ransqure.item.itemObject.gameObject, new Vector3(1, 1, 1), 1f);
-			specialSquarelist.Add (ransqure);
+			iTween.ScaleTo(ransquare.item.itemObject.gameObject, new Vector3(1, 1, 1), 1f);
+			specialSquarelist.Add (ransquare);
 		}
 		GamePlay.Instance.m_nSpecialItems.Clear ();
 		m_IsCorss = false;
@@ -380,7 +380,7 @@ public partial class Map : MonoBehaviour
 			}
 		}
 
-		AutoMatchingSyetem (false);
+		AutoMatchingSystem (false);
 		GamePlay.Instance.enableOption = true;
 
 		List<Item> itemList = FindNextMove ();
@@ -400,7 +400,7 @@ public partial class Map : MonoBehaviour
 		GamePlay.Instance.BlockInput(false);
 	}
 
-	private void AutoMatchingSyetem(bool isStart) {
+	private void AutoMatchingSystem(bool isStart) {
 		ableSquarelist1.Clear ();
 		ableSquarelist2.Clear ();
 		ableSquarelist3.Clear ();

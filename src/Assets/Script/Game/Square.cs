@@ -19,7 +19,7 @@ public class Square
 
 	public int shieldid;
 	public int shieldCounter;
-	public bool ishitfower;	// 이번 턴에 맞은 꽃은 자라지 않는다
+	public bool ishitflower;	// 이번 턴에 맞은 꽃은 자라지 않는다
 	public int m_nCheckCnt;	// 꽃이 자란 단계 (3 이면 핌)
 	public int position;	// GetNeighbors5 에서 가운데 칸에 대한 위치 (1~8)
 
@@ -664,7 +664,7 @@ public class Square
 	// 핀 꽃이 맞으면 보스를 공격하거나 (A) 보스를 치료한다 (H)
 	void HitFlower()
 	{
-		if (!ishitfower || m_nCheckCnt < 3)
+		if (!ishitflower || m_nCheckCnt < 3)
 			return;
 
 		m_nCheckCnt = 0;
