@@ -9,7 +9,7 @@ public partial class Map : MonoBehaviour
 	Square GetEmptySquare2(int nCol, int nRow=-1)
 	{
 		Square cell = null;
-		bool  IsEmpty = false;
+		bool  IsItemAbove = false;
 		if (nRow==-1) nRow = MyInfo.Instance.GetMaxRow(nCol);
 		for (int r = nRow - 1; r >= 0; --r)
 		{
@@ -21,12 +21,12 @@ public partial class Map : MonoBehaviour
 				for(int i = r+1; i<nRow-1; ++i){
 					Square CheckSquareCell = GetSquare(i, nCol);
 					if(CheckSquareCell.item != null){
-						IsEmpty = true;
+						IsItemAbove = true;
 						break;
 					}
 				}
 				
-				if(IsEmpty)
+				if(IsItemAbove)
 				{
 					continue;
 				}
@@ -256,7 +256,7 @@ public partial class Map : MonoBehaviour
 
 					}
 
-					firstran = true;
+					pickDropSide = true;
 					GamePlay.Instance.isnotOption = false;
 				}
 				else
@@ -572,10 +572,10 @@ public partial class Map : MonoBehaviour
 
 	IEnumerator CheckEmptyDrop(float fTime)
 	{
-		if(firstran)
+		if(pickDropSide)
 		{
-			ran = UnityEngine.Random.Range(0,2);
-			firstran = false;
+			dropSide = UnityEngine.Random.Range(0,2);
+			pickDropSide = false;
 		}
 		if(!m_IsDropIng)
 		{
@@ -589,9 +589,9 @@ public partial class Map : MonoBehaviour
 			
 			if(GamePlay.Instance.currentLevel == 225)
 			{
-				ran = 0;
+				dropSide = 0;
 			}
-			if(ran == 0)
+			if(dropSide == 0)
 			{
 				
 				if (!IsDropLeft && IsCheckEmptyDropRight())
@@ -743,7 +743,7 @@ public partial class Map : MonoBehaviour
 	
 	bool GetLeftCheckBlockRow(int _nCol)
 	{
-		bool _IsRightCheck=false;
+		bool _IsLeftCheck=false;
 		for (int row = maxRow - 1; row >= 0; --row)
 		{
 			Square _square = GetSquare(row, _nCol);
@@ -751,15 +751,15 @@ public partial class Map : MonoBehaviour
 			{
 				if(GetSquare(row, _nCol-1)!=null && GetSquare(row, _nCol-1).CanDropItemOut())
 				{
-					_IsRightCheck = true;
+					_IsLeftCheck = true;
 				}
 			}
-			else if(!_IsRightCheck)
+			else if(!_IsLeftCheck)
 			{
 				break;
 			}
 		}
-		return _IsRightCheck;
+		return _IsLeftCheck;
 	}
 
 	#endregion

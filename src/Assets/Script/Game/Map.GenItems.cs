@@ -357,17 +357,17 @@ public partial class Map : MonoBehaviour
 		}
 		else 
 		{
-			int iNadd = -1;
-			for(int subcol = row; subcol < MyInfo.Instance.GetMaxRow2(col); subcol++)
+			int iEndRow = -1;
+			for(int subrow = row; subrow < MyInfo.Instance.GetMaxRow2(col); subrow++)
 			{
-				if(GetSquare(subcol,col).type == 0)
+				if(GetSquare(subrow,col).type == 0)
 				{
-					iNadd = subcol;
+					iEndRow = subrow;
 					break;
 				}
 			}
 			
-			if(iNadd == -1)
+			if(iEndRow == -1)
 			{
 				if(GetSquare(MyInfo.Instance.GetMaxRow2(col),col).type == SquareType.item4typestart)
 				{
@@ -465,7 +465,7 @@ public partial class Map : MonoBehaviour
 				}
 			}else 
 			{
-				if(GetSquare(iNadd-1,col).type == SquareType.item4typestart)
+				if(GetSquare(iEndRow-1,col).type == SquareType.item4typestart)
 				{
 					for(int i=0; i<4; ++i)
 					{
@@ -496,7 +496,7 @@ public partial class Map : MonoBehaviour
 						}
 					}
 				}
-				else if(GetSquare(iNadd-1,col).IsItem3type())
+				else if(GetSquare(iEndRow-1,col).IsItem3type())
 				{
 					for(int i=3; i<6; ++i)
 					{
@@ -726,17 +726,17 @@ public partial class Map : MonoBehaviour
 		int row = square.row;
 		int col = square.col; 
 		List<ItemType> listType = new List<ItemType>();
-		int iNadd = -1;
-		for(int subcol = row; subcol < MyInfo.Instance.GetMaxRow2(col); subcol++)
+		int iEndRow = -1;
+		for(int subrow = row; subrow < MyInfo.Instance.GetMaxRow2(col); subrow++)
 		{
-			if(GetSquare(subcol,col).type == 0)
+			if(GetSquare(subrow,col).type == 0)
 			{
-				iNadd = subcol;
+				iEndRow = subrow;
 				break;
 			}
 		}
 		
-		if(iNadd == -1)
+		if(iEndRow == -1)
 		{
 			if(GetSquare(MyInfo.Instance.GetMaxRow2(col),col).type == SquareType.item4typestart)
 			{
@@ -834,7 +834,7 @@ public partial class Map : MonoBehaviour
 			}
 		}else 
 		{
-			if(GetSquare(iNadd-1,col).type == SquareType.item4typestart)
+			if(GetSquare(iEndRow-1,col).type == SquareType.item4typestart)
 			{
 				for(int i=0; i<4; ++i)
 				{
@@ -865,7 +865,7 @@ public partial class Map : MonoBehaviour
 					}
 				}
 			}
-			else if(GetSquare(iNadd-1,col).IsItem3type())
+			else if(GetSquare(iEndRow-1,col).IsItem3type())
 			{
 				for(int i=3; i<6; ++i)
 				{

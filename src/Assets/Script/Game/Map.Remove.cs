@@ -99,7 +99,7 @@ public partial class Map : MonoBehaviour {
         if (square.item == null)
             return;
 
-        bool IsCost = false;
+        bool IsInList = false;
         if (list != null)
         {
             for (int i = 0; i < list.Count; i++)
@@ -108,14 +108,14 @@ public partial class Map : MonoBehaviour {
                 {
                     if (list[i].items[j] == square.item)
                     {
-                        IsCost = true;
+                        IsInList = true;
                         break;
                     }
                 }
             }
         }
         
-		if(!square.item.isNotChangeitem3() && IsCost == false)
+		if(!square.item.isNotChangeitem3() && IsInList == false)
 		{
             combine.Add(square.item);
 
@@ -133,26 +133,26 @@ public partial class Map : MonoBehaviour {
             {
                 Linkcombines.Add(addCombine);
 
-				string[] strDummy = square.item.itemObject.itemScript.defaultImage.Split ('-');
+				string[] strParts = square.item.itemObject.itemScript.defaultImage.Split ('-');
 				if(square.IsGlassType () == false)
 				{
 					// Goal은 스페셜 터지지 않게 하기 위해서임.
 					bool isGoal = (square.row == Instance.m_nTargetRaw && square.col == Instance.m_nTargetCol) ||
 					              (square.row == Instance.m_nStayRaw && square.col == Instance.m_nStayCol);
 
-					if(!isGoal && strDummy.Length != 1)
+					if(!isGoal && strParts.Length != 1)
 					{
-						if(strDummy[1].CompareTo("Cross") == 0)
+						if(strParts[1].CompareTo("Cross") == 0)
 						{
 							//이펙트만
 							GamePlay.Instance.AreaSpecial_(square.item.itemObject,false, true);
 						}
-	                    else if (strDummy[1].CompareTo("Hor") == 0)
+	                    else if (strParts[1].CompareTo("Hor") == 0)
 	                    {
 							if(isHorVerCross != 1)
 	                        	GamePlay.Instance.LineASpecial_(square.row,square.col,0,true);
 	                    }
-	                    else if (strDummy[1].CompareTo("Ver") == 0)
+	                    else if (strParts[1].CompareTo("Ver") == 0)
 	                    {
 							if(isHorVerCross != 2)
 	                        	GamePlay.Instance.LineBSpecial_(square.col, square.row, 0, true);
@@ -196,25 +196,25 @@ public partial class Map : MonoBehaviour {
             {
                 Linkcombines.Add(addCombine);
 
-                string[] strDummy = square.item.itemObject.itemScript.defaultImage.Split('-');
+                string[] strParts = square.item.itemObject.itemScript.defaultImage.Split('-');
                 if (square.IsGlassType() == false)
                 {
 					// Goal은 스페셜 터지지 않게 하기 위해서임.
                     bool isGoal = (square.row == Instance.m_nTargetRaw && square.col == Instance.m_nTargetCol) ||
                                   (square.row == Instance.m_nStayRaw && square.col == Instance.m_nStayCol);
 
-                    if (!isGoal && strDummy.Length != 1)
+                    if (!isGoal && strParts.Length != 1)
                     {
-                        if (strDummy[1].CompareTo("Cross") == 0)
+                        if (strParts[1].CompareTo("Cross") == 0)
                         {
                             //이펙트만
                             GamePlay.Instance.AreaSpecial(square.item.itemObject, false, true);
                         }
-                        else if (strDummy[1].CompareTo("Hor") == 0)
+                        else if (strParts[1].CompareTo("Hor") == 0)
                         {
                             GamePlay.Instance.LineASpecial(square.row, square.col, 0, false, false);
                         }
-                        else if (strDummy[1].CompareTo("Ver") == 0)
+                        else if (strParts[1].CompareTo("Ver") == 0)
                         {
                             GamePlay.Instance.LineBSpecial(square.col, square.row, 0, false, false);
                         }
@@ -278,10 +278,10 @@ public partial class Map : MonoBehaviour {
 
 	bool IsCheckCross(ItemObject obj1, ItemObject obj2, ItemObject obj3)
 	{
-		string[] strDummy = obj1.itemScript.defaultImage.Split('-');
-		if(strDummy.Length != 1)
+		string[] strParts = obj1.itemScript.defaultImage.Split('-');
+		if(strParts.Length != 1)
 		{
-			if(strDummy[1].CompareTo("Cross") == 0)
+			if(strParts[1].CompareTo("Cross") == 0)
 			{
 				m_nCheckCrossColor = (int)obj1.itemScript.type;				
 				GamePlay.Instance.AreaSpecial(obj1, false, true);
@@ -289,10 +289,10 @@ public partial class Map : MonoBehaviour {
 			}
 		}
 		
-		strDummy = obj2.itemScript.defaultImage.Split('-');
-		if(strDummy.Length != 1)
+		strParts = obj2.itemScript.defaultImage.Split('-');
+		if(strParts.Length != 1)
 		{
-			if(strDummy[1].CompareTo("Cross") == 0)
+			if(strParts[1].CompareTo("Cross") == 0)
 			{
 				m_nCheckCrossColor = (int)obj2.itemScript.type;	
 				GamePlay.Instance.AreaSpecial(obj2, false, true);
@@ -300,10 +300,10 @@ public partial class Map : MonoBehaviour {
 			}
 		}
 		
-		strDummy = obj3.itemScript.defaultImage.Split('-');
-		if(strDummy.Length != 1)
+		strParts = obj3.itemScript.defaultImage.Split('-');
+		if(strParts.Length != 1)
 		{
-			if(strDummy[1].CompareTo("Cross") == 0)
+			if(strParts[1].CompareTo("Cross") == 0)
 			{
 				m_nCheckCrossColor = (int)obj3.itemScript.type;	
 				GamePlay.Instance.AreaSpecial(obj3, false, true);
@@ -314,7 +314,7 @@ public partial class Map : MonoBehaviour {
 		return false;
 	}
 	
-	void SDebug(int nCnt, int nHor, string strName, int _nRow ,int _nCol)
+	void SetSpecial(int nCnt, int nHor, string strName, int _nRow ,int _nCol)
 	{
 		if(nCnt == 4)
 		{

@@ -36,7 +36,7 @@ public partial class Map : MonoBehaviour
 	public int m_nowVaccineCnt2;
 	int m_nCheckDropCnt2;
 	bool isleftright;
-	int ran;
+	int dropSide;
 
 	public int m_nRaw = -1;
 	public int m_nCol = -1;
@@ -63,7 +63,7 @@ public partial class Map : MonoBehaviour
 	List<Combine> m_combines = new List<Combine>();
 	List<int> dropcol = new List<int>();
 	List<Item> specialItemList = new List<Item>();
-	bool firstran = true;
+	bool pickDropSide = true;
 
 	void Awake() {
 		Instance = this;
