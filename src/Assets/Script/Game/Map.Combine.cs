@@ -54,17 +54,17 @@ public partial class Map : MonoBehaviour
                                     
                                 	if( cacheItemType.Length > 1 ) 
                                 	{
-	                                    if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                    if (cacheItemType[1].CompareTo("Cross") == 0)
 	                                    {
 	                                        if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
 	                                        	subCombinesBomb.Add(subCombines[j]);
 	                                    }
-	                                    else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                    else if (cacheItemType[1].CompareTo("Hor") == 0)
 	                                    {
 	                                        if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
 	                                        	subCombinesLineRow.Add(subCombines[j]);
 	                                    }
-	                                    else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                    else if (cacheItemType[1].CompareTo("Ver") == 0)
 	                                    {	
 	                                        if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
 	                                        	subCombinesLineCol.Add(subCombines[j]);
@@ -121,17 +121,17 @@ public partial class Map : MonoBehaviour
                                         
                                         if( cacheItemType.Length > 1 )
                                         {
-	                                        if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                        if (cacheItemType[1].CompareTo("Cross") == 0)
 	                                        {
 	                                            if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesBomb.Add(subCombines[j]);
 	                                        }
-	                                        else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                        else if (cacheItemType[1].CompareTo("Hor") == 0)
 	                                        {
 	                                            if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesLineRow.Add(subCombines[j]);
 	                                        }
-	                                        else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                        else if (cacheItemType[1].CompareTo("Ver") == 0)
 	                                        {
 	                                            if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesLineCol.Add(subCombines[j]);
@@ -215,17 +215,17 @@ public partial class Map : MonoBehaviour
                                     
                                 	if( cacheItemType.Length > 1 )
                                 	{
-	                                    if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                    if (cacheItemType[1].CompareTo("Cross") == 0)
 	                                    {
 	                                        if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                    	subCombinesBomb.Add(subCombines[j]);
 	                                    }
-	                                    else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                    else if (cacheItemType[1].CompareTo("Hor") == 0)
 	                                    {
 	                                        if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                    	subCombinesLineRow.Add(subCombines[j]);
 	                                    }
-	                                    else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                    else if (cacheItemType[1].CompareTo("Ver") == 0)
 	                                    {
 	                                        if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                    	subCombinesLineCol.Add(subCombines[j]);
@@ -309,17 +309,17 @@ public partial class Map : MonoBehaviour
  
                                     	if( cacheItemType.Length > 1 )
                                     	{
-	                                        if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                        if (cacheItemType[1].CompareTo("Cross") == 0)
 	                                        {
 	                                            if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesBomb.Add(subCombines[j]);
 	                                        }
-	                                        else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                        else if (cacheItemType[1].CompareTo("Hor") == 0)
 	                                        {
 	                                            if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesLineRow.Add(subCombines[j]);
 	                                        }
-	                                        else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                        else if (cacheItemType[1].CompareTo("Ver") == 0)
 	                                        {
 	                                            if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesLineCol.Add(subCombines[j]);
@@ -421,17 +421,17 @@ public partial class Map : MonoBehaviour
                                     
                                 	if( cacheItemType.Length > 1 ) 
                                 	{
-	                                    if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                    if (cacheItemType[1].CompareTo("Cross") == 0)
 	                                    {
 	                                        if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
 	                                        	subCombinesBomb.Add(subCombines[j]);
 	                                    }
-	                                    else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                    else if (cacheItemType[1].CompareTo("Hor") == 0)
 	                                    {
 	                                        if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
 	                                        	subCombinesLineRow.Add(subCombines[j]);
 	                                    }
-	                                    else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                    else if (cacheItemType[1].CompareTo("Ver") == 0)
 	                                    {	
 	                                        if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
 	                                        	subCombinesLineCol.Add(subCombines[j]);
@@ -488,17 +488,17 @@ public partial class Map : MonoBehaviour
                                         
                                         if( cacheItemType.Length > 1 )
                                         {
-	                                        if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                        if (cacheItemType[1].CompareTo("Cross") == 0)
 	                                        {
 	                                            if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesBomb.Add(subCombines[j]);
 	                                        }
-	                                        else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                        else if (cacheItemType[1].CompareTo("Hor") == 0)
 	                                        {
 	                                            if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesLineRow.Add(subCombines[j]);
 	                                        }
-	                                        else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                        else if (cacheItemType[1].CompareTo("Ver") == 0)
 	                                        {
 	                                            if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesLineCol.Add(subCombines[j]);
@@ -583,17 +583,17 @@ public partial class Map : MonoBehaviour
                                     
                                 	if( cacheItemType.Length > 1 )
                                 	{
-	                                    if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                    if (cacheItemType[1].CompareTo("Cross") == 0)
 	                                    {
 	                                        if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                    	subCombinesBomb.Add(subCombines[j]);
 	                                    }
-	                                    else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                    else if (cacheItemType[1].CompareTo("Hor") == 0)
 	                                    {
 	                                        if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                    	subCombinesLineRow.Add(subCombines[j]);
 	                                    }
-	                                    else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                    else if (cacheItemType[1].CompareTo("Ver") == 0)
 	                                    {
 	                                        if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                    	subCombinesLineCol.Add(subCombines[j]);
@@ -677,17 +677,17 @@ public partial class Map : MonoBehaviour
  
                                     	if( cacheItemType.Length > 1 )
                                     	{
-	                                        if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                        if (cacheItemType[1].CompareTo("Cross") == 0)
 	                                        {
 	                                            if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesBomb.Add(subCombines[j]);
 	                                        }
-	                                        else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                        else if (cacheItemType[1].CompareTo("Hor") == 0)
 	                                        {
 	                                            if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesLineRow.Add(subCombines[j]);
 	                                        }
-	                                        else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                        else if (cacheItemType[1].CompareTo("Ver") == 0)
 	                                        {
 	                                            if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesLineCol.Add(subCombines[j]);
@@ -799,9 +799,7 @@ public partial class Map : MonoBehaviour
         GamePlay.Instance.UnHint();
         GamePlay.Instance.isFindHint = false;
         GamePlay.Instance.findHintDelayTime = 0f;
-        float cachedWaitTime = 0f;
-        cachedWaitTime *= _combines.Count;
-        StartCoroutine(RemoveCombines(_combines, false, false, cachedWaitTime));
+        StartCoroutine(RemoveCombines(_combines, false, false, 0f));
     }
     
     /// <summary>

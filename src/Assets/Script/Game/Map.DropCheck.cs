@@ -181,8 +181,6 @@ public partial class Map : MonoBehaviour
 		}
 		else
 		{
-			int _nCombo = m_nCheckSoundCombo - 2;
-			if (_nCombo > 7) _nCombo=7;
 			if (CheckCombine())
 			{
 
@@ -582,10 +580,7 @@ public partial class Map : MonoBehaviour
 			m_IsDropIng = true;
 			StartCoroutine("OnMakeEmptyDropDown");
 			
-			float _fDelay = 0.1f;
-			_fDelay *= m_nCheckDropCnt2;
-			
-			yield return new WaitForSeconds(_fDelay);
+			yield return new WaitForSeconds(0.1f * m_nCheckDropCnt2);
 			
 			if(GamePlay.Instance.currentLevel == 225)
 			{

@@ -558,14 +558,14 @@ public partial class Map : MonoBehaviour
 		{
 			if(m_nVaccineCnt1 != GamePlay.Instance.nMission1Cnt && m_nowVaccineCnt1 < GamePlay.Instance.m_VaccineCnt1)
 			{
-				remainTypes.Add ((ItemType)ItemType.VaccineBlue);
+				remainTypes.Add (ItemType.VaccineBlue);
 			}
 		}
 		else if(GamePlay.Instance.nMission1 == (int)MissionManager.InGameTargetType.itemToDrop4)
 		{
 			if(m_nVaccineCnt2 != GamePlay.Instance.nMission1Cnt && m_nowVaccineCnt2 < GamePlay.Instance.m_VaccineCnt2)
 			{
-				remainTypes.Add ((ItemType)ItemType.VaccineRed);
+				remainTypes.Add (ItemType.VaccineRed);
 			}
 		}
 
@@ -573,14 +573,14 @@ public partial class Map : MonoBehaviour
 		{
 			if(m_nVaccineCnt1 != GamePlay.Instance.nMission2Cnt && m_nowVaccineCnt1 < GamePlay.Instance.m_VaccineCnt1)
 			{
-				remainTypes.Add ((ItemType)ItemType.VaccineBlue);
+				remainTypes.Add (ItemType.VaccineBlue);
 			}
 		}
 		else if(GamePlay.Instance.nMission2 == (int)MissionManager.InGameTargetType.itemToDrop4)
 		{
 			if(m_nVaccineCnt2 != GamePlay.Instance.nMission2Cnt && m_nowVaccineCnt2 < GamePlay.Instance.m_VaccineCnt2)
 			{
-				remainTypes.Add ((ItemType)ItemType.VaccineRed);
+				remainTypes.Add (ItemType.VaccineRed);
 			}
 		}
 
@@ -588,14 +588,14 @@ public partial class Map : MonoBehaviour
 		{
 			if(m_nVaccineCnt1 != GamePlay.Instance.nMission3Cnt && m_nowVaccineCnt1 < GamePlay.Instance.m_VaccineCnt1)
 			{
-				remainTypes.Add ((ItemType)ItemType.VaccineBlue);
+				remainTypes.Add (ItemType.VaccineBlue);
 			}
 		}
 		else if(GamePlay.Instance.nMission3 == (int)MissionManager.InGameTargetType.itemToDrop4)
 		{
 			if(m_nVaccineCnt2 != GamePlay.Instance.nMission3Cnt && m_nowVaccineCnt2 < GamePlay.Instance.m_VaccineCnt2)
 			{
-				remainTypes.Add ((ItemType)ItemType.VaccineRed);
+				remainTypes.Add (ItemType.VaccineRed);
 			}
 		}
 

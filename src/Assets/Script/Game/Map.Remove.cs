@@ -177,9 +177,7 @@ public partial class Map : MonoBehaviour {
         if (square.item == null)
             return;
 
-        bool IsCost = false;
-
-        if (square.item.isNotChangeitem2() == false && IsCost == false)
+        if (square.item.isNotChangeitem2() == false)
         {
             combine.Add(square.item);
 
@@ -236,13 +234,7 @@ public partial class Map : MonoBehaviour {
         GamePlay.Instance.isFindHint = false;
         GamePlay.Instance.findHintDelayTime = 0.0f;
 
-        bool temp = true;
-        if (IsCrossIng == true)
-        {
-            temp = false;
-        }
-
-        StartCoroutine(RemoveCombines(Linkcombines, temp, false, fMakeTime, IsShowScore, IsSound, true, LinkRemoveSquare));
+        StartCoroutine(RemoveCombines(Linkcombines, !IsCrossIng, false, fMakeTime, IsShowScore, IsSound, true, LinkRemoveSquare));
 		GamePlay.Instance.IsItemUse = false;
         LinkRemoveSquare.Clear();
         Linkcombines.Clear();
@@ -327,27 +319,27 @@ public partial class Map : MonoBehaviour {
 				m_nSpecial = 2;
 			}
 			
-			if(strName.CompareTo(string.Format("Item1")) == 0)
+			if(strName.CompareTo("Item1") == 0)
 			{
 				m_nColor = 1;				
 			}
-			else if(strName.CompareTo(string.Format("Item2")) == 0)
+			else if(strName.CompareTo("Item2") == 0)
 			{
 				m_nColor = 2;				
 			}
-			else if(strName.CompareTo(string.Format("Item3")) == 0)
+			else if(strName.CompareTo("Item3") == 0)
 			{
 				m_nColor = 3;				
 			}
-			else if(strName.CompareTo(string.Format("Item4")) == 0)
+			else if(strName.CompareTo("Item4") == 0)
 			{
 				m_nColor = 4;				
 			}
-			else if(strName.CompareTo(string.Format("Item5")) == 0)
+			else if(strName.CompareTo("Item5") == 0)
 			{
 				m_nColor = 5;				
 			}
-			else if(strName.CompareTo(string.Format("Item6")) == 0)
+			else if(strName.CompareTo("Item6") == 0)
 			{
 				m_nColor = 6;				
 			}

@@ -101,7 +101,7 @@ public partial class Map : MonoBehaviour
                 
                 if (!IsBigSquareType)
                 {
-                    combines[nCount - 1].items[nCount2 - 1].ShowScore(combines[nCount - 1].items[nCount2 - 1].itemObject, (int)nTotalScore);
+                    combines[nCount - 1].items[nCount2 - 1].ShowScore(combines[nCount - 1].items[nCount2 - 1].itemObject, nTotalScore);
                     MissionManager.Instance.AddScore(nTotalScore, MissionType.Score);
                 }
             }

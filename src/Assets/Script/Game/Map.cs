@@ -315,7 +315,6 @@ public partial class Map : MonoBehaviour
 		yield return new WaitForSeconds (0.5f);
 
 		List<Square> onsquare = new List<Square> ();
-		List<Square> tempsquare = new List<Square> ();
 		List<Square> specialSquarelist = new List<Square> ();
 		for (int row = 0; row < maxRow; row ++) {
 			for (int col = 0; col < maxCol; col ++) {
@@ -331,11 +330,10 @@ public partial class Map : MonoBehaviour
 
 			}
 		}
-		tempsquare = onsquare;
 		for (int i = 0; i < GamePlay.Instance.m_nSpecialItems.Count; i++) {
-			int ran = Random.Range(0, tempsquare.Count);
-			Square ransquare = tempsquare [ran];
-			tempsquare.RemoveAt (ran);
+			int ran = Random.Range(0, onsquare.Count);
+			Square ransquare = onsquare [ran];
+			onsquare.RemoveAt (ran);
 
 			if (GamePlay.Instance.m_nSpecialItems [i] >= 6 && GamePlay.Instance.m_nSpecialItems [i] <= 17) {
 				m_nSpecial = 1;
