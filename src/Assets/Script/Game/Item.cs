@@ -110,14 +110,14 @@ public class Item
 
 	float DropTime(Square square)
 	{
-		float distance = Vector3.Distance(itemObject.transform.localPosition, SquarePosition(square)) / 70f;
+		float distance = Vector3.Distance(itemObject.transform.localPosition, SquarePosition(square)) / Square.SIZE;
 		return Mathf.Max(DROP_TIME, DROP_TIME * distance);
 	}
 
 	// 판이 처음 채워질 때 위에서 떨어져 들어온다
 	public void StartDropIn(Square square)
 	{
-		SetPosition(SquarePosition(square) + new Vector3(0, 70f * Map.maxRow, 0));
+		SetPosition(SquarePosition(square) + new Vector3(0, Square.SIZE * Map.maxRow, 0));
 		MoveTo(square, DROP_TIME * Map.maxRow);
 	}
 

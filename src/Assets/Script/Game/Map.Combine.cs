@@ -193,7 +193,7 @@ public partial class Map : MonoBehaviour
                                         || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
                                     {
                                         combines[j].isCross = false;
-                                        combines[j].specialtype = 0;
+                                        combines[j].specialtype = (int)Item.TYPE_SPECIAL.NONE_SPECIAL;
                                         IsCrossIng = true;
                                         break;
                                     }
@@ -288,7 +288,7 @@ public partial class Map : MonoBehaviour
                                             || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
                                         {
                                             combines[j].isCross = false;
-                                            combines[j].specialtype = 0;
+                                            combines[j].specialtype = (int)Item.TYPE_SPECIAL.NONE_SPECIAL;
                                             IsCrossIng = true;
                                             break;
                                         }
@@ -561,7 +561,7 @@ public partial class Map : MonoBehaviour
                                         || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
                                     {
                                         combines[j].isCross = false;
-                                        combines[j].specialtype = 0;
+                                        combines[j].specialtype = (int)Item.TYPE_SPECIAL.NONE_SPECIAL;
                                         IsCrossIng = true;
                                         break;
                                     }
@@ -656,7 +656,7 @@ public partial class Map : MonoBehaviour
                                             || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
                                         {
                                             combines[j].isCross = false;
-                                            combines[j].specialtype = 0;
+                                            combines[j].specialtype = (int)Item.TYPE_SPECIAL.NONE_SPECIAL;
                                             IsCrossIng = true;
                                             break;
                                         }

@@ -286,9 +286,9 @@ public partial class Map : MonoBehaviour
 
 	void CheckFlower()
 	{
-		for (int row = 0; row < 9; ++row)
+		for (int row = 0; row < maxRow; ++row)
 		{
-			for (int col = 0; col < 8; ++col)
+			for (int col = 0; col < maxCol; ++col)
 			{
 				Square square = Instance.GetSquare(row, col);
 				if (square != null)

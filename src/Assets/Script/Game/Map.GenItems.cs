@@ -360,7 +360,7 @@ public partial class Map : MonoBehaviour
 			int iEndRow = -1;
 			for(int subrow = row; subrow < MyInfo.Instance.GetMaxRow2(col); subrow++)
 			{
-				if(GetSquare(subrow,col).type == 0)
+				if(GetSquare(subrow,col).type == SquareType.None)
 				{
 					iEndRow = subrow;
 					break;
@@ -719,7 +719,7 @@ public partial class Map : MonoBehaviour
 	
 	public Item ReGenItem(Square square) 
 	{		
-		if (square.type == 0)
+		if (square.type == SquareType.None)
 			return null;
 
 		int itemMaxCnt = GamePlay.Instance.m_nMaxCnt;
@@ -729,7 +729,7 @@ public partial class Map : MonoBehaviour
 		int iEndRow = -1;
 		for(int subrow = row; subrow < MyInfo.Instance.GetMaxRow2(col); subrow++)
 		{
-			if(GetSquare(subrow,col).type == 0)
+			if(GetSquare(subrow,col).type == SquareType.None)
 			{
 				iEndRow = subrow;
 				break;
@@ -958,7 +958,7 @@ public partial class Map : MonoBehaviour
 			m_IsSpecialS = false;
 		}else if(m_IsCorss == true)
 		{							
-			if(m_nCheckCrossColor == 0)
+			if(m_nCheckCrossColor == (int)ItemType.blue)
 			{
 				item = new Item(ItemType.bcross, -1);
 			}else if(m_nCheckCrossColor == (int)ItemType.green)
@@ -1052,7 +1052,7 @@ public partial class Map : MonoBehaviour
 			if(iCnt != 0 && SpecialItems == true)
 			{
 				int type = GamePlay.Instance.m_nSpecialItems[0];
-				if(type > 17)
+				if(type > (int)ItemType.voline)
 				{
 					m_IsCorss = true;
 				}else

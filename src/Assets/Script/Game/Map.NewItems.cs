@@ -247,7 +247,7 @@ public partial class Map : MonoBehaviour
 				type = remainTypes [nIndex];
 			} else {
 				int specialtype =  GamePlay.Instance.m_nSpecialItems[0];
-				if(specialtype == 6 || specialtype == 7 || specialtype == 18)
+				if(specialtype == (int)ItemType.hbline || specialtype == (int)ItemType.vbline || specialtype == (int)ItemType.bcross)
 				{
 					if(remainTypes[nIndex] == ItemType.blue)
 					{
@@ -257,7 +257,7 @@ public partial class Map : MonoBehaviour
 					else
 						type = remainTypes [nIndex];
 				}
-				else if(specialtype == 8 || specialtype == 9 || specialtype == 19)
+				else if(specialtype == (int)ItemType.hgline || specialtype == (int)ItemType.vgline || specialtype == (int)ItemType.gcross)
 				{
 					if(remainTypes[nIndex] == ItemType.green)
 					{
@@ -267,7 +267,7 @@ public partial class Map : MonoBehaviour
 					else
 						type = remainTypes [nIndex];
 				}
-				else if(specialtype == 10 || specialtype == 11 || specialtype == 20)
+				else if(specialtype == (int)ItemType.hpline || specialtype == (int)ItemType.vpline || specialtype == (int)ItemType.pcross)
 				{
 					if(remainTypes[nIndex] == ItemType.purple)
 					{
@@ -277,7 +277,7 @@ public partial class Map : MonoBehaviour
 					else
 						type = remainTypes [nIndex];
 				}
-				else if(specialtype == 12 || specialtype == 13 || specialtype == 21)
+				else if(specialtype == (int)ItemType.hrline || specialtype == (int)ItemType.vrline || specialtype == (int)ItemType.rcross)
 				{
 					if(remainTypes[nIndex] == ItemType.red)
 					{
@@ -287,7 +287,7 @@ public partial class Map : MonoBehaviour
 					else
 						type = remainTypes [nIndex];
 				}
-				else if(specialtype == 14 || specialtype == 15 || specialtype == 22)
+				else if(specialtype == (int)ItemType.hyline || specialtype == (int)ItemType.vyline || specialtype == (int)ItemType.ycross)
 				{
 					if(remainTypes[nIndex] == ItemType.yellow)
 					{
@@ -297,7 +297,7 @@ public partial class Map : MonoBehaviour
 					else
 						type = remainTypes [nIndex];
 				}
-				else if(specialtype == 16 || specialtype == 17 || specialtype == 23)
+				else if(specialtype == (int)ItemType.holine || specialtype == (int)ItemType.voline || specialtype == (int)ItemType.ocross)
 				{
 					if(remainTypes[nIndex] == ItemType.orange)
 					{
@@ -398,7 +398,7 @@ public partial class Map : MonoBehaviour
 			int nSpecialCnts = GamePlay.Instance.m_nSpecialItems.Count;
 			if (nSpecialCnts != 0 && isFind) {
 				int specialtype =  GamePlay.Instance.m_nSpecialItems[0];
-				if(specialtype > 17)	m_IsCorss = true;
+				if(specialtype > (int)ItemType.voline)	m_IsCorss = true;
 				else					m_nSpecial = 1;
 				
 				GamePlay.Instance.m_nSpecialItems.RemoveAt(0);
@@ -796,7 +796,7 @@ public partial class Map : MonoBehaviour
 				type = remainTypes [nIndex];
 			} else {
 				int specialtype =  GamePlay.Instance.m_nSpecialItems[0];
-				if(specialtype == 6 || specialtype == 7 || specialtype == 18)
+				if(specialtype == (int)ItemType.hbline || specialtype == (int)ItemType.vbline || specialtype == (int)ItemType.bcross)
 				{
 					if(remainTypes[nIndex] == ItemType.blue)
 					{
@@ -806,7 +806,7 @@ public partial class Map : MonoBehaviour
 					else
 						type = remainTypes [nIndex];
 				}
-				else if(specialtype == 8 || specialtype == 9 || specialtype == 19)
+				else if(specialtype == (int)ItemType.hgline || specialtype == (int)ItemType.vgline || specialtype == (int)ItemType.gcross)
 				{
 					if(remainTypes[nIndex] == ItemType.green)
 					{
@@ -816,7 +816,7 @@ public partial class Map : MonoBehaviour
 					else
 						type = remainTypes [nIndex];
 				}
-				else if(specialtype == 10 || specialtype == 11 || specialtype == 20)
+				else if(specialtype == (int)ItemType.hpline || specialtype == (int)ItemType.vpline || specialtype == (int)ItemType.pcross)
 				{
 					if(remainTypes[nIndex] == ItemType.purple)
 					{
@@ -826,7 +826,7 @@ public partial class Map : MonoBehaviour
 					else
 						type = remainTypes [nIndex];
 				}
-				else if(specialtype == 12 || specialtype == 13 || specialtype == 21)
+				else if(specialtype == (int)ItemType.hrline || specialtype == (int)ItemType.vrline || specialtype == (int)ItemType.rcross)
 				{
 					if(remainTypes[nIndex] == ItemType.red)
 					{
@@ -836,7 +836,7 @@ public partial class Map : MonoBehaviour
 					else
 						type = remainTypes [nIndex];
 				}
-				else if(specialtype == 14 || specialtype == 15 || specialtype == 22)
+				else if(specialtype == (int)ItemType.hyline || specialtype == (int)ItemType.vyline || specialtype == (int)ItemType.ycross)
 				{
 					if(remainTypes[nIndex] == ItemType.yellow)
 					{
@@ -846,7 +846,7 @@ public partial class Map : MonoBehaviour
 					else
 						type = remainTypes [nIndex];
 				}
-				else if(specialtype == 16 || specialtype == 17 || specialtype == 23)
+				else if(specialtype == (int)ItemType.holine || specialtype == (int)ItemType.voline || specialtype == (int)ItemType.ocross)
 				{
 					if(remainTypes[nIndex] == ItemType.orange)
 					{
@@ -926,7 +926,7 @@ public partial class Map : MonoBehaviour
 			int nSpecialCnts = GamePlay.Instance.m_nSpecialItems.Count;
 			if (nSpecialCnts != 0 && isFind) {
 				int specialtype =  GamePlay.Instance.m_nSpecialItems[0];
-				if(specialtype > 17)	m_IsCorss = true;
+				if(specialtype > (int)ItemType.voline)	m_IsCorss = true;
 				else					m_nSpecial = 1;
 				
 				GamePlay.Instance.m_nSpecialItems.RemoveAt(0);
@@ -995,7 +995,7 @@ public partial class Map : MonoBehaviour
 			nCnt = maxRow;
 		}
 		
-		int ny = 70 * nCnt;
+		int ny = Square.SIZE * nCnt;
 
 		Vector3 v3 = new Vector3 (square.PositionX, square.PositionY + ny, square.PositionZ);
 		item.SetPosition (v3);

@@ -112,7 +112,7 @@ public partial class Map : MonoBehaviour
             nCount--;
             switch (combines[nCount].specialtype)
             {
-                case 1:
+                case (int)Item.TYPE_SPECIAL.SPECIAL_VERTICAL:
                     m_nSpecial = 2;
                     if (combines[nCount].items[0] != null && combines[nCount].items[0].staySquare != null && combines[nCount].items[0].staySquare.IsGlassType() == false)
                     {
@@ -138,7 +138,7 @@ public partial class Map : MonoBehaviour
                     m_nColor = combines[nCount].specialcolor + 1;
                     break;
 
-                case 2:
+                case (int)Item.TYPE_SPECIAL.SPECIAL_HORIZONTAL:
                     m_nSpecial = 1;
                     if (combines[nCount].items[0] != null && combines[nCount].items[0].staySquare != null && combines[nCount].items[0].staySquare.IsGlassType() == false)
                     {
@@ -164,7 +164,7 @@ public partial class Map : MonoBehaviour
                     m_nColor = combines[nCount].specialcolor + 1;                    
                     break;
 
-                case 3:                   
+                case (int)Item.TYPE_SPECIAL.SPECIAL_CROSS:                   
                     m_IsCorss = true;
                     if (combines[nCount].items[0] != null && combines[nCount].items[0].staySquare != null && combines[nCount].items[0].staySquare.IsGlassType() == false)
                     {
@@ -185,7 +185,7 @@ public partial class Map : MonoBehaviour
                     m_nCheckCrossColor = combines[nCount].specialcolor;
                     break;
 
-                case 4:
+                case (int)Item.TYPE_SPECIAL.SPECIAL_BOMB:
                     if (combines[nCount].items[0] != null && combines[nCount].items[0].staySquare != null && combines[nCount].items[0].staySquare.IsGlassType() == false)
                     {
                         m_nSSRow = combines[nCount].items[0].staySquare.row;

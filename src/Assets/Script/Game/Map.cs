@@ -335,9 +335,9 @@ public partial class Map : MonoBehaviour
 			Square ransquare = onsquare [ran];
 			onsquare.RemoveAt (ran);
 
-			if (GamePlay.Instance.m_nSpecialItems [i] >= 6 && GamePlay.Instance.m_nSpecialItems [i] <= 17) {
+			if (GamePlay.Instance.m_nSpecialItems [i] >= (int)ItemType.hbline && GamePlay.Instance.m_nSpecialItems [i] <= (int)ItemType.voline) {
 				m_nSpecial = 1;
-			} else if (GamePlay.Instance.m_nSpecialItems [i] >= 18 && GamePlay.Instance.m_nSpecialItems [i] <= 23) {
+			} else if (GamePlay.Instance.m_nSpecialItems [i] >= (int)ItemType.bcross && GamePlay.Instance.m_nSpecialItems [i] <= (int)ItemType.ocross) {
 				m_IsCorss = true;
 			}
 			

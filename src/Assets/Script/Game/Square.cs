@@ -4,7 +4,7 @@ using System.Collections.Generic;
 // 보드의 한 칸: 위치와 종류, 놓인 아이템, 칸 위의 장애물 오브젝트(blockObjects)
 public class Square
 {
-	const int SIZE = 70;	// 칸 크기
+	public const int SIZE = 70;	// 칸 크기
 
 	public int row;
 	public int col;
