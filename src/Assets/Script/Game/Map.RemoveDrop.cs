@@ -89,17 +89,17 @@ public partial class Map : MonoBehaviour
                     }
                 }
 
-                bool IsBigSquareType = false;
+                bool IsSpecialCombine = false;
                 for (int nItemCnt = 0; nItemCnt < nCount2; ++nItemCnt)
                 {
                     if (GamePlay.Instance.IsSpecialImgType(combines[nCount - 1].items[nItemCnt].defaultImage) != 0)
                     {
-                        IsBigSquareType = true;
+                        IsSpecialCombine = true;
                         break;
                     }
                 }
                 
-                if (!IsBigSquareType)
+                if (!IsSpecialCombine)
                 {
                     combines[nCount - 1].items[nCount2 - 1].ShowScore(combines[nCount - 1].items[nCount2 - 1].itemObject, nTotalScore);
                     MissionManager.Instance.AddScore(nTotalScore, MissionType.Score);
