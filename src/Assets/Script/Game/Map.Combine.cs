@@ -26,7 +26,7 @@ public partial class Map : MonoBehaviour
        
         for (int i = 0; i < Enum.GetNames(typeof(ItemType)).Length; i++)
         {
-            bool isClossCombine = false;
+            bool isCrossCombine = false;
 
             for (int row = 0; row < maxRow; row++)
             {
@@ -39,7 +39,7 @@ public partial class Map : MonoBehaviour
                     {
                         if (3 <= subCombines.Count)
                         {
-                            isClossCombine = true;
+                            isCrossCombine = true;
 
                             if (null != subCombines[0].itemObject)
                             {
@@ -54,17 +54,17 @@ public partial class Map : MonoBehaviour
                                     
                                 	if( cacheItemType.Length > 1 ) 
                                 	{
-	                                    if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                    if (cacheItemType[1].CompareTo("Cross") == 0)
 	                                    {
 	                                        if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
 	                                        	subCombinesBomb.Add(subCombines[j]);
 	                                    }
-	                                    else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                    else if (cacheItemType[1].CompareTo("Hor") == 0)
 	                                    {
 	                                        if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
 	                                        	subCombinesLineRow.Add(subCombines[j]);
 	                                    }
-	                                    else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                    else if (cacheItemType[1].CompareTo("Ver") == 0)
 	                                    {	
 	                                        if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
 	                                        	subCombinesLineCol.Add(subCombines[j]);
@@ -75,12 +75,12 @@ public partial class Map : MonoBehaviour
 
                             Combine combine = new Combine();
                             combine.AddItems(subCombines);
-                            combine.isCloss = isClossCombine;
+                            combine.isCross = isCrossCombine;
 
                             if (5 <= subCombines.Count)
                             {
                                 combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
-                                combine.isCloss = false;
+                                combine.isCross = false;
                             }
                             else if (subCombines.Count == 4)
                             {
@@ -107,7 +107,7 @@ public partial class Map : MonoBehaviour
                         {
                             if (3 <= subCombines.Count)
                             {
-                                isClossCombine = true;
+                                isCrossCombine = true;
 
                                 if (null != subCombines[0].itemObject)
                                 {
@@ -121,17 +121,17 @@ public partial class Map : MonoBehaviour
                                         
                                         if( cacheItemType.Length > 1 )
                                         {
-	                                        if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                        if (cacheItemType[1].CompareTo("Cross") == 0)
 	                                        {
 	                                            if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesBomb.Add(subCombines[j]);
 	                                        }
-	                                        else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                        else if (cacheItemType[1].CompareTo("Hor") == 0)
 	                                        {
 	                                            if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesLineRow.Add(subCombines[j]);
 	                                        }
-	                                        else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                        else if (cacheItemType[1].CompareTo("Ver") == 0)
 	                                        {
 	                                            if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesLineCol.Add(subCombines[j]);
@@ -142,12 +142,12 @@ public partial class Map : MonoBehaviour
 
                                 Combine combine = new Combine();
                                 combine.AddItems(subCombines);
-                                combine.isCloss = isClossCombine;
+                                combine.isCross = isCrossCombine;
 
                                 if (5 <= subCombines.Count)
                                 {
                                     combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
-                                    combine.isCloss = false;
+                                    combine.isCross = false;
                                 }
                                 else if (4 == subCombines.Count)
                                 {
@@ -179,7 +179,7 @@ public partial class Map : MonoBehaviour
                         {
                             for (int j = 0; j < combines.Count; j++)
                             {
-                                if (combines[j].isCloss)
+                                if (combines[j].isCross)
                                 {
                                     if (combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
                                         || combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
@@ -192,8 +192,8 @@ public partial class Map : MonoBehaviour
                                         || combines[j].items.Exists(subCombines.Contains)
                                         || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
                                     {
-                                        combines[j].isCloss = false;
-                                        combines[j].specialtype = 0;
+                                        combines[j].isCross = false;
+                                        combines[j].specialtype = (int)Item.TYPE_SPECIAL.NONE_SPECIAL;
                                         IsCrossIng = true;
                                         break;
                                     }
@@ -215,17 +215,17 @@ public partial class Map : MonoBehaviour
                                     
                                 	if( cacheItemType.Length > 1 )
                                 	{
-	                                    if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                    if (cacheItemType[1].CompareTo("Cross") == 0)
 	                                    {
 	                                        if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                    	subCombinesBomb.Add(subCombines[j]);
 	                                    }
-	                                    else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                    else if (cacheItemType[1].CompareTo("Hor") == 0)
 	                                    {
 	                                        if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                    	subCombinesLineRow.Add(subCombines[j]);
 	                                    }
-	                                    else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                    else if (cacheItemType[1].CompareTo("Ver") == 0)
 	                                    {
 	                                        if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                    	subCombinesLineCol.Add(subCombines[j]);
@@ -274,7 +274,7 @@ public partial class Map : MonoBehaviour
                             {
                                 for (int j = 0; j < combines.Count; j++)
                                 {
-                                    if (combines[j].isCloss)
+                                    if (combines[j].isCross)
                                     {
                                         if (combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
                                             || combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
@@ -287,8 +287,8 @@ public partial class Map : MonoBehaviour
                                             || combines[j].items.Exists(subCombines.Contains)
                                             || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
                                         {
-                                            combines[j].isCloss = false;
-                                            combines[j].specialtype = 0;
+                                            combines[j].isCross = false;
+                                            combines[j].specialtype = (int)Item.TYPE_SPECIAL.NONE_SPECIAL;
                                             IsCrossIng = true;
                                             break;
                                         }
@@ -309,17 +309,17 @@ public partial class Map : MonoBehaviour
  
                                     	if( cacheItemType.Length > 1 )
                                     	{
-	                                        if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                        if (cacheItemType[1].CompareTo("Cross") == 0)
 	                                        {
 	                                            if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesBomb.Add(subCombines[j]);
 	                                        }
-	                                        else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                        else if (cacheItemType[1].CompareTo("Hor") == 0)
 	                                        {
 	                                            if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesLineRow.Add(subCombines[j]);
 	                                        }
-	                                        else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                        else if (cacheItemType[1].CompareTo("Ver") == 0)
 	                                        {
 	                                            if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesLineCol.Add(subCombines[j]);
@@ -393,7 +393,7 @@ public partial class Map : MonoBehaviour
        
         for (int i = 0; i < Enum.GetNames(typeof(ItemType)).Length; i++)
         {
-            bool isClossCombine = false;
+            bool isCrossCombine = false;
 
             for (int row = 0; row < maxRow; row++)
             {
@@ -406,7 +406,7 @@ public partial class Map : MonoBehaviour
                     {
                         if (3 <= subCombines.Count)
                         {
-                            isClossCombine = true;
+                            isCrossCombine = true;
 
                             if (null != subCombines[0].itemObject)
                             {
@@ -421,17 +421,17 @@ public partial class Map : MonoBehaviour
                                     
                                 	if( cacheItemType.Length > 1 ) 
                                 	{
-	                                    if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                    if (cacheItemType[1].CompareTo("Cross") == 0)
 	                                    {
 	                                        if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
 	                                        	subCombinesBomb.Add(subCombines[j]);
 	                                    }
-	                                    else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                    else if (cacheItemType[1].CompareTo("Hor") == 0)
 	                                    {
 	                                        if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
 	                                        	subCombinesLineRow.Add(subCombines[j]);
 	                                    }
-	                                    else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                    else if (cacheItemType[1].CompareTo("Ver") == 0)
 	                                    {	
 	                                        if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
 	                                        	subCombinesLineCol.Add(subCombines[j]);
@@ -442,12 +442,12 @@ public partial class Map : MonoBehaviour
 
                             Combine combine = new Combine();
                             combine.AddItems(subCombines);
-                            combine.isCloss = isClossCombine;
+                            combine.isCross = isCrossCombine;
 
                             if (5 <= subCombines.Count)
                             {
                                 combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
-                                combine.isCloss = false;
+                                combine.isCross = false;
                             }
                             else if (subCombines.Count == 4)
                             {
@@ -474,7 +474,7 @@ public partial class Map : MonoBehaviour
                         {
                             if (3 <= subCombines.Count)
                             {
-                                isClossCombine = true;
+                                isCrossCombine = true;
 
                                 if (null != subCombines[0].itemObject)
                                 {
@@ -488,17 +488,17 @@ public partial class Map : MonoBehaviour
                                         
                                         if( cacheItemType.Length > 1 )
                                         {
-	                                        if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                        if (cacheItemType[1].CompareTo("Cross") == 0)
 	                                        {
 	                                            if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesBomb.Add(subCombines[j]);
 	                                        }
-	                                        else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                        else if (cacheItemType[1].CompareTo("Hor") == 0)
 	                                        {
 	                                            if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesLineRow.Add(subCombines[j]);
 	                                        }
-	                                        else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                        else if (cacheItemType[1].CompareTo("Ver") == 0)
 	                                        {
 	                                            if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesLineCol.Add(subCombines[j]);
@@ -509,12 +509,12 @@ public partial class Map : MonoBehaviour
 
                                 Combine combine = new Combine();
                                 combine.AddItems(subCombines);
-                                combine.isCloss = isClossCombine;
+                                combine.isCross = isCrossCombine;
 
                                 if (5 <= subCombines.Count)
                                 {
                                     combine.specialtype = (int)Item.TYPE_SPECIAL.SPECIAL_BOMB;
-                                    combine.isCloss = false;
+                                    combine.isCross = false;
                                 }
                                 else if (4 == subCombines.Count)
                                 {
@@ -547,7 +547,7 @@ public partial class Map : MonoBehaviour
                         {
                             for (int j = 0; j < combines.Count; j++)
                             {
-                                if (combines[j].isCloss)
+                                if (combines[j].isCross)
                                 {
                                     if (combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
                                         || combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
@@ -560,8 +560,8 @@ public partial class Map : MonoBehaviour
                                         || combines[j].items.Exists(subCombines.Contains)
                                         || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
                                     {
-                                        combines[j].isCloss = false;
-                                        combines[j].specialtype = 0;
+                                        combines[j].isCross = false;
+                                        combines[j].specialtype = (int)Item.TYPE_SPECIAL.NONE_SPECIAL;
                                         IsCrossIng = true;
                                         break;
                                     }
@@ -583,17 +583,17 @@ public partial class Map : MonoBehaviour
                                     
                                 	if( cacheItemType.Length > 1 )
                                 	{
-	                                    if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                    if (cacheItemType[1].CompareTo("Cross") == 0)
 	                                    {
 	                                        if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                    	subCombinesBomb.Add(subCombines[j]);
 	                                    }
-	                                    else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                    else if (cacheItemType[1].CompareTo("Hor") == 0)
 	                                    {
 	                                        if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                    	subCombinesLineRow.Add(subCombines[j]);
 	                                    }
-	                                    else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                    else if (cacheItemType[1].CompareTo("Ver") == 0)
 	                                    {
 	                                        if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                    	subCombinesLineCol.Add(subCombines[j]);
@@ -642,7 +642,7 @@ public partial class Map : MonoBehaviour
                             {
                                 for (int j = 0; j < combines.Count; j++)
                                 {
-                                    if (combines[j].isCloss)
+                                    if (combines[j].isCross)
                                     {
                                         if (combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[0].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[0].itemObject.itemScript.staySquare.col
                                             || combines[j].items[0].itemObject.itemScript.staySquare.row == subCombines[1].itemObject.itemScript.staySquare.row && combines[j].items[0].itemObject.itemScript.staySquare.col == subCombines[1].itemObject.itemScript.staySquare.col
@@ -655,8 +655,8 @@ public partial class Map : MonoBehaviour
                                             || combines[j].items.Exists(subCombines.Contains)
                                             || combines[j].items[2].itemObject.itemScript.staySquare.row == subCombines[2].itemObject.itemScript.staySquare.row && combines[j].items[2].itemObject.itemScript.staySquare.col == subCombines[2].itemObject.itemScript.staySquare.col)
                                         {
-                                            combines[j].isCloss = false;
-                                            combines[j].specialtype = 0;
+                                            combines[j].isCross = false;
+                                            combines[j].specialtype = (int)Item.TYPE_SPECIAL.NONE_SPECIAL;
                                             IsCrossIng = true;
                                             break;
                                         }
@@ -677,17 +677,17 @@ public partial class Map : MonoBehaviour
  
                                     	if( cacheItemType.Length > 1 )
                                     	{
-	                                        if (cacheItemType[1].CompareTo(string.Format("Cross")) == 0)
+	                                        if (cacheItemType[1].CompareTo("Cross") == 0)
 	                                        {
 	                                            if (!subCombinesBomb.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesBomb.Add(subCombines[j]);
 	                                        }
-	                                        else if (cacheItemType[1].CompareTo(string.Format("Hor")) == 0)
+	                                        else if (cacheItemType[1].CompareTo("Hor") == 0)
 	                                        {
 	                                            if (!subCombinesLineRow.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesLineRow.Add(subCombines[j]);
 	                                        }
-	                                        else if (cacheItemType[1].CompareTo(string.Format("Ver")) == 0)
+	                                        else if (cacheItemType[1].CompareTo("Ver") == 0)
 	                                        {
 	                                            if (!subCombinesLineCol.Exists(delegate(Item value) { return value == subCombines[j]; }))
 		                                        	subCombinesLineCol.Add(subCombines[j]);
@@ -799,9 +799,7 @@ public partial class Map : MonoBehaviour
         GamePlay.Instance.UnHint();
         GamePlay.Instance.isFindHint = false;
         GamePlay.Instance.findHintDelayTime = 0f;
-        float cachedWaitTime = 0f;
-        cachedWaitTime *= _combines.Count;
-        StartCoroutine(RemoveCombines(_combines, false, false, cachedWaitTime));
+        StartCoroutine(RemoveCombines(_combines, false, false, 0f));
     }
     
     /// <summary>

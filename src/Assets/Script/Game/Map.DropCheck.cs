@@ -9,7 +9,7 @@ public partial class Map : MonoBehaviour
 	Square GetEmptySquare2(int nCol, int nRow=-1)
 	{
 		Square cell = null;
-		bool  IsEmpty = false;
+		bool  IsItemAbove = false;
 		if (nRow==-1) nRow = MyInfo.Instance.GetMaxRow(nCol);
 		for (int r = nRow - 1; r >= 0; --r)
 		{
@@ -21,12 +21,12 @@ public partial class Map : MonoBehaviour
 				for(int i = r+1; i<nRow-1; ++i){
 					Square CheckSquareCell = GetSquare(i, nCol);
 					if(CheckSquareCell.item != null){
-						IsEmpty = true;
+						IsItemAbove = true;
 						break;
 					}
 				}
 				
-				if(IsEmpty)
+				if(IsItemAbove)
 				{
 					continue;
 				}
@@ -181,8 +181,6 @@ public partial class Map : MonoBehaviour
 		}
 		else
 		{
-			int _nCombo = m_nCheckSoundCombo - 2;
-			if (_nCombo > 7) _nCombo=7;
 			if (CheckCombine())
 			{
 
@@ -256,7 +254,7 @@ public partial class Map : MonoBehaviour
 
 					}
 
-					firstran = true;
+					pickDropSide = true;
 					GamePlay.Instance.isnotOption = false;
 				}
 				else
@@ -288,16 +286,16 @@ public partial class Map : MonoBehaviour
 
 	void CheckFlower()
 	{
-		for (int row = 0; row < 9; ++row)
+		for (int row = 0; row < maxRow; ++row)
 		{
-			for (int col = 0; col < 8; ++col)
+			for (int col = 0; col < maxCol; ++col)
 			{
 				Square square = Instance.GetSquare(row, col);
 				if (square != null)
 				{
 					if(square.type == SquareType.block_flowerA || square.type == SquareType.block_flowerH)
 					{
-						if(!square.ishitfower)
+						if(!square.ishitflower)
 						{
 							if(square.m_nCheckCnt<3)
 							{
@@ -314,7 +312,7 @@ public partial class Map : MonoBehaviour
 						}
 						else
 						{
-							square.ishitfower = false;
+							square.ishitflower = false;
 						}
 					}
 				}
@@ -572,26 +570,23 @@ public partial class Map : MonoBehaviour
 
 	IEnumerator CheckEmptyDrop(float fTime)
 	{
-		if(firstran)
+		if(pickDropSide)
 		{
-			ran = UnityEngine.Random.Range(0,2);
-			firstran = false;
+			dropSide = UnityEngine.Random.Range(0,2);
+			pickDropSide = false;
 		}
 		if(!m_IsDropIng)
 		{
 			m_IsDropIng = true;
 			StartCoroutine("OnMakeEmptyDropDown");
 			
-			float _fDelay = 0.1f;
-			_fDelay *= m_nCheckDropCnt2;
-			
-			yield return new WaitForSeconds(_fDelay);
+			yield return new WaitForSeconds(0.1f * m_nCheckDropCnt2);
 			
 			if(GamePlay.Instance.currentLevel == 225)
 			{
-				ran = 0;
+				dropSide = 0;
 			}
-			if(ran == 0)
+			if(dropSide == 0)
 			{
 				
 				if (!IsDropLeft && IsCheckEmptyDropRight())
@@ -743,7 +738,7 @@ public partial class Map : MonoBehaviour
 	
 	bool GetLeftCheckBlockRow(int _nCol)
 	{
-		bool _IsRightCheck=false;
+		bool _IsLeftCheck=false;
 		for (int row = maxRow - 1; row >= 0; --row)
 		{
 			Square _square = GetSquare(row, _nCol);
@@ -751,15 +746,15 @@ public partial class Map : MonoBehaviour
 			{
 				if(GetSquare(row, _nCol-1)!=null && GetSquare(row, _nCol-1).CanDropItemOut())
 				{
-					_IsRightCheck = true;
+					_IsLeftCheck = true;
 				}
 			}
-			else if(!_IsRightCheck)
+			else if(!_IsLeftCheck)
 			{
 				break;
 			}
 		}
-		return _IsRightCheck;
+		return _IsLeftCheck;
 	}
 
 	#endregion

@@ -42,7 +42,7 @@ public partial class Map : MonoBehaviour
                     }
                     if (removeSquare[i].type == SquareType.block_flowerA || removeSquare[i].type == SquareType.block_flowerH)
                     {
-                        removeSquare[i].ishitfower = true;
+                        removeSquare[i].ishitflower = true;
                         removeSquare[i].RemoveBlock();
                     }
                 }
@@ -89,19 +89,19 @@ public partial class Map : MonoBehaviour
                     }
                 }
 
-                bool IsBigSquareType = false;
+                bool IsSpecialCombine = false;
                 for (int nItemCnt = 0; nItemCnt < nCount2; ++nItemCnt)
                 {
                     if (GamePlay.Instance.IsSpecialImgType(combines[nCount - 1].items[nItemCnt].defaultImage) != 0)
                     {
-                        IsBigSquareType = true;
+                        IsSpecialCombine = true;
                         break;
                     }
                 }
                 
-                if (!IsBigSquareType)
+                if (!IsSpecialCombine)
                 {
-                    combines[nCount - 1].items[nCount2 - 1].ShowScore(combines[nCount - 1].items[nCount2 - 1].itemObject, (int)nTotalScore);
+                    combines[nCount - 1].items[nCount2 - 1].ShowScore(combines[nCount - 1].items[nCount2 - 1].itemObject, nTotalScore);
                     MissionManager.Instance.AddScore(nTotalScore, MissionType.Score);
                 }
             }
@@ -112,7 +112,7 @@ public partial class Map : MonoBehaviour
             nCount--;
             switch (combines[nCount].specialtype)
             {
-                case 1:
+                case (int)Item.TYPE_SPECIAL.SPECIAL_VERTICAL:
                     m_nSpecial = 2;
                     if (combines[nCount].items[0] != null && combines[nCount].items[0].staySquare != null && combines[nCount].items[0].staySquare.IsGlassType() == false)
                     {
@@ -138,7 +138,7 @@ public partial class Map : MonoBehaviour
                     m_nColor = combines[nCount].specialcolor + 1;
                     break;
 
-                case 2:
+                case (int)Item.TYPE_SPECIAL.SPECIAL_HORIZONTAL:
                     m_nSpecial = 1;
                     if (combines[nCount].items[0] != null && combines[nCount].items[0].staySquare != null && combines[nCount].items[0].staySquare.IsGlassType() == false)
                     {
@@ -164,7 +164,7 @@ public partial class Map : MonoBehaviour
                     m_nColor = combines[nCount].specialcolor + 1;                    
                     break;
 
-                case 3:                   
+                case (int)Item.TYPE_SPECIAL.SPECIAL_CROSS:                   
                     m_IsCorss = true;
                     if (combines[nCount].items[0] != null && combines[nCount].items[0].staySquare != null && combines[nCount].items[0].staySquare.IsGlassType() == false)
                     {
@@ -185,7 +185,7 @@ public partial class Map : MonoBehaviour
                     m_nCheckCrossColor = combines[nCount].specialcolor;
                     break;
 
-                case 4:
+                case (int)Item.TYPE_SPECIAL.SPECIAL_BOMB:
                     if (combines[nCount].items[0] != null && combines[nCount].items[0].staySquare != null && combines[nCount].items[0].staySquare.IsGlassType() == false)
                     {
                         m_nSSRow = combines[nCount].items[0].staySquare.row;
@@ -1007,7 +1007,7 @@ public partial class Map : MonoBehaviour
                 if (goBelow.CanMoveItemIn())
                 {
                     IsMake = true;
-                    GetItemPosion(goBelow, 1, nCheck).DropIn2(goBelow);
+                    GetItemPosition(goBelow, 1, nCheck).DropIn2(goBelow);
 
                     Square goEmpty = GetEmptySquare2(nCol, emptySquares[i].row - 1);
                     if (goEmpty != null)
@@ -1049,7 +1049,7 @@ public partial class Map : MonoBehaviour
 
                 if (goTop.CanMoveItemIn())
                 {
-                    GetItemPosion(goTop, 1, nCheck).DropIn2(goTop);
+                    GetItemPosition(goTop, 1, nCheck).DropIn2(goTop);
 
                     Square goEmpty = GetEmptySquare2(nCol, -1);
                     if (goEmpty != null)

@@ -357,17 +357,17 @@ public partial class Map : MonoBehaviour
 		}
 		else 
 		{
-			int iNadd = -1;
-			for(int subcol = row; subcol < MyInfo.Instance.GetMaxRow2(col); subcol++)
+			int iEndRow = -1;
+			for(int subrow = row; subrow < MyInfo.Instance.GetMaxRow2(col); subrow++)
 			{
-				if(GetSquare(subcol,col).type == 0)
+				if(GetSquare(subrow,col).type == SquareType.None)
 				{
-					iNadd = subcol;
+					iEndRow = subrow;
 					break;
 				}
 			}
 			
-			if(iNadd == -1)
+			if(iEndRow == -1)
 			{
 				if(GetSquare(MyInfo.Instance.GetMaxRow2(col),col).type == SquareType.item4typestart)
 				{
@@ -465,7 +465,7 @@ public partial class Map : MonoBehaviour
 				}
 			}else 
 			{
-				if(GetSquare(iNadd-1,col).type == SquareType.item4typestart)
+				if(GetSquare(iEndRow-1,col).type == SquareType.item4typestart)
 				{
 					for(int i=0; i<4; ++i)
 					{
@@ -496,7 +496,7 @@ public partial class Map : MonoBehaviour
 						}
 					}
 				}
-				else if(GetSquare(iNadd-1,col).IsItem3type())
+				else if(GetSquare(iEndRow-1,col).IsItem3type())
 				{
 					for(int i=3; i<6; ++i)
 					{
@@ -719,24 +719,24 @@ public partial class Map : MonoBehaviour
 	
 	public Item ReGenItem(Square square) 
 	{		
-		if (square.type == 0)
+		if (square.type == SquareType.None)
 			return null;
 
 		int itemMaxCnt = GamePlay.Instance.m_nMaxCnt;
 		int row = square.row;
 		int col = square.col; 
 		List<ItemType> listType = new List<ItemType>();
-		int iNadd = -1;
-		for(int subcol = row; subcol < MyInfo.Instance.GetMaxRow2(col); subcol++)
+		int iEndRow = -1;
+		for(int subrow = row; subrow < MyInfo.Instance.GetMaxRow2(col); subrow++)
 		{
-			if(GetSquare(subcol,col).type == 0)
+			if(GetSquare(subrow,col).type == SquareType.None)
 			{
-				iNadd = subcol;
+				iEndRow = subrow;
 				break;
 			}
 		}
 		
-		if(iNadd == -1)
+		if(iEndRow == -1)
 		{
 			if(GetSquare(MyInfo.Instance.GetMaxRow2(col),col).type == SquareType.item4typestart)
 			{
@@ -834,7 +834,7 @@ public partial class Map : MonoBehaviour
 			}
 		}else 
 		{
-			if(GetSquare(iNadd-1,col).type == SquareType.item4typestart)
+			if(GetSquare(iEndRow-1,col).type == SquareType.item4typestart)
 			{
 				for(int i=0; i<4; ++i)
 				{
@@ -865,7 +865,7 @@ public partial class Map : MonoBehaviour
 					}
 				}
 			}
-			else if(GetSquare(iNadd-1,col).IsItem3type())
+			else if(GetSquare(iEndRow-1,col).IsItem3type())
 			{
 				for(int i=3; i<6; ++i)
 				{
@@ -958,7 +958,7 @@ public partial class Map : MonoBehaviour
 			m_IsSpecialS = false;
 		}else if(m_IsCorss == true)
 		{							
-			if(m_nCheckCrossColor == 0)
+			if(m_nCheckCrossColor == (int)ItemType.blue)
 			{
 				item = new Item(ItemType.bcross, -1);
 			}else if(m_nCheckCrossColor == (int)ItemType.green)
@@ -1052,7 +1052,7 @@ public partial class Map : MonoBehaviour
 			if(iCnt != 0 && SpecialItems == true)
 			{
 				int type = GamePlay.Instance.m_nSpecialItems[0];
-				if(type > 17)
+				if(type > (int)ItemType.voline)
 				{
 					m_IsCorss = true;
 				}else
