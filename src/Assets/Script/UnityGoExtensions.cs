@@ -13,8 +13,3 @@ public static class UnityGoExtensions
 		go.transform.SetParent(parent, false);
 	}
 }
-
-// the namespace the board's files open for these extensions
-namespace ObjectExtensions
-{
-}
