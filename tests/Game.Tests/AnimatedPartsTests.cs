@@ -44,7 +44,7 @@ namespace Game.Tests
 			Run(0.2f);
 			Assert.True(def.activeSelf);
 			Assert.False(attack.activeSelf);
-			shield.PlayBrickRoate();
+			shield.PlayBrickRotate();
 			Assert.True(brick.activeSelf);
 			Assert.False(def.activeSelf);
 			Run(2f);
@@ -69,7 +69,7 @@ namespace Game.Tests
 			Assert.False(def.activeSelf);
 			Run(1.1f);
 			Assert.True(def.activeSelf);
-			choco.PlayDisapper();
+			choco.PlayDisappear();
 			Assert.True(gone.activeSelf);
 			Assert.False(def.activeSelf);
 		}

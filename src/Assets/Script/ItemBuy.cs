@@ -65,8 +65,8 @@ public class ItemBuy : MonoBehaviour
 		}
 		else
 		{
-			string[] name = image.spriteName.Split('-');
-			image.spriteName = name[0] + "-" + id;	
+			string[] parts = image.spriteName.Split('-');
+			image.spriteName = parts[0] + "-" + id;	
 		}
 		
 		// 아이템 설명

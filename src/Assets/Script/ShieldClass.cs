@@ -53,7 +53,7 @@ public class ShieldClass : MonoBehaviour
 		attackbackdefault = 1.8f;
 	}
 	
-	public void PlayBrickRoate()
+	public void PlayBrickRotate()
 	{
 		isani = false;
 		times = 0;

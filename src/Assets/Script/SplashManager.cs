@@ -11,11 +11,11 @@ public class SplashManager : MonoBehaviour
     #region UNITY_FUNCTION
 	void Start ()
 	{
-		StartCoroutine(NextSecne());
+		StartCoroutine(NextScene());
 	}
     #endregion
 	
-	IEnumerator NextSecne()
+	IEnumerator NextScene()
 	{
 		masangsplash.SetActive(true);
 		yield return new WaitForSeconds(1f);

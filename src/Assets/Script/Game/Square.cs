@@ -632,7 +632,7 @@ public class Square
 		{
 			if (IsPlateObject(blockObjects[i]))
 				continue;
-			blockObjects[i].GetComponent<ChocoAni>().PlayDisapper();
+			blockObjects[i].GetComponent<ChocoAni>().PlayDisappear();
 			Object.Destroy(blockObjects[i], 0.3f);
 			blockObjects.RemoveAt(i);
 			break;

@@ -58,7 +58,7 @@ public class ChocoAni : MonoBehaviour
 	/// <summary>
 	/// Plaies the disapper.
 	/// </summary>
-	public void PlayDisapper ()
+	public void PlayDisappear ()
 	{
 		isani = false;
 		anitime = 0f;

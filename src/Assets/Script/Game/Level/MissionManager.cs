@@ -55,11 +55,11 @@ public class MissionManager {
 		foreach(Mission mission in LevelData.requestMissions)
         {
             int nowAmount = GetMission(mission.type).amount;
-            int actionScover = MyInfo.Instance.m_nMissionScore;
+            int missionScore = MyInfo.Instance.m_nMissionScore;
 
             if (mission.type == MissionType.COLLECT1)
             {
-                if(nowAmount < actionScover)
+                if(nowAmount < missionScore)
                     return false;
             }
 		}
