@@ -24,8 +24,6 @@ public class OutOfMoveTime : MonoBehaviour
 		UILocalize localize1 = label1.gameObject.GetComponent<UILocalize>();
 		UILocalize localize2 = label2.gameObject.GetComponent<UILocalize>();
 		
-		UILabel lbl2 = label2.GetComponent<UILabel>();
-		
 		localize1.key = "Retry2";
 		
 		if(LevelData.mode == GameMode.Moves)
@@ -40,7 +38,7 @@ public class OutOfMoveTime : MonoBehaviour
 			label2.gameObject.SetActive(false);
 			label2.gameObject.SetActive(true);
 			
-			lbl2.text = string.Format(lbl2.text, 10);
+			label2.text = string.Format(label2.text, 10);
 			
 			MoveSpr.gameObject.SetActive(true);
 		}
@@ -56,7 +54,7 @@ public class OutOfMoveTime : MonoBehaviour
 			label2.gameObject.SetActive(false);
 			label2.gameObject.SetActive(true);
 			
-			lbl2.text = string.Format(lbl2.text, 20);
+			label2.text = string.Format(label2.text, 20);
 
 			TimeSpr.gameObject.SetActive(true);	
 		}

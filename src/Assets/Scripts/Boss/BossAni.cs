@@ -83,9 +83,8 @@ public class BossAni : MonoBehaviour
 	{
 		yield return new WaitForSeconds (0.01f);
 
-		var objs = anilist.FindAll (delegate (GameObject isenblaed) {
-			bool b = true;
-			return isenblaed.activeSelf == b;
+		var objs = anilist.FindAll (delegate (GameObject ani) {
+			return ani.activeSelf;
 		});
 
 		if (objs.Count != 1) {
