@@ -1200,14 +1200,14 @@ public class StageMain : MonoBehaviour
 			bool enable = false;
 			int themeFirstStage = 300 * area + 60 * j + 1;
 			
-			int tempNum = j % 5;
+			int themeIndex = j % 5;
 			if(j==0)
 			{
-				enable = pos.y > -(themeYPos[tempNum] + offset);
+				enable = pos.y > -(themeYPos[themeIndex] + offset);
 			}
 			else if(j<(themeCount-1))
 			{
-				if(pos.y <= -themeYPos[tempNum-1] && pos.y > -(themeYPos[tempNum] + offset))
+				if(pos.y <= -themeYPos[themeIndex-1] && pos.y > -(themeYPos[themeIndex] + offset))
 				{
 					if(currentStage >= themeFirstStage)
 					{
@@ -1346,7 +1346,7 @@ public class StageMain : MonoBehaviour
 
 	private void UpdateGroundLockObjectList(int startId, int endId, bool isAni)
 	{
-		int m_nArea = MyInfo.Instance.m_nArea;
+		int nArea = MyInfo.Instance.m_nArea;
 		for (int i = startId; i < endId; i++)
 		{
 			int stageId = 10001 + i;
@@ -1355,8 +1355,8 @@ public class StageMain : MonoBehaviour
 				continue;
 			}
 
-			int theme = i + 1 + m_nArea;
-			theme = Mathf.Min(theme, (m_nArea+1) * 5);
+			int theme = i + 1 + nArea;
+			theme = Mathf.Min(theme, (nArea+1) * 5);
 
 			this.UpdateGroundNewObject(theme, stageId, isAni);
 		}
@@ -1417,14 +1417,14 @@ public class StageMain : MonoBehaviour
 			{
 				return;
 			}
-			GameObject camera = GameObject.Find("Camera");
-			Camera screen = camera.GetComponent<Camera>();
+			GameObject cameraObj = GameObject.Find("Camera");
+			Camera camera = cameraObj.GetComponent<Camera>();
 			
 			GameObject cashObj = GameObject.Instantiate(obj) as GameObject;
 			cashObj.SetParent(childObject.gameObject);
 
 			Vector2 pos = cashObj.transform.localPosition;
-			Vector2 worldToScreen = screen.WorldToScreenPoint(childObject.position);
+			Vector2 worldToScreen = camera.WorldToScreenPoint(childObject.position);
 
 			float screenWidth = Screen.width;
 			
@@ -2026,7 +2026,7 @@ public class StageMain : MonoBehaviour
 		}
 
 		float[] themeYPos = new float[]{ 4771f, 10118f, 15349f, 20728f };
-		UIPanel uIPanel = null;
+		UIPanel panel = null;
 		if (MyInfo.Instance.m_nRealNowstage == -1)
 		{
 			currentStage = topStage - 1;
@@ -2039,7 +2039,7 @@ public class StageMain : MonoBehaviour
 				currentStage = 300 * (currentArea + 1) - 1;
 			}
 
-			uIPanel = m_Panel.GetComponent<UIPanel>();
+			panel = m_Panel.GetComponent<UIPanel>();
 
 			int viewIndex = currentStage - currentArea * 300;
 			Vector3 localPosition = Vector3.zero;
@@ -2057,7 +2057,7 @@ public class StageMain : MonoBehaviour
 					break;
 				}
 			}
-			uIPanel.transform.localPosition = localPosition;
+			panel.transform.localPosition = localPosition;
 		}
 		else
 		{
@@ -2073,10 +2073,10 @@ public class StageMain : MonoBehaviour
 				currentStage = areaLastIndex;
 			}
 
-			uIPanel = m_Panel.GetComponent<UIPanel>();
+			panel = m_Panel.GetComponent<UIPanel>();
 			
 			int viewIndex = currentStage - area * 300;
-			Vector3 localPosition2 = uIPanel.transform.localPosition;
+			Vector3 localPosition2 = panel.transform.localPosition;
 			if (m_NaviViewPos[viewIndex] != null)
 			{
 				localPosition2 = -m_NaviViewPos[viewIndex].transform.localPosition;
@@ -2093,17 +2093,17 @@ public class StageMain : MonoBehaviour
 					break;
 				}
 			}
-			uIPanel.transform.localPosition = localPosition2;
+			panel.transform.localPosition = localPosition2;
 		}
 		if (Application.platform == RuntimePlatform.IPhonePlayer)
 		{
-			uIPanel.baseClipRegion = new Vector4(-uIPanel.transform.localPosition.x, -uIPanel.transform.localPosition.y, 640f, 860f);
-			uIPanel.clipOffset = new Vector2(0f, 0f);
+			panel.baseClipRegion = new Vector4(-panel.transform.localPosition.x, -panel.transform.localPosition.y, 640f, 860f);
+			panel.clipOffset = new Vector2(0f, 0f);
 		}
 		else
 		{
-			uIPanel.baseClipRegion = new Vector4(-uIPanel.transform.localPosition.x, -uIPanel.transform.localPosition.y, 560f, 960f);
-			uIPanel.clipOffset = new Vector2(0f, 0f);
+			panel.baseClipRegion = new Vector4(-panel.transform.localPosition.x, -panel.transform.localPosition.y, 560f, 960f);
+			panel.clipOffset = new Vector2(0f, 0f);
 		}
 	}
 
@@ -2298,7 +2298,7 @@ public class StageMain : MonoBehaviour
 				21760,
 				27052
 			};
-			float[] themeYPos = new float[]
+			float[] cloudsYPos = new float[]
 			{
 				11150,
 				16380,
@@ -2313,7 +2313,7 @@ public class StageMain : MonoBehaviour
 				{
 					desert.GetComponent<UISprite>().height = desertHeights[i];
 					Vector2 localPosition = clouds.transform.localPosition;
-					localPosition.y = themeYPos[i];
+					localPosition.y = cloudsYPos[i];
 					clouds.transform.localPosition = localPosition;
 				}
 			}
@@ -2334,7 +2334,7 @@ public class StageMain : MonoBehaviour
 				21760,
 				27052
 			};
-			float[] themeYPos = new float[]
+			float[] cloudsYPos = new float[]
 			{
 				11150f,
 				16380f,
@@ -2350,7 +2350,7 @@ public class StageMain : MonoBehaviour
 					this.themelist[themeIndex+1].themeStage.SetActive(true);
 					this.themelist[themeIndex+1].themeObject.SetActive(true);
 					int lockIndex = j % 4;
-					Vector3 localPosition = new Vector3(clouds.transform.localPosition.x, themeYPos[lockIndex], 0f);
+					Vector3 localPosition = new Vector3(clouds.transform.localPosition.x, cloudsYPos[lockIndex], 0f);
 					desert.GetComponent<UISprite>().height = desertHeights[lockIndex];
 					clouds.transform.localPosition = localPosition;
 					break;
@@ -3603,10 +3603,10 @@ public class StageMain : MonoBehaviour
 
 		bool isLogged = Social.localUser.authenticated;
 
-		SetButtonEnalbed(saveButton, isLogged);
-		SetButtonEnalbed(loadButton, isLogged);
-		SetButtonEnalbed(achiveButton, isLogged);
-		SetButtonEnalbed(rankButton, isLogged);
+		SetButtonEnabled(saveButton, isLogged);
+		SetButtonEnabled(loadButton, isLogged);
+		SetButtonEnabled(achiveButton, isLogged);
+		SetButtonEnabled(rankButton, isLogged);
 
 		UILabel googleLoginLabel = windowTrans.FindChild("Button (Login)/Background/Label (Bgm)").GetComponent<UILabel>();
 
@@ -3642,10 +3642,10 @@ public class StageMain : MonoBehaviour
 		Transform achiveButton = windowTrans.FindChild("Button (Achive)");
 		Transform rankButton = windowTrans.FindChild("Button (Rank)");
 
-		SetButtonEnalbed(saveButton, true);
-		SetButtonEnalbed(loadButton, true);
-		SetButtonEnalbed(achiveButton, true);
-		SetButtonEnalbed(rankButton, true);
+		SetButtonEnabled(saveButton, true);
+		SetButtonEnabled(loadButton, true);
+		SetButtonEnabled(achiveButton, true);
+		SetButtonEnabled(rankButton, true);
 	}
 
 	void OnLogoutSuccess()
@@ -3665,13 +3665,13 @@ public class StageMain : MonoBehaviour
 		Transform achiveButton = windowTrans.FindChild("Button (Achive)");
 		Transform rankButton = windowTrans.FindChild("Button (Rank)");
 
-		SetButtonEnalbed(saveButton, false);
-		SetButtonEnalbed(loadButton, false);
-		SetButtonEnalbed(achiveButton, false);
-		SetButtonEnalbed(rankButton, false);
+		SetButtonEnabled(saveButton, false);
+		SetButtonEnabled(loadButton, false);
+		SetButtonEnabled(achiveButton, false);
+		SetButtonEnabled(rankButton, false);
 	}
 
-	void SetButtonEnalbed(Transform buttonObj, bool isEnable)
+	void SetButtonEnabled(Transform buttonObj, bool isEnable)
 	{
 		BoxCollider col = buttonObj.GetComponent<BoxCollider>();
 		col.enabled = isEnable;
