@@ -1420,7 +1420,7 @@ public class StageMain : MonoBehaviour
 			GameObject cameraObj = GameObject.Find("Camera");
 			Camera camera = cameraObj.GetComponent<Camera>();
 			
-			GameObject cashObj = GameObject.Instantiate(obj) as GameObject;
+			GameObject cashObj = GameObject.Instantiate(obj);
 			cashObj.SetParent(childObject.gameObject);
 
 			Vector2 pos = cashObj.transform.localPosition;
@@ -1428,11 +1428,11 @@ public class StageMain : MonoBehaviour
 
 			float screenWidth = Screen.width;
 			
-			if(worldToScreen.x < -(0.0f))
+			if(worldToScreen.x < 0.0f)
 			{
 				pos.x += 50.0f;
 			}
-			if(worldToScreen.x > (screenWidth))
+			if(worldToScreen.x > screenWidth)
 			{
 				pos.x -= 50.0f;
 			}
@@ -1449,8 +1449,7 @@ public class StageMain : MonoBehaviour
 	{
 		UpdateMapScroll();
 		int nArea = MyInfo.Instance.m_nArea;
-		int currentStage = 0;
-		currentStage = MyInfo.Instance.SaveStage;
+		int currentStage = MyInfo.Instance.SaveStage;
 		int lockStart = nArea * 4;
 		for (int i = lockStart; i < lockStart + 4; i++)
 		{
@@ -1896,7 +1895,7 @@ public class StageMain : MonoBehaviour
 				UnityEngine.Object.Destroy(this.m_Navi);
 			}
 			string path = string.Format("Prefabs/Navi{0}", MyInfo.Instance.m_nArea + 1);
-			this.m_Navi = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load(path, typeof(GameObject)));
+			this.m_Navi = UnityEngine.Object.Instantiate((GameObject)Resources.Load(path, typeof(GameObject)));
 			this.m_Navi.transform.parent = curObj.transform.parent;
 			this.m_Navi.transform.localPosition = curObj.transform.localPosition;
 			this.m_Navi.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -2116,13 +2115,11 @@ public class StageMain : MonoBehaviour
 		{
 			if (sprites[i].gameObject.name == "Full")
 			{
-				UISprite fullSprite = sprites[i];
-				fullSprite.fillAmount = (float)score / (float)maxGrade;
+				sprites[i].fillAmount = (float)score / maxGrade;
 			}
 			if (score > maxGrade && sprites[i].gameObject.name == "Full2")
 			{
-				UISprite fullSprite2 = sprites[i];
-				fullSprite2.fillAmount = (score - maxGrade) / 99999f;
+				sprites[i].fillAmount = (score - maxGrade) / 99999f;
 			}
 		}
 	}
@@ -2177,9 +2174,8 @@ public class StageMain : MonoBehaviour
 		GameObject popupObj = GameObject.Find("Popup");
 		if (this.m_nEnterStage >= 901)
 		{
-			GameObject lockPopupParent = GameObject.Find("Popup");
 			this.m_LockPopup = (UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Popup/Unlock Stage (ComingSoon)")) as GameObject);
-			this.m_LockPopup.SetParent(lockPopupParent);
+			this.m_LockPopup.SetParent(popupObj);
 			GameObject comingSoonButton = GameObject.Find("Button (ComingSoonOk)");
 			if (null != comingSoonButton)
 			{
@@ -2437,7 +2433,7 @@ public class StageMain : MonoBehaviour
 		int firstStage = nArea * 300 + 1;
 		for (int i = firstStage; i < firstStage + 300; i++)
 		{
-			bool isEnable = currentStage > i ? true : false;
+			bool isEnable = currentStage > i;
 			this.UpdateStageRoadImage(i, isEnable);
 		}
 	}
@@ -2497,8 +2493,7 @@ public class StageMain : MonoBehaviour
 			ground.transform.localPosition = lockClearObj.transform.localPosition;
 			GameObject bgTileObj = GameObject.Find("Sprite (BgTile(Green))");
 			UISprite bgTile = bgTileObj.GetComponent<UISprite>();
-			int heightGap = 0;
-			heightGap = (int)lockClearObj.transform.localPosition.y - (int)clearObj.transform.localPosition.y;
+			int heightGap = (int)lockClearObj.transform.localPosition.y - (int)clearObj.transform.localPosition.y;
 			bgTile.height += heightGap;
 		}
 		GameObject releaseObj = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/MapObject/UnlockStage (Release)")) as GameObject;
@@ -2744,8 +2739,7 @@ public class StageMain : MonoBehaviour
 		}
 		else
 		{
-			int enterStage = 0;
-			enterStage = stageId;
+			int enterStage = stageId;
 			for (int l = lockStart; l < lockEnd; l++)
 			{
 				int lockStageId = 10001 + l;
@@ -3090,8 +3084,7 @@ public class StageMain : MonoBehaviour
 
 	private string UpdateBigBossIcon()
 	{
-		string result = "Prefabs/Mission/Mission-BB-1A-icon";
-		result = Loader.StageResourcesLoader.Instance.GetBigBossResourceName(m_nEnterStage - 1, "Prefabs/Mission/Mission-BB-{0}{1}-icon", string.Empty);
+		string result = Loader.StageResourcesLoader.Instance.GetBigBossResourceName(m_nEnterStage - 1, "Prefabs/Mission/Mission-BB-{0}{1}-icon", string.Empty);
 		if (result.Equals(string.Empty))
 		{
 			result = "Prefabs/Mission/Mission-BB-1A-icon";
@@ -3573,9 +3566,7 @@ public class StageMain : MonoBehaviour
 		gamecenterPopup = Instantiate(Resources.Load("Prefabs/Popup/Game Center_ios", typeof(GameObject))) as GameObject;
 		gamecenterPopup.SetParent(anchor.transform.FindChild("Panel (NoneDrag)/Popup"));
 
-		Transform t = gamecenterPopup.transform;
-
-		Transform windowTrans = t.FindChild("Window(Setting)");
+		Transform windowTrans = gamecenterPopup.transform.FindChild("Window(Setting)");
 
 		SetGamecenterPopupButtonMsg(windowTrans);
 
@@ -3592,9 +3583,7 @@ public class StageMain : MonoBehaviour
 		gamecenterPopup = Instantiate(Resources.Load("Prefabs/Popup/Game Center_google", typeof(GameObject))) as GameObject;
 		gamecenterPopup.SetParent(anchor.transform.FindChild("Panel (NoneDrag)/Popup"));
 
-		Transform t = gamecenterPopup.transform;
-
-		Transform windowTrans = t.FindChild("Window(Setting)");
+		Transform windowTrans = gamecenterPopup.transform.FindChild("Window(Setting)");
 
 		Transform saveButton = windowTrans.FindChild("Button (Save)");
 		Transform loadButton = windowTrans.FindChild("Button (Load)");
@@ -3632,8 +3621,7 @@ public class StageMain : MonoBehaviour
 			return;
 		}
 
-		Transform t = gamecenterPopup.transform;
-		Transform windowTrans = t.FindChild("Window(Setting)");
+		Transform windowTrans = gamecenterPopup.transform.FindChild("Window(Setting)");
 		UILabel googleLoginLabel = windowTrans.FindChild("Button (Login)/Background/Label (Bgm)").GetComponent<UILabel>();
 		googleLoginLabel.text = "Sign out with Google";
 
@@ -3655,8 +3643,7 @@ public class StageMain : MonoBehaviour
 			return;
 		}
 		
-		Transform t = gamecenterPopup.transform;
-		Transform windowTrans = t.FindChild("Window(Setting)");
+		Transform windowTrans = gamecenterPopup.transform.FindChild("Window(Setting)");
 		UILabel googleLoginLabel = windowTrans.FindChild("Button (Login)/Background/Label (Bgm)").GetComponent<UILabel>();
 		googleLoginLabel.text = "Sign in with Google";
 
@@ -3712,7 +3699,7 @@ public class StageMain : MonoBehaviour
 		
 		Transform popupsTransform = GameObject.Find("Popup").transform;
 
-		cloudPopup = GameObject.Instantiate(Resources.Load("Prefabs/Popup/CloudeSavePopup") as GameObject) as GameObject;
+		cloudPopup = GameObject.Instantiate(Resources.Load("Prefabs/Popup/CloudeSavePopup") as GameObject);
 		cloudPopup.SetParent(popupsTransform.gameObject);
 
 		Transform buttonContainer = cloudPopup.transform.FindChild("Animation/Button");
@@ -3743,7 +3730,7 @@ public class StageMain : MonoBehaviour
 	{
 		Transform popupsTransform = GameObject.Find("Popup").transform;
 		
-		cloudPopup = GameObject.Instantiate(Resources.Load("Prefabs/Popup/CloudeLoadPopup") as GameObject) as GameObject;
+		cloudPopup = GameObject.Instantiate(Resources.Load("Prefabs/Popup/CloudeLoadPopup") as GameObject);
 		cloudPopup.SetParent(popupsTransform.gameObject);
 
 		Transform buttonContainer = cloudPopup.transform.FindChild("Animation/Button");
