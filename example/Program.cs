@@ -318,7 +318,7 @@ static class Program
 			contents.Find(string.Format("Theme{0}/Stage-{1}", theme, stage)).localPosition = place;
 		}
 		for (int i = 4 * area; i < 4 * area + 4; i++)
-			contents.Find(string.Format("Theme{0}/Stage-{1}", i + i / 4 + 1, 10001 + i)).localPosition = new Vector3(0f, StageGap * (60 * (i % 4 + 1) - 0.5f), 0f);
+			contents.Find(string.Format("Theme{0}/Stage-{1}", i + i / 4 + 1, MyInfo.MAX_OPEN_STAGE + i)).localPosition = new Vector3(0f, StageGap * (60 * (i % 4 + 1) - 0.5f), 0f);
 	}
 
 	const float StageGap = 88f;

@@ -66,9 +66,9 @@ public class StageMain : MonoBehaviour
 		int saveStage = MyInfo.Instance.SaveStage;
 		int lockStart = 4 * MyInfo.Instance.m_nArea;
 		int lockEnd = lockStart + 4;
-		if (saveStage >= 10001)
+		if (saveStage >= MyInfo.MAX_OPEN_STAGE)
 		{
-			int themeId = saveStage - 10001 + 1 + MyInfo.Instance.m_nArea;
+			int themeId = saveStage - MyInfo.MAX_OPEN_STAGE + 1 + MyInfo.Instance.m_nArea;
 			int stageId = themeId * 60;
 			this.UpdateStageRoadImage(saveStage, true);
 			this.UpdateStageRoadImage(stageId, true);
@@ -76,7 +76,7 @@ public class StageMain : MonoBehaviour
 		}
 		for (int i = lockStart; i < lockEnd; i++)
 		{
-			int lockStageId = 10001 + i;
+			int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 			if (MyInfo.Instance.SaveStage == lockStageId)
 			{
 				int areaOffset = i / 4 * 60;
@@ -152,13 +152,13 @@ public class StageMain : MonoBehaviour
 		}
 		MyInfo.Instance.curGameRevivalCount = 1;
 
-		if (MyInfo.Instance.SaveStage >= 10001)
+		if (MyInfo.Instance.SaveStage >= MyInfo.MAX_OPEN_STAGE)
 		{
 			for (int j = 0; j < 12; j++)
 			{
 				int firstStage = (j == 0) ? 0 : j * 60 + 1;
 				int lastStage = (j + 1) * 60;
-				int lockStageId = 10001 + j;
+				int lockStageId = MyInfo.MAX_OPEN_STAGE + j;
 				int areaOffset = j / 4 * 60;
 				firstStage += areaOffset;
 				lastStage += areaOffset;
@@ -261,12 +261,12 @@ public class StageMain : MonoBehaviour
 			}
 			else
 			{
-				if (MyInfo.Instance.SaveStage >= 10001)
+				if (MyInfo.Instance.SaveStage >= MyInfo.MAX_OPEN_STAGE)
 				{
 					int lockStart = MyInfo.Instance.m_nArea * 4;
 					for (int i = lockStart; i < lockStart + 4; i++)
 					{
-						int lockStageId = 10001 + i;
+						int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 						if (MyInfo.Instance.SaveStage == lockStageId)
 						{
 							int areaOffset = i / 4 * 60;
@@ -282,7 +282,7 @@ public class StageMain : MonoBehaviour
 				{
 					UnityEngine.Object.Destroy(this.m_BlockPopup);
 					string stageName = string.Format("Stage-{0}", MyInfo.Instance.m_nRealNowstage + 1);
-					if (MyInfo.Instance.SaveStage >= 10001)
+					if (MyInfo.Instance.SaveStage >= MyInfo.MAX_OPEN_STAGE)
 					{
 						int lockStart = MyInfo.Instance.m_nArea * 4;
 						for (int i = lockStart; i < lockStart + 4; i++)
@@ -290,7 +290,7 @@ public class StageMain : MonoBehaviour
 							int lockLastStage = 60 * (i + 1);
 							if (MyInfo.Instance.m_nRealNowstage == lockLastStage)
 							{
-								int lockStageId = 10001 + i;
+								int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 								stageName = string.Format("Stage-{0}", lockStageId);
 								break;
 							}
@@ -340,7 +340,7 @@ public class StageMain : MonoBehaviour
 					int lockStart = 4 * MyInfo.Instance.m_nArea;
 					for (int i = lockStart; i < lockStart + 4; i++)
 					{
-						int lockStageId = i + 10001;
+						int lockStageId = i + MyInfo.MAX_OPEN_STAGE;
 						if (MyInfo.Instance.SaveStage == lockStageId)
 						{
 							stageName = string.Format("Stage-{0}", MyInfo.Instance.SaveStage);
@@ -365,14 +365,14 @@ public class StageMain : MonoBehaviour
 		MyInfo.Instance.UpdateSound();
 		this.ShowStartTuto(1);
 		FadeInOut.m_IsFade = false;
-		if (MyInfo.Instance.SaveStage >= 10001)
+		if (MyInfo.Instance.SaveStage >= MyInfo.MAX_OPEN_STAGE)
 		{
 			Transform panelTrans = this.m_Panel.transform;
 			int lockStart = 4 * MyInfo.Instance.m_nArea;
 			for (int i = lockStart; i < lockStart + 4; i++)
 			{
-				int lockStageId = 10001 + i;
-				int themeId = lockStageId - 10001 + 1 + MyInfo.Instance.m_nArea;
+				int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
+				int themeId = lockStageId - MyInfo.MAX_OPEN_STAGE + 1 + MyInfo.Instance.m_nArea;
 				Transform themeTrans = panelTrans.FindChild(string.Format("Drag contents/Theme{0}", themeId));
 				Transform stageTrans = themeTrans.FindChild(string.Format("Stage-{0}", lockStageId));
 				this.InitStageBtnMsg(stageTrans, lockStageId);
@@ -593,7 +593,7 @@ public class StageMain : MonoBehaviour
 				{
 					for (int j = 0; j < i; j++)
 					{
-						int nId = 10001 + j;
+						int nId = MyInfo.MAX_OPEN_STAGE + j;
 						this.UpdateLockMapSpr(nId);
 					}
 					break;
@@ -604,7 +604,7 @@ public class StageMain : MonoBehaviour
 
 	public void UpdateLockMap()
 	{
-		if (MyInfo.Instance.SaveStage == 10001)
+		if (MyInfo.Instance.SaveStage == MyInfo.MAX_OPEN_STAGE)
 		{
 			return;
 		}
@@ -612,7 +612,7 @@ public class StageMain : MonoBehaviour
 		int lockStart = 4 * MyInfo.Instance.m_nArea;
 		for (int i = lockStart; i < lockStart + 4; i++)
 		{
-			int lockStageId = 10001 + i;
+			int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 			if (MyInfo.Instance.SaveStage == lockStageId)
 			{
 				this.UpdateLockMapSpr(lockStageId - 1);
@@ -973,7 +973,7 @@ public class StageMain : MonoBehaviour
 		{
 			if (lockStage.Equals(saveStage))
 			{
-				MyInfo.Instance.SaveStage = 10001 + lockIndex;
+				MyInfo.Instance.SaveStage = MyInfo.MAX_OPEN_STAGE + lockIndex;
 				this.GoLock();
 				return;
 			}
@@ -1174,12 +1174,12 @@ public class StageMain : MonoBehaviour
 	{
 		// 현재 스테이지
 		int currentStage = MyInfo.Instance.SaveStage;
-		if (currentStage >= 10001)
+		if (currentStage >= MyInfo.MAX_OPEN_STAGE)
 		{
 			int lockStart = MyInfo.Instance.m_nArea * 4;
 			for (int i = lockStart; i < lockStart + 4; i++)
 			{
-				int lockStageId = 10001 + i;
+				int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 				if (MyInfo.Instance.SaveStage == lockStageId)
 				{
 					int areaOffset = 60 * (i / 4);
@@ -1317,11 +1317,11 @@ public class StageMain : MonoBehaviour
 		int currentStage = MyInfo.Instance.SaveStage;
 		int lockStart = MyInfo.Instance.m_nArea * 4;
 		int lockEnd = lockStart + 4;
-		if (currentStage >= 10001)
+		if (currentStage >= MyInfo.MAX_OPEN_STAGE)
 		{
 			for (int i = lockStart; i < lockEnd; i++)
 			{
-				int lockStageId = 10001 + i;
+				int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 				if (currentStage == lockStageId)
 				{
 					int areaOffset = i / 4 * 60;
@@ -1349,7 +1349,7 @@ public class StageMain : MonoBehaviour
 		int nArea = MyInfo.Instance.m_nArea;
 		for (int i = startId; i < endId; i++)
 		{
-			int stageId = 10001 + i;
+			int stageId = MyInfo.MAX_OPEN_STAGE + i;
 			if (MyInfo.Instance.GetSaveUnLock(i + 1) == 0)
 			{
 				continue;
@@ -1453,7 +1453,7 @@ public class StageMain : MonoBehaviour
 		int lockStart = nArea * 4;
 		for (int i = lockStart; i < lockStart + 4; i++)
 		{
-			int lockStageId = 10001 + i;
+			int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 			if (lockStageId == MyInfo.Instance.SaveStage)
 			{
 				int areaOffset = i / 4 * 60;
@@ -1505,7 +1505,7 @@ public class StageMain : MonoBehaviour
 			localStage = 300;
 			for (int k = 0; k < 4; k++)
 			{
-				int lockStageId = 10001 + k;
+				int lockStageId = MyInfo.MAX_OPEN_STAGE + k;
 				if (this.m_nNowStage == lockStageId)
 				{
 					localStage = 60 * (k + 1) + 1;
@@ -1530,7 +1530,7 @@ public class StageMain : MonoBehaviour
 			int lockNextStage = 60 * (l + 1) + 2;
 			if (localStage == lockNextStage)
 			{
-				fromName = string.Format(clearFormat, string.Format("{0}", 10001 + l));
+				fromName = string.Format(clearFormat, string.Format("{0}", MyInfo.MAX_OPEN_STAGE + l));
 				break;
 			}
 		}
@@ -1545,7 +1545,7 @@ public class StageMain : MonoBehaviour
 					int themeFirstStage = 60 * (n + 1) + 1;
 					if (localStage == themeFirstStage && MyInfo.Instance.GetSaveUnLock(unlockIndex) == 1)
 					{
-						toName = string.Format(clearFormat, 10001 + n);
+						toName = string.Format(clearFormat, MyInfo.MAX_OPEN_STAGE + n);
 					}
 				}
 			}
@@ -1693,7 +1693,7 @@ public class StageMain : MonoBehaviour
 					{
 						if (localStage == 60 * (lockIndex + 1) + 2)
 						{
-							int lockStageId = 10001 + lockIndex;
+							int lockStageId = MyInfo.MAX_OPEN_STAGE + lockIndex;
 							curName = string.Format(clearFormat, string.Format("{0}", lockStageId));
 						}
 					}
@@ -1704,7 +1704,7 @@ public class StageMain : MonoBehaviour
 					{
 						if (localStage == 60 * (lockIndex + 1) + 2)
 						{
-							int lockStageId = 10001 + lockIndex;
+							int lockStageId = MyInfo.MAX_OPEN_STAGE + lockIndex;
 							prevName = string.Format(clearFormat, string.Format("{0}", lockStageId));
 						}
 					}
@@ -1714,7 +1714,7 @@ public class StageMain : MonoBehaviour
 						int themeFirstStage = 60 * (lockIndex + 1) + 1;
 						if (localStage == themeFirstStage && MyInfo.Instance.GetSaveUnLock(unlockIndex) == 1)
 						{
-							curName = string.Format(clearFormat, string.Format("{0}", 10001 + lockIndex));
+							curName = string.Format(clearFormat, string.Format("{0}", MyInfo.MAX_OPEN_STAGE + lockIndex));
 						}
 					}
 					for (int areaIndex = 0; areaIndex < 3; areaIndex++)
@@ -1722,7 +1722,7 @@ public class StageMain : MonoBehaviour
 						for (int themeIndex = 0; themeIndex < 4; themeIndex++)
 						{
 							int themeLastStage = 60 * (themeIndex + 1);
-							int lockArea = (MyInfo.Instance.SaveStage - 10001) / 4;
+							int lockArea = (MyInfo.Instance.SaveStage - MyInfo.MAX_OPEN_STAGE) / 4;
 							if (lockArea == 0)
 							{
 								prevName = string.Format(clearFormat, themeLastStage - 1);
@@ -1784,7 +1784,7 @@ public class StageMain : MonoBehaviour
 			int lockNextStage = 60 * (i + 1) + 2;
 			if (localStage == lockNextStage)
 			{
-				fromName = string.Format(clearFormat, string.Format("{0}", 10001 + i));
+				fromName = string.Format(clearFormat, string.Format("{0}", MyInfo.MAX_OPEN_STAGE + i));
 				break;
 			}
 		}
@@ -1792,7 +1792,7 @@ public class StageMain : MonoBehaviour
 		int lockStart = 4 * MyInfo.Instance.m_nArea;
 		for (int j = lockStart; j < lockStart + 4; j++)
 		{
-			int lockStageId = 10001 + j;
+			int lockStageId = MyInfo.MAX_OPEN_STAGE + j;
 			if (MyInfo.Instance.SaveStage == lockStageId)
 			{
 				int themeIndex = j % 4;
@@ -1834,9 +1834,9 @@ public class StageMain : MonoBehaviour
 		}
 		int saveStage = MyInfo.Instance.SaveStage;
 		int area = MyInfo.Instance.m_nArea;
-		if (saveStage >= 10001)
+		if (saveStage >= MyInfo.MAX_OPEN_STAGE)
 		{
-			saveStage -= 10001;
+			saveStage -= MyInfo.MAX_OPEN_STAGE;
 			if (area < saveStage / 4)
 			{
 				return;
@@ -1849,9 +1849,9 @@ public class StageMain : MonoBehaviour
 			if (area < stageArea) { return; }
 		}
 		int naviStage = m_nNowStage;
-		if (naviStage >= 10001)
+		if (naviStage >= MyInfo.MAX_OPEN_STAGE)
 		{
-			int lockIndex = m_nNowStage - 10001;
+			int lockIndex = m_nNowStage - MyInfo.MAX_OPEN_STAGE;
 			int areaOffset = lockIndex / 4 * 60;
 			naviStage = lockIndex * 60 + areaOffset;
 		}
@@ -1862,13 +1862,13 @@ public class StageMain : MonoBehaviour
 		int prevStage = naviStage - 1;
 		string prevName = string.Format("Stage-{0}", prevStage);
 		string curName = string.Format("Stage-{0}", naviStage);
-		if (MyInfo.Instance.SaveStage >= 10001)
+		if (MyInfo.Instance.SaveStage >= MyInfo.MAX_OPEN_STAGE)
 		{
 			int lockStart = MyInfo.Instance.m_nArea * 4;
 			for (int i = lockStart; i < lockStart + 4; i++)
 			{
 				int lockArea = i / 4;
-				int lockStageId = 10001 + i;
+				int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 				if (lockStageId == MyInfo.Instance.SaveStage)
 				{
 					int lockLastStage = 60 * (i + 1 + lockArea);
@@ -1947,7 +1947,7 @@ public class StageMain : MonoBehaviour
 		int lockStart = 4 * MyInfo.Instance.m_nArea;
 		for (int i = lockStart; i < lockStart + 4; i++)
 		{
-			int lockStageId = 10001 + i;
+			int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 			if (MyInfo.Instance.SaveStage == lockStageId)
 			{
 				int areaOffset = i / 4 * 60;
@@ -1983,7 +1983,7 @@ public class StageMain : MonoBehaviour
 		int lockStart = 4 * MyInfo.Instance.m_nArea;
 		for (int i = lockStart; i < lockStart + 4; i++)
 		{
-			int lockStageId = 10001 + i;
+			int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 			if (MyInfo.Instance.SaveStage == lockStageId)
 			{
 				stageName = string.Format("Stage-{0}", lockStageId);
@@ -2006,15 +2006,15 @@ public class StageMain : MonoBehaviour
 		var currentArea = MyInfo.Instance.m_nArea;
 
 		topStage = this.m_nNowStage;
-		if(MyInfo.Instance.SaveStage >= 10001)
+		if(MyInfo.Instance.SaveStage >= MyInfo.MAX_OPEN_STAGE)
 		{
 			int lockStart = 4 * MyInfo.Instance.m_nArea;
 			for (int i = lockStart; i < lockStart + 4; i++)
 			{
-				int lockStageId = 10001 + i;
+				int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 				if (MyInfo.Instance.SaveStage == lockStageId)
 				{
-					int lockOffset = (lockStageId - 10001) * 60;
+					int lockOffset = (lockStageId - MyInfo.MAX_OPEN_STAGE) * 60;
 					int areaOffset = (currentArea + 1) * 60;
 
 					topStage = lockOffset + areaOffset + 1;
@@ -2049,7 +2049,7 @@ public class StageMain : MonoBehaviour
 			int lockCount = 4;
 			for (int i = currentArea * lockCount; i < currentArea * lockCount + lockCount; i++)
 			{
-				int lockStageId = 10001 + i;
+				int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 				if (MyInfo.Instance.SaveStage == lockStageId)
 				{
 					localPosition = new Vector3(0f, -themeYPos[i % 4], 0f);
@@ -2086,7 +2086,7 @@ public class StageMain : MonoBehaviour
 			for (int i = 0; i < lockCount; i++)
 			{
 				int lockLastIndex = 60 * (i + 1 + lockStart) - 1;
-				if (lockLastIndex == currentStage && MyInfo.Instance.SaveStage == 10001 + i + lockStart)
+				if (lockLastIndex == currentStage && MyInfo.Instance.SaveStage == MyInfo.MAX_OPEN_STAGE + i + lockStart)
 				{
 					localPosition2 = new Vector3(0f, -themeYPos[i], 0f);
 					break;
@@ -2148,7 +2148,7 @@ public class StageMain : MonoBehaviour
 		int lockStart = 4 * MyInfo.Instance.m_nArea;
 		for (int i = lockStart; i < lockStart + 4; i++)
 		{
-			int lockStageId = 10001 + i;
+			int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 			if (lockStageId == MyInfo.Instance.SaveStage)
 			{
 				int lockNextStage = 60 * (i + 1) + 1;
@@ -2265,7 +2265,7 @@ public class StageMain : MonoBehaviour
 		int lockStart = 4 * MyInfo.Instance.m_nArea;
 		for (int i = lockStart; i < lockStart + 4; i++)
 		{
-			int lockStageId = 10001 + i;
+			int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 			if (MyInfo.Instance.SaveStage == lockStageId)
 			{
 				stageName = string.Format("Stage-{0}", lockStageId);
@@ -2371,7 +2371,7 @@ public class StageMain : MonoBehaviour
 	{
 		Transform panelTrans = this.m_Panel.transform;
 		int themeId = index + index / 4 + 1;
-		int lockStageId = 10001 + index;
+		int lockStageId = MyInfo.MAX_OPEN_STAGE + index;
 		Transform themeTrans = panelTrans.FindChild(string.Format("Drag contents/Theme{0}", themeId));
 		Transform stageTrans = themeTrans.FindChild(string.Format("Stage-{0}", lockStageId));
 		GameObject lockObj = stageTrans.FindChild(string.Format("Image (Lock)-{0}", lockStageId)).gameObject;
@@ -2383,7 +2383,7 @@ public class StageMain : MonoBehaviour
 		Transform panelTrans = this.m_Panel.transform;
 		int themeId = (stageId - 1) / 60 + 1;
 
-		if (stageId >= 10001)
+		if (stageId >= MyInfo.MAX_OPEN_STAGE)
 		{
 			themeId = (stageId - 10000) + MyInfo.Instance.m_nArea;
 		}
@@ -2391,7 +2391,7 @@ public class StageMain : MonoBehaviour
 		Transform themeTrans = panelTrans.FindChild(string.Format("Drag contents/Theme{0}", themeId));
 		Transform stageTrans = themeTrans.FindChild(string.Format("Stage-{0}", stageId));
 		this.InitStageBtnMsg(stageTrans, stageId);
-		if (stageId >= 10001)
+		if (stageId >= MyInfo.MAX_OPEN_STAGE)
 		{
 			return;
 		}
@@ -2423,9 +2423,9 @@ public class StageMain : MonoBehaviour
 	private void SetUnLockStageList()
 	{
 		int currentStage = m_nNowStage;
-		if (m_nNowStage >= 10001)
+		if (m_nNowStage >= MyInfo.MAX_OPEN_STAGE)
 		{
-			int lockIndex = m_nNowStage - 10001;
+			int lockIndex = m_nNowStage - MyInfo.MAX_OPEN_STAGE;
 			int areaOffset = lockIndex / 4 * 60;
 			currentStage = 60 * (lockIndex + 1) + 1 + areaOffset;
 		}
@@ -2450,7 +2450,7 @@ public class StageMain : MonoBehaviour
 		GameObject roadObj = null;
 		GameObject roadDisabledObj = null;
 		this.ShowScreenBlock();
-		if (MyInfo.Instance.SaveStage >= 10001)
+		if (MyInfo.Instance.SaveStage >= MyInfo.MAX_OPEN_STAGE)
 		{
 			int lockStart = 4 * MyInfo.Instance.m_nArea;
 			for (int i = lockStart; i < lockStart + 4; i++)
@@ -2464,12 +2464,12 @@ public class StageMain : MonoBehaviour
 					MyInfo.Instance.SetSaveUnLock(unlockIndex, 1);
 					MyInfo.Instance.SaveStage = nextStage;
 					MyInfo.Instance.m_nRealNowstage = nextStage;
-					int lockStageId = 10001 + i;
+					int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 					lockStageObj = GameObject.Find(string.Format("Stage-{0}", lockStageId));
 					nextStageObj = GameObject.Find(string.Format("Stage-{0}", nextStage));
 					string clearFormat = MyInfo.Instance.m_nArea == 0 ? "Clear-{0}" : "Clear" + (MyInfo.Instance.m_nArea + 1) + "-{0}";
 					clearName = string.Format(clearFormat, nextStage - 1 - 300 * MyInfo.Instance.m_nArea);
-					lockClearObj = GameObject.Find(string.Format(clearFormat, 10001 + i % 4));
+					lockClearObj = GameObject.Find(string.Format(clearFormat, MyInfo.MAX_OPEN_STAGE + i % 4));
 					roadObj = GameObject.Find(string.Format("Sprite (Road)-{0}", lockStageId));
 					roadDisabledObj = GameObject.Find(string.Format("Sprite (Road) D-{0}", lockStageId));
 					lockStageObj.GetComponent<BoxCollider>().enabled = false;
@@ -2530,7 +2530,7 @@ public class StageMain : MonoBehaviour
 	{
 		MyInfo.Instance.SaveJewel -= 50;
 		UnityEngine.Object.Destroy(this.m_LockPopup);
-		int index = MyInfo.Instance.SaveStage - 10001;
+		int index = MyInfo.Instance.SaveStage - MyInfo.MAX_OPEN_STAGE;
 		int lockStart = 4 * MyInfo.Instance.m_nArea;
 		int endId = lockStart + 4;
 		this.UpdateLockImage(index);
@@ -2588,7 +2588,7 @@ public class StageMain : MonoBehaviour
 			MyInfo.Instance.UpdateSound();
 			return;
 		}
-		int index = MyInfo.Instance.SaveStage - 10001;
+		int index = MyInfo.Instance.SaveStage - MyInfo.MAX_OPEN_STAGE;
 		this.UpdateLockImage(index);
 		this.UnLockStage();
 		this.UpdateGroundLockObjectList(lockStart, lockEnd, true);
@@ -2611,7 +2611,7 @@ public class StageMain : MonoBehaviour
 
 		for (int i = lockStart; i < lockEnd; i++)
 		{
-			int lockStageId = 10001 + i;
+			int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 			if (stageId == lockStageId && MyInfo.Instance.SaveStage == lockStageId && MyInfo.Instance.GetSaveUnLock(i + 1) == 0)
 			{
 				isLocked = true;
@@ -2742,7 +2742,7 @@ public class StageMain : MonoBehaviour
 			int enterStage = stageId;
 			for (int l = lockStart; l < lockEnd; l++)
 			{
-				int lockStageId = 10001 + l;
+				int lockStageId = MyInfo.MAX_OPEN_STAGE + l;
 				int unlockIndex = l + 1;
 				if (stageId == lockStageId && MyInfo.Instance.GetSaveUnLock(unlockIndex) == 1)
 				{
