@@ -171,8 +171,8 @@ public class StageMain : MonoBehaviour
 		}
 
 		Transform anchorTopRightTransform = GameObject.Find("Anchor (Top Right)").transform;
-		GameObject reviewButtonObj = anchorTopRightTransform.FindChild("Game_center(Ios)").gameObject;
-		reviewButtonObj.SetActive(Application.platform == RuntimePlatform.IPhonePlayer);
+		GameObject gameCenterButtonObj = anchorTopRightTransform.FindChild("Game_center(Ios)").gameObject;
+		gameCenterButtonObj.SetActive(Application.platform == RuntimePlatform.IPhonePlayer);
 
 		if (MyInfo.Instance.m_nRealNowstage != -1)
 		{
@@ -1364,7 +1364,7 @@ public class StageMain : MonoBehaviour
 
 	private void UpdateGroundNewObject(int themeId, int stageId, bool isAni)
 	{
-		GameObject obj = (GameObject)Resources.Load("Prefabs/Area/ClickCash");
+		GameObject clickCashPrefab = (GameObject)Resources.Load("Prefabs/Area/ClickCash");
 
 		Transform themeTrans = this.themelist.Find((ThemeObj themeobj) => themeobj.themeObject.name == string.Format("Theme{0}", themeId)).themeObject.transform;
 
@@ -1420,7 +1420,7 @@ public class StageMain : MonoBehaviour
 			GameObject cameraObj = GameObject.Find("Camera");
 			Camera camera = cameraObj.GetComponent<Camera>();
 			
-			GameObject cashObj = GameObject.Instantiate(obj);
+			GameObject cashObj = GameObject.Instantiate(clickCashPrefab);
 			cashObj.SetParent(childObject.gameObject);
 
 			Vector2 pos = cashObj.transform.localPosition;
