@@ -66,9 +66,9 @@ public class StageMain : MonoBehaviour
 		int saveStage = MyInfo.Instance.SaveStage;
 		int lockStart = 4 * MyInfo.Instance.m_nArea;
 		int lockEnd = lockStart + 4;
-		if (saveStage >= 10001)
+		if (saveStage >= MyInfo.MAX_OPEN_STAGE)
 		{
-			int themeId = saveStage - 10001 + 1 + MyInfo.Instance.m_nArea;
+			int themeId = saveStage - MyInfo.MAX_OPEN_STAGE + 1 + MyInfo.Instance.m_nArea;
 			int stageId = themeId * 60;
 			this.UpdateStageRoadImage(saveStage, true);
 			this.UpdateStageRoadImage(stageId, true);
@@ -76,7 +76,7 @@ public class StageMain : MonoBehaviour
 		}
 		for (int i = lockStart; i < lockEnd; i++)
 		{
-			int lockStageId = 10001 + i;
+			int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 			if (MyInfo.Instance.SaveStage == lockStageId)
 			{
 				int areaOffset = i / 4 * 60;
@@ -152,13 +152,13 @@ public class StageMain : MonoBehaviour
 		}
 		MyInfo.Instance.curGameRevivalCount = 1;
 
-		if (MyInfo.Instance.SaveStage >= 10001)
+		if (MyInfo.Instance.SaveStage >= MyInfo.MAX_OPEN_STAGE)
 		{
 			for (int j = 0; j < 12; j++)
 			{
 				int firstStage = (j == 0) ? 0 : j * 60 + 1;
 				int lastStage = (j + 1) * 60;
-				int lockStageId = 10001 + j;
+				int lockStageId = MyInfo.MAX_OPEN_STAGE + j;
 				int areaOffset = j / 4 * 60;
 				firstStage += areaOffset;
 				lastStage += areaOffset;
@@ -171,8 +171,8 @@ public class StageMain : MonoBehaviour
 		}
 
 		Transform anchorTopRightTransform = GameObject.Find("Anchor (Top Right)").transform;
-		GameObject reviewButtonObj = anchorTopRightTransform.FindChild("Game_center(Ios)").gameObject;
-		reviewButtonObj.SetActive(Application.platform == RuntimePlatform.IPhonePlayer);
+		GameObject gameCenterButtonObj = anchorTopRightTransform.FindChild("Game_center(Ios)").gameObject;
+		gameCenterButtonObj.SetActive(Application.platform == RuntimePlatform.IPhonePlayer);
 
 		if (MyInfo.Instance.m_nRealNowstage != -1)
 		{
@@ -261,12 +261,12 @@ public class StageMain : MonoBehaviour
 			}
 			else
 			{
-				if (MyInfo.Instance.SaveStage >= 10001)
+				if (MyInfo.Instance.SaveStage >= MyInfo.MAX_OPEN_STAGE)
 				{
 					int lockStart = MyInfo.Instance.m_nArea * 4;
 					for (int i = lockStart; i < lockStart + 4; i++)
 					{
-						int lockStageId = 10001 + i;
+						int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 						if (MyInfo.Instance.SaveStage == lockStageId)
 						{
 							int areaOffset = i / 4 * 60;
@@ -282,7 +282,7 @@ public class StageMain : MonoBehaviour
 				{
 					UnityEngine.Object.Destroy(this.m_BlockPopup);
 					string stageName = string.Format("Stage-{0}", MyInfo.Instance.m_nRealNowstage + 1);
-					if (MyInfo.Instance.SaveStage >= 10001)
+					if (MyInfo.Instance.SaveStage >= MyInfo.MAX_OPEN_STAGE)
 					{
 						int lockStart = MyInfo.Instance.m_nArea * 4;
 						for (int i = lockStart; i < lockStart + 4; i++)
@@ -290,7 +290,7 @@ public class StageMain : MonoBehaviour
 							int lockLastStage = 60 * (i + 1);
 							if (MyInfo.Instance.m_nRealNowstage == lockLastStage)
 							{
-								int lockStageId = 10001 + i;
+								int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 								stageName = string.Format("Stage-{0}", lockStageId);
 								break;
 							}
@@ -340,7 +340,7 @@ public class StageMain : MonoBehaviour
 					int lockStart = 4 * MyInfo.Instance.m_nArea;
 					for (int i = lockStart; i < lockStart + 4; i++)
 					{
-						int lockStageId = i + 10001;
+						int lockStageId = i + MyInfo.MAX_OPEN_STAGE;
 						if (MyInfo.Instance.SaveStage == lockStageId)
 						{
 							stageName = string.Format("Stage-{0}", MyInfo.Instance.SaveStage);
@@ -365,14 +365,14 @@ public class StageMain : MonoBehaviour
 		MyInfo.Instance.UpdateSound();
 		this.ShowStartTuto(1);
 		FadeInOut.m_IsFade = false;
-		if (MyInfo.Instance.SaveStage >= 10001)
+		if (MyInfo.Instance.SaveStage >= MyInfo.MAX_OPEN_STAGE)
 		{
 			Transform panelTrans = this.m_Panel.transform;
 			int lockStart = 4 * MyInfo.Instance.m_nArea;
 			for (int i = lockStart; i < lockStart + 4; i++)
 			{
-				int lockStageId = 10001 + i;
-				int themeId = lockStageId - 10001 + 1 + MyInfo.Instance.m_nArea;
+				int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
+				int themeId = lockStageId - MyInfo.MAX_OPEN_STAGE + 1 + MyInfo.Instance.m_nArea;
 				Transform themeTrans = panelTrans.FindChild(string.Format("Drag contents/Theme{0}", themeId));
 				Transform stageTrans = themeTrans.FindChild(string.Format("Stage-{0}", lockStageId));
 				this.InitStageBtnMsg(stageTrans, lockStageId);
@@ -593,7 +593,7 @@ public class StageMain : MonoBehaviour
 				{
 					for (int j = 0; j < i; j++)
 					{
-						int nId = 10001 + j;
+						int nId = MyInfo.MAX_OPEN_STAGE + j;
 						this.UpdateLockMapSpr(nId);
 					}
 					break;
@@ -604,7 +604,7 @@ public class StageMain : MonoBehaviour
 
 	public void UpdateLockMap()
 	{
-		if (MyInfo.Instance.SaveStage == 10001)
+		if (MyInfo.Instance.SaveStage == MyInfo.MAX_OPEN_STAGE)
 		{
 			return;
 		}
@@ -612,7 +612,7 @@ public class StageMain : MonoBehaviour
 		int lockStart = 4 * MyInfo.Instance.m_nArea;
 		for (int i = lockStart; i < lockStart + 4; i++)
 		{
-			int lockStageId = 10001 + i;
+			int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 			if (MyInfo.Instance.SaveStage == lockStageId)
 			{
 				this.UpdateLockMapSpr(lockStageId - 1);
@@ -973,7 +973,7 @@ public class StageMain : MonoBehaviour
 		{
 			if (lockStage.Equals(saveStage))
 			{
-				MyInfo.Instance.SaveStage = 10001 + lockIndex;
+				MyInfo.Instance.SaveStage = MyInfo.MAX_OPEN_STAGE + lockIndex;
 				this.GoLock();
 				return;
 			}
@@ -1174,12 +1174,12 @@ public class StageMain : MonoBehaviour
 	{
 		// 현재 스테이지
 		int currentStage = MyInfo.Instance.SaveStage;
-		if (currentStage >= 10001)
+		if (currentStage >= MyInfo.MAX_OPEN_STAGE)
 		{
 			int lockStart = MyInfo.Instance.m_nArea * 4;
 			for (int i = lockStart; i < lockStart + 4; i++)
 			{
-				int lockStageId = 10001 + i;
+				int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 				if (MyInfo.Instance.SaveStage == lockStageId)
 				{
 					int areaOffset = 60 * (i / 4);
@@ -1200,14 +1200,14 @@ public class StageMain : MonoBehaviour
 			bool enable = false;
 			int themeFirstStage = 300 * area + 60 * j + 1;
 			
-			int tempNum = j % 5;
+			int themeIndex = j % 5;
 			if(j==0)
 			{
-				enable = pos.y > -(themeYPos[tempNum] + offset);
+				enable = pos.y > -(themeYPos[themeIndex] + offset);
 			}
 			else if(j<(themeCount-1))
 			{
-				if(pos.y <= -themeYPos[tempNum-1] && pos.y > -(themeYPos[tempNum] + offset))
+				if(pos.y <= -themeYPos[themeIndex-1] && pos.y > -(themeYPos[themeIndex] + offset))
 				{
 					if(currentStage >= themeFirstStage)
 					{
@@ -1317,11 +1317,11 @@ public class StageMain : MonoBehaviour
 		int currentStage = MyInfo.Instance.SaveStage;
 		int lockStart = MyInfo.Instance.m_nArea * 4;
 		int lockEnd = lockStart + 4;
-		if (currentStage >= 10001)
+		if (currentStage >= MyInfo.MAX_OPEN_STAGE)
 		{
 			for (int i = lockStart; i < lockEnd; i++)
 			{
-				int lockStageId = 10001 + i;
+				int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 				if (currentStage == lockStageId)
 				{
 					int areaOffset = i / 4 * 60;
@@ -1346,17 +1346,17 @@ public class StageMain : MonoBehaviour
 
 	private void UpdateGroundLockObjectList(int startId, int endId, bool isAni)
 	{
-		int m_nArea = MyInfo.Instance.m_nArea;
+		int nArea = MyInfo.Instance.m_nArea;
 		for (int i = startId; i < endId; i++)
 		{
-			int stageId = 10001 + i;
+			int stageId = MyInfo.MAX_OPEN_STAGE + i;
 			if (MyInfo.Instance.GetSaveUnLock(i + 1) == 0)
 			{
 				continue;
 			}
 
-			int theme = i + 1 + m_nArea;
-			theme = Mathf.Min(theme, (m_nArea+1) * 5);
+			int theme = i + 1 + nArea;
+			theme = Mathf.Min(theme, (nArea+1) * 5);
 
 			this.UpdateGroundNewObject(theme, stageId, isAni);
 		}
@@ -1364,7 +1364,7 @@ public class StageMain : MonoBehaviour
 
 	private void UpdateGroundNewObject(int themeId, int stageId, bool isAni)
 	{
-		GameObject obj = (GameObject)Resources.Load("Prefabs/Area/ClickCash");
+		GameObject clickCashPrefab = (GameObject)Resources.Load("Prefabs/Area/ClickCash");
 
 		Transform themeTrans = this.themelist.Find((ThemeObj themeobj) => themeobj.themeObject.name == string.Format("Theme{0}", themeId)).themeObject.transform;
 
@@ -1417,22 +1417,22 @@ public class StageMain : MonoBehaviour
 			{
 				return;
 			}
-			GameObject camera = GameObject.Find("Camera");
-			Camera screen = camera.GetComponent<Camera>();
+			GameObject cameraObj = GameObject.Find("Camera");
+			Camera camera = cameraObj.GetComponent<Camera>();
 			
-			GameObject cashObj = GameObject.Instantiate(obj) as GameObject;
+			GameObject cashObj = GameObject.Instantiate(clickCashPrefab);
 			cashObj.SetParent(childObject.gameObject);
 
 			Vector2 pos = cashObj.transform.localPosition;
-			Vector2 worldToScreen = screen.WorldToScreenPoint(childObject.position);
+			Vector2 worldToScreen = camera.WorldToScreenPoint(childObject.position);
 
 			float screenWidth = Screen.width;
 			
-			if(worldToScreen.x < -(0.0f))
+			if(worldToScreen.x < 0.0f)
 			{
 				pos.x += 50.0f;
 			}
-			if(worldToScreen.x > (screenWidth))
+			if(worldToScreen.x > screenWidth)
 			{
 				pos.x -= 50.0f;
 			}
@@ -1449,12 +1449,11 @@ public class StageMain : MonoBehaviour
 	{
 		UpdateMapScroll();
 		int nArea = MyInfo.Instance.m_nArea;
-		int currentStage = 0;
-		currentStage = MyInfo.Instance.SaveStage;
+		int currentStage = MyInfo.Instance.SaveStage;
 		int lockStart = nArea * 4;
 		for (int i = lockStart; i < lockStart + 4; i++)
 		{
-			int lockStageId = 10001 + i;
+			int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 			if (lockStageId == MyInfo.Instance.SaveStage)
 			{
 				int areaOffset = i / 4 * 60;
@@ -1506,7 +1505,7 @@ public class StageMain : MonoBehaviour
 			localStage = 300;
 			for (int k = 0; k < 4; k++)
 			{
-				int lockStageId = 10001 + k;
+				int lockStageId = MyInfo.MAX_OPEN_STAGE + k;
 				if (this.m_nNowStage == lockStageId)
 				{
 					localStage = 60 * (k + 1) + 1;
@@ -1531,7 +1530,7 @@ public class StageMain : MonoBehaviour
 			int lockNextStage = 60 * (l + 1) + 2;
 			if (localStage == lockNextStage)
 			{
-				fromName = string.Format(clearFormat, string.Format("{0}", 10001 + l));
+				fromName = string.Format(clearFormat, string.Format("{0}", MyInfo.MAX_OPEN_STAGE + l));
 				break;
 			}
 		}
@@ -1546,7 +1545,7 @@ public class StageMain : MonoBehaviour
 					int themeFirstStage = 60 * (n + 1) + 1;
 					if (localStage == themeFirstStage && MyInfo.Instance.GetSaveUnLock(unlockIndex) == 1)
 					{
-						toName = string.Format(clearFormat, 10001 + n);
+						toName = string.Format(clearFormat, MyInfo.MAX_OPEN_STAGE + n);
 					}
 				}
 			}
@@ -1694,7 +1693,7 @@ public class StageMain : MonoBehaviour
 					{
 						if (localStage == 60 * (lockIndex + 1) + 2)
 						{
-							int lockStageId = 10001 + lockIndex;
+							int lockStageId = MyInfo.MAX_OPEN_STAGE + lockIndex;
 							curName = string.Format(clearFormat, string.Format("{0}", lockStageId));
 						}
 					}
@@ -1705,7 +1704,7 @@ public class StageMain : MonoBehaviour
 					{
 						if (localStage == 60 * (lockIndex + 1) + 2)
 						{
-							int lockStageId = 10001 + lockIndex;
+							int lockStageId = MyInfo.MAX_OPEN_STAGE + lockIndex;
 							prevName = string.Format(clearFormat, string.Format("{0}", lockStageId));
 						}
 					}
@@ -1715,7 +1714,7 @@ public class StageMain : MonoBehaviour
 						int themeFirstStage = 60 * (lockIndex + 1) + 1;
 						if (localStage == themeFirstStage && MyInfo.Instance.GetSaveUnLock(unlockIndex) == 1)
 						{
-							curName = string.Format(clearFormat, string.Format("{0}", 10001 + lockIndex));
+							curName = string.Format(clearFormat, string.Format("{0}", MyInfo.MAX_OPEN_STAGE + lockIndex));
 						}
 					}
 					for (int areaIndex = 0; areaIndex < 3; areaIndex++)
@@ -1723,7 +1722,7 @@ public class StageMain : MonoBehaviour
 						for (int themeIndex = 0; themeIndex < 4; themeIndex++)
 						{
 							int themeLastStage = 60 * (themeIndex + 1);
-							int lockArea = (MyInfo.Instance.SaveStage - 10001) / 4;
+							int lockArea = (MyInfo.Instance.SaveStage - MyInfo.MAX_OPEN_STAGE) / 4;
 							if (lockArea == 0)
 							{
 								prevName = string.Format(clearFormat, themeLastStage - 1);
@@ -1785,7 +1784,7 @@ public class StageMain : MonoBehaviour
 			int lockNextStage = 60 * (i + 1) + 2;
 			if (localStage == lockNextStage)
 			{
-				fromName = string.Format(clearFormat, string.Format("{0}", 10001 + i));
+				fromName = string.Format(clearFormat, string.Format("{0}", MyInfo.MAX_OPEN_STAGE + i));
 				break;
 			}
 		}
@@ -1793,7 +1792,7 @@ public class StageMain : MonoBehaviour
 		int lockStart = 4 * MyInfo.Instance.m_nArea;
 		for (int j = lockStart; j < lockStart + 4; j++)
 		{
-			int lockStageId = 10001 + j;
+			int lockStageId = MyInfo.MAX_OPEN_STAGE + j;
 			if (MyInfo.Instance.SaveStage == lockStageId)
 			{
 				int themeIndex = j % 4;
@@ -1835,9 +1834,9 @@ public class StageMain : MonoBehaviour
 		}
 		int saveStage = MyInfo.Instance.SaveStage;
 		int area = MyInfo.Instance.m_nArea;
-		if (saveStage >= 10001)
+		if (saveStage >= MyInfo.MAX_OPEN_STAGE)
 		{
-			saveStage -= 10001;
+			saveStage -= MyInfo.MAX_OPEN_STAGE;
 			if (area < saveStage / 4)
 			{
 				return;
@@ -1850,9 +1849,9 @@ public class StageMain : MonoBehaviour
 			if (area < stageArea) { return; }
 		}
 		int naviStage = m_nNowStage;
-		if (naviStage >= 10001)
+		if (naviStage >= MyInfo.MAX_OPEN_STAGE)
 		{
-			int lockIndex = m_nNowStage - 10001;
+			int lockIndex = m_nNowStage - MyInfo.MAX_OPEN_STAGE;
 			int areaOffset = lockIndex / 4 * 60;
 			naviStage = lockIndex * 60 + areaOffset;
 		}
@@ -1863,13 +1862,13 @@ public class StageMain : MonoBehaviour
 		int prevStage = naviStage - 1;
 		string prevName = string.Format("Stage-{0}", prevStage);
 		string curName = string.Format("Stage-{0}", naviStage);
-		if (MyInfo.Instance.SaveStage >= 10001)
+		if (MyInfo.Instance.SaveStage >= MyInfo.MAX_OPEN_STAGE)
 		{
 			int lockStart = MyInfo.Instance.m_nArea * 4;
 			for (int i = lockStart; i < lockStart + 4; i++)
 			{
 				int lockArea = i / 4;
-				int lockStageId = 10001 + i;
+				int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 				if (lockStageId == MyInfo.Instance.SaveStage)
 				{
 					int lockLastStage = 60 * (i + 1 + lockArea);
@@ -1896,7 +1895,7 @@ public class StageMain : MonoBehaviour
 				UnityEngine.Object.Destroy(this.m_Navi);
 			}
 			string path = string.Format("Prefabs/Navi{0}", MyInfo.Instance.m_nArea + 1);
-			this.m_Navi = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load(path, typeof(GameObject)));
+			this.m_Navi = UnityEngine.Object.Instantiate((GameObject)Resources.Load(path, typeof(GameObject)));
 			this.m_Navi.transform.parent = curObj.transform.parent;
 			this.m_Navi.transform.localPosition = curObj.transform.localPosition;
 			this.m_Navi.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -1948,7 +1947,7 @@ public class StageMain : MonoBehaviour
 		int lockStart = 4 * MyInfo.Instance.m_nArea;
 		for (int i = lockStart; i < lockStart + 4; i++)
 		{
-			int lockStageId = 10001 + i;
+			int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 			if (MyInfo.Instance.SaveStage == lockStageId)
 			{
 				int areaOffset = i / 4 * 60;
@@ -1984,7 +1983,7 @@ public class StageMain : MonoBehaviour
 		int lockStart = 4 * MyInfo.Instance.m_nArea;
 		for (int i = lockStart; i < lockStart + 4; i++)
 		{
-			int lockStageId = 10001 + i;
+			int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 			if (MyInfo.Instance.SaveStage == lockStageId)
 			{
 				stageName = string.Format("Stage-{0}", lockStageId);
@@ -2007,15 +2006,15 @@ public class StageMain : MonoBehaviour
 		var currentArea = MyInfo.Instance.m_nArea;
 
 		topStage = this.m_nNowStage;
-		if(MyInfo.Instance.SaveStage >= 10001)
+		if(MyInfo.Instance.SaveStage >= MyInfo.MAX_OPEN_STAGE)
 		{
 			int lockStart = 4 * MyInfo.Instance.m_nArea;
 			for (int i = lockStart; i < lockStart + 4; i++)
 			{
-				int lockStageId = 10001 + i;
+				int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 				if (MyInfo.Instance.SaveStage == lockStageId)
 				{
-					int lockOffset = (lockStageId - 10001) * 60;
+					int lockOffset = (lockStageId - MyInfo.MAX_OPEN_STAGE) * 60;
 					int areaOffset = (currentArea + 1) * 60;
 
 					topStage = lockOffset + areaOffset + 1;
@@ -2026,7 +2025,7 @@ public class StageMain : MonoBehaviour
 		}
 
 		float[] themeYPos = new float[]{ 4771f, 10118f, 15349f, 20728f };
-		UIPanel uIPanel = null;
+		UIPanel panel = null;
 		if (MyInfo.Instance.m_nRealNowstage == -1)
 		{
 			currentStage = topStage - 1;
@@ -2039,7 +2038,7 @@ public class StageMain : MonoBehaviour
 				currentStage = 300 * (currentArea + 1) - 1;
 			}
 
-			uIPanel = m_Panel.GetComponent<UIPanel>();
+			panel = m_Panel.GetComponent<UIPanel>();
 
 			int viewIndex = currentStage - currentArea * 300;
 			Vector3 localPosition = Vector3.zero;
@@ -2050,14 +2049,14 @@ public class StageMain : MonoBehaviour
 			int lockCount = 4;
 			for (int i = currentArea * lockCount; i < currentArea * lockCount + lockCount; i++)
 			{
-				int lockStageId = 10001 + i;
+				int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 				if (MyInfo.Instance.SaveStage == lockStageId)
 				{
 					localPosition = new Vector3(0f, -themeYPos[i % 4], 0f);
 					break;
 				}
 			}
-			uIPanel.transform.localPosition = localPosition;
+			panel.transform.localPosition = localPosition;
 		}
 		else
 		{
@@ -2073,10 +2072,10 @@ public class StageMain : MonoBehaviour
 				currentStage = areaLastIndex;
 			}
 
-			uIPanel = m_Panel.GetComponent<UIPanel>();
+			panel = m_Panel.GetComponent<UIPanel>();
 			
 			int viewIndex = currentStage - area * 300;
-			Vector3 localPosition2 = uIPanel.transform.localPosition;
+			Vector3 localPosition2 = panel.transform.localPosition;
 			if (m_NaviViewPos[viewIndex] != null)
 			{
 				localPosition2 = -m_NaviViewPos[viewIndex].transform.localPosition;
@@ -2087,23 +2086,23 @@ public class StageMain : MonoBehaviour
 			for (int i = 0; i < lockCount; i++)
 			{
 				int lockLastIndex = 60 * (i + 1 + lockStart) - 1;
-				if (lockLastIndex == currentStage && MyInfo.Instance.SaveStage == 10001 + i + lockStart)
+				if (lockLastIndex == currentStage && MyInfo.Instance.SaveStage == MyInfo.MAX_OPEN_STAGE + i + lockStart)
 				{
 					localPosition2 = new Vector3(0f, -themeYPos[i], 0f);
 					break;
 				}
 			}
-			uIPanel.transform.localPosition = localPosition2;
+			panel.transform.localPosition = localPosition2;
 		}
 		if (Application.platform == RuntimePlatform.IPhonePlayer)
 		{
-			uIPanel.baseClipRegion = new Vector4(-uIPanel.transform.localPosition.x, -uIPanel.transform.localPosition.y, 640f, 860f);
-			uIPanel.clipOffset = new Vector2(0f, 0f);
+			panel.baseClipRegion = new Vector4(-panel.transform.localPosition.x, -panel.transform.localPosition.y, 640f, 860f);
+			panel.clipOffset = new Vector2(0f, 0f);
 		}
 		else
 		{
-			uIPanel.baseClipRegion = new Vector4(-uIPanel.transform.localPosition.x, -uIPanel.transform.localPosition.y, 560f, 960f);
-			uIPanel.clipOffset = new Vector2(0f, 0f);
+			panel.baseClipRegion = new Vector4(-panel.transform.localPosition.x, -panel.transform.localPosition.y, 560f, 960f);
+			panel.clipOffset = new Vector2(0f, 0f);
 		}
 	}
 
@@ -2116,13 +2115,11 @@ public class StageMain : MonoBehaviour
 		{
 			if (sprites[i].gameObject.name == "Full")
 			{
-				UISprite fullSprite = sprites[i];
-				fullSprite.fillAmount = (float)score / (float)maxGrade;
+				sprites[i].fillAmount = (float)score / maxGrade;
 			}
 			if (score > maxGrade && sprites[i].gameObject.name == "Full2")
 			{
-				UISprite fullSprite2 = sprites[i];
-				fullSprite2.fillAmount = (score - maxGrade) / 99999f;
+				sprites[i].fillAmount = (score - maxGrade) / 99999f;
 			}
 		}
 	}
@@ -2151,7 +2148,7 @@ public class StageMain : MonoBehaviour
 		int lockStart = 4 * MyInfo.Instance.m_nArea;
 		for (int i = lockStart; i < lockStart + 4; i++)
 		{
-			int lockStageId = 10001 + i;
+			int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 			if (lockStageId == MyInfo.Instance.SaveStage)
 			{
 				int lockNextStage = 60 * (i + 1) + 1;
@@ -2177,9 +2174,8 @@ public class StageMain : MonoBehaviour
 		GameObject popupObj = GameObject.Find("Popup");
 		if (this.m_nEnterStage >= 901)
 		{
-			GameObject lockPopupParent = GameObject.Find("Popup");
 			this.m_LockPopup = (UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Popup/Unlock Stage (ComingSoon)")) as GameObject);
-			this.m_LockPopup.SetParent(lockPopupParent);
+			this.m_LockPopup.SetParent(popupObj);
 			GameObject comingSoonButton = GameObject.Find("Button (ComingSoonOk)");
 			if (null != comingSoonButton)
 			{
@@ -2269,7 +2265,7 @@ public class StageMain : MonoBehaviour
 		int lockStart = 4 * MyInfo.Instance.m_nArea;
 		for (int i = lockStart; i < lockStart + 4; i++)
 		{
-			int lockStageId = 10001 + i;
+			int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 			if (MyInfo.Instance.SaveStage == lockStageId)
 			{
 				stageName = string.Format("Stage-{0}", lockStageId);
@@ -2298,7 +2294,7 @@ public class StageMain : MonoBehaviour
 				21760,
 				27052
 			};
-			float[] themeYPos = new float[]
+			float[] cloudsYPos = new float[]
 			{
 				11150,
 				16380,
@@ -2313,7 +2309,7 @@ public class StageMain : MonoBehaviour
 				{
 					desert.GetComponent<UISprite>().height = desertHeights[i];
 					Vector2 localPosition = clouds.transform.localPosition;
-					localPosition.y = themeYPos[i];
+					localPosition.y = cloudsYPos[i];
 					clouds.transform.localPosition = localPosition;
 				}
 			}
@@ -2334,7 +2330,7 @@ public class StageMain : MonoBehaviour
 				21760,
 				27052
 			};
-			float[] themeYPos = new float[]
+			float[] cloudsYPos = new float[]
 			{
 				11150f,
 				16380f,
@@ -2350,7 +2346,7 @@ public class StageMain : MonoBehaviour
 					this.themelist[themeIndex+1].themeStage.SetActive(true);
 					this.themelist[themeIndex+1].themeObject.SetActive(true);
 					int lockIndex = j % 4;
-					Vector3 localPosition = new Vector3(clouds.transform.localPosition.x, themeYPos[lockIndex], 0f);
+					Vector3 localPosition = new Vector3(clouds.transform.localPosition.x, cloudsYPos[lockIndex], 0f);
 					desert.GetComponent<UISprite>().height = desertHeights[lockIndex];
 					clouds.transform.localPosition = localPosition;
 					break;
@@ -2375,7 +2371,7 @@ public class StageMain : MonoBehaviour
 	{
 		Transform panelTrans = this.m_Panel.transform;
 		int themeId = index + index / 4 + 1;
-		int lockStageId = 10001 + index;
+		int lockStageId = MyInfo.MAX_OPEN_STAGE + index;
 		Transform themeTrans = panelTrans.FindChild(string.Format("Drag contents/Theme{0}", themeId));
 		Transform stageTrans = themeTrans.FindChild(string.Format("Stage-{0}", lockStageId));
 		GameObject lockObj = stageTrans.FindChild(string.Format("Image (Lock)-{0}", lockStageId)).gameObject;
@@ -2387,7 +2383,7 @@ public class StageMain : MonoBehaviour
 		Transform panelTrans = this.m_Panel.transform;
 		int themeId = (stageId - 1) / 60 + 1;
 
-		if (stageId >= 10001)
+		if (stageId >= MyInfo.MAX_OPEN_STAGE)
 		{
 			themeId = (stageId - 10000) + MyInfo.Instance.m_nArea;
 		}
@@ -2395,7 +2391,7 @@ public class StageMain : MonoBehaviour
 		Transform themeTrans = panelTrans.FindChild(string.Format("Drag contents/Theme{0}", themeId));
 		Transform stageTrans = themeTrans.FindChild(string.Format("Stage-{0}", stageId));
 		this.InitStageBtnMsg(stageTrans, stageId);
-		if (stageId >= 10001)
+		if (stageId >= MyInfo.MAX_OPEN_STAGE)
 		{
 			return;
 		}
@@ -2427,9 +2423,9 @@ public class StageMain : MonoBehaviour
 	private void SetUnLockStageList()
 	{
 		int currentStage = m_nNowStage;
-		if (m_nNowStage >= 10001)
+		if (m_nNowStage >= MyInfo.MAX_OPEN_STAGE)
 		{
-			int lockIndex = m_nNowStage - 10001;
+			int lockIndex = m_nNowStage - MyInfo.MAX_OPEN_STAGE;
 			int areaOffset = lockIndex / 4 * 60;
 			currentStage = 60 * (lockIndex + 1) + 1 + areaOffset;
 		}
@@ -2437,7 +2433,7 @@ public class StageMain : MonoBehaviour
 		int firstStage = nArea * 300 + 1;
 		for (int i = firstStage; i < firstStage + 300; i++)
 		{
-			bool isEnable = currentStage > i ? true : false;
+			bool isEnable = currentStage > i;
 			this.UpdateStageRoadImage(i, isEnable);
 		}
 	}
@@ -2454,7 +2450,7 @@ public class StageMain : MonoBehaviour
 		GameObject roadObj = null;
 		GameObject roadDisabledObj = null;
 		this.ShowScreenBlock();
-		if (MyInfo.Instance.SaveStage >= 10001)
+		if (MyInfo.Instance.SaveStage >= MyInfo.MAX_OPEN_STAGE)
 		{
 			int lockStart = 4 * MyInfo.Instance.m_nArea;
 			for (int i = lockStart; i < lockStart + 4; i++)
@@ -2468,12 +2464,12 @@ public class StageMain : MonoBehaviour
 					MyInfo.Instance.SetSaveUnLock(unlockIndex, 1);
 					MyInfo.Instance.SaveStage = nextStage;
 					MyInfo.Instance.m_nRealNowstage = nextStage;
-					int lockStageId = 10001 + i;
+					int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 					lockStageObj = GameObject.Find(string.Format("Stage-{0}", lockStageId));
 					nextStageObj = GameObject.Find(string.Format("Stage-{0}", nextStage));
 					string clearFormat = MyInfo.Instance.m_nArea == 0 ? "Clear-{0}" : "Clear" + (MyInfo.Instance.m_nArea + 1) + "-{0}";
 					clearName = string.Format(clearFormat, nextStage - 1 - 300 * MyInfo.Instance.m_nArea);
-					lockClearObj = GameObject.Find(string.Format(clearFormat, 10001 + i % 4));
+					lockClearObj = GameObject.Find(string.Format(clearFormat, MyInfo.MAX_OPEN_STAGE + i % 4));
 					roadObj = GameObject.Find(string.Format("Sprite (Road)-{0}", lockStageId));
 					roadDisabledObj = GameObject.Find(string.Format("Sprite (Road) D-{0}", lockStageId));
 					lockStageObj.GetComponent<BoxCollider>().enabled = false;
@@ -2497,8 +2493,7 @@ public class StageMain : MonoBehaviour
 			ground.transform.localPosition = lockClearObj.transform.localPosition;
 			GameObject bgTileObj = GameObject.Find("Sprite (BgTile(Green))");
 			UISprite bgTile = bgTileObj.GetComponent<UISprite>();
-			int heightGap = 0;
-			heightGap = (int)lockClearObj.transform.localPosition.y - (int)clearObj.transform.localPosition.y;
+			int heightGap = (int)lockClearObj.transform.localPosition.y - (int)clearObj.transform.localPosition.y;
 			bgTile.height += heightGap;
 		}
 		GameObject releaseObj = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/MapObject/UnlockStage (Release)")) as GameObject;
@@ -2535,7 +2530,7 @@ public class StageMain : MonoBehaviour
 	{
 		MyInfo.Instance.SaveJewel -= 50;
 		UnityEngine.Object.Destroy(this.m_LockPopup);
-		int index = MyInfo.Instance.SaveStage - 10001;
+		int index = MyInfo.Instance.SaveStage - MyInfo.MAX_OPEN_STAGE;
 		int lockStart = 4 * MyInfo.Instance.m_nArea;
 		int endId = lockStart + 4;
 		this.UpdateLockImage(index);
@@ -2593,7 +2588,7 @@ public class StageMain : MonoBehaviour
 			MyInfo.Instance.UpdateSound();
 			return;
 		}
-		int index = MyInfo.Instance.SaveStage - 10001;
+		int index = MyInfo.Instance.SaveStage - MyInfo.MAX_OPEN_STAGE;
 		this.UpdateLockImage(index);
 		this.UnLockStage();
 		this.UpdateGroundLockObjectList(lockStart, lockEnd, true);
@@ -2616,7 +2611,7 @@ public class StageMain : MonoBehaviour
 
 		for (int i = lockStart; i < lockEnd; i++)
 		{
-			int lockStageId = 10001 + i;
+			int lockStageId = MyInfo.MAX_OPEN_STAGE + i;
 			if (stageId == lockStageId && MyInfo.Instance.SaveStage == lockStageId && MyInfo.Instance.GetSaveUnLock(i + 1) == 0)
 			{
 				isLocked = true;
@@ -2744,11 +2739,10 @@ public class StageMain : MonoBehaviour
 		}
 		else
 		{
-			int enterStage = 0;
-			enterStage = stageId;
+			int enterStage = stageId;
 			for (int l = lockStart; l < lockEnd; l++)
 			{
-				int lockStageId = 10001 + l;
+				int lockStageId = MyInfo.MAX_OPEN_STAGE + l;
 				int unlockIndex = l + 1;
 				if (stageId == lockStageId && MyInfo.Instance.GetSaveUnLock(unlockIndex) == 1)
 				{
@@ -3090,8 +3084,7 @@ public class StageMain : MonoBehaviour
 
 	private string UpdateBigBossIcon()
 	{
-		string result = "Prefabs/Mission/Mission-BB-1A-icon";
-		result = Loader.StageResourcesLoader.Instance.GetBigBossResourceName(m_nEnterStage - 1, "Prefabs/Mission/Mission-BB-{0}{1}-icon", string.Empty);
+		string result = Loader.StageResourcesLoader.Instance.GetBigBossResourceName(m_nEnterStage - 1, "Prefabs/Mission/Mission-BB-{0}{1}-icon", string.Empty);
 		if (result.Equals(string.Empty))
 		{
 			result = "Prefabs/Mission/Mission-BB-1A-icon";
@@ -3573,9 +3566,7 @@ public class StageMain : MonoBehaviour
 		gamecenterPopup = Instantiate(Resources.Load("Prefabs/Popup/Game Center_ios", typeof(GameObject))) as GameObject;
 		gamecenterPopup.SetParent(anchor.transform.FindChild("Panel (NoneDrag)/Popup"));
 
-		Transform t = gamecenterPopup.transform;
-
-		Transform windowTrans = t.FindChild("Window(Setting)");
+		Transform windowTrans = gamecenterPopup.transform.FindChild("Window(Setting)");
 
 		SetGamecenterPopupButtonMsg(windowTrans);
 
@@ -3592,9 +3583,7 @@ public class StageMain : MonoBehaviour
 		gamecenterPopup = Instantiate(Resources.Load("Prefabs/Popup/Game Center_google", typeof(GameObject))) as GameObject;
 		gamecenterPopup.SetParent(anchor.transform.FindChild("Panel (NoneDrag)/Popup"));
 
-		Transform t = gamecenterPopup.transform;
-
-		Transform windowTrans = t.FindChild("Window(Setting)");
+		Transform windowTrans = gamecenterPopup.transform.FindChild("Window(Setting)");
 
 		Transform saveButton = windowTrans.FindChild("Button (Save)");
 		Transform loadButton = windowTrans.FindChild("Button (Load)");
@@ -3603,10 +3592,10 @@ public class StageMain : MonoBehaviour
 
 		bool isLogged = Social.localUser.authenticated;
 
-		SetButtonEnalbed(saveButton, isLogged);
-		SetButtonEnalbed(loadButton, isLogged);
-		SetButtonEnalbed(achiveButton, isLogged);
-		SetButtonEnalbed(rankButton, isLogged);
+		SetButtonEnabled(saveButton, isLogged);
+		SetButtonEnabled(loadButton, isLogged);
+		SetButtonEnabled(achiveButton, isLogged);
+		SetButtonEnabled(rankButton, isLogged);
 
 		UILabel googleLoginLabel = windowTrans.FindChild("Button (Login)/Background/Label (Bgm)").GetComponent<UILabel>();
 
@@ -3632,8 +3621,7 @@ public class StageMain : MonoBehaviour
 			return;
 		}
 
-		Transform t = gamecenterPopup.transform;
-		Transform windowTrans = t.FindChild("Window(Setting)");
+		Transform windowTrans = gamecenterPopup.transform.FindChild("Window(Setting)");
 		UILabel googleLoginLabel = windowTrans.FindChild("Button (Login)/Background/Label (Bgm)").GetComponent<UILabel>();
 		googleLoginLabel.text = "Sign out with Google";
 
@@ -3642,10 +3630,10 @@ public class StageMain : MonoBehaviour
 		Transform achiveButton = windowTrans.FindChild("Button (Achive)");
 		Transform rankButton = windowTrans.FindChild("Button (Rank)");
 
-		SetButtonEnalbed(saveButton, true);
-		SetButtonEnalbed(loadButton, true);
-		SetButtonEnalbed(achiveButton, true);
-		SetButtonEnalbed(rankButton, true);
+		SetButtonEnabled(saveButton, true);
+		SetButtonEnabled(loadButton, true);
+		SetButtonEnabled(achiveButton, true);
+		SetButtonEnabled(rankButton, true);
 	}
 
 	void OnLogoutSuccess()
@@ -3655,8 +3643,7 @@ public class StageMain : MonoBehaviour
 			return;
 		}
 		
-		Transform t = gamecenterPopup.transform;
-		Transform windowTrans = t.FindChild("Window(Setting)");
+		Transform windowTrans = gamecenterPopup.transform.FindChild("Window(Setting)");
 		UILabel googleLoginLabel = windowTrans.FindChild("Button (Login)/Background/Label (Bgm)").GetComponent<UILabel>();
 		googleLoginLabel.text = "Sign in with Google";
 
@@ -3665,13 +3652,13 @@ public class StageMain : MonoBehaviour
 		Transform achiveButton = windowTrans.FindChild("Button (Achive)");
 		Transform rankButton = windowTrans.FindChild("Button (Rank)");
 
-		SetButtonEnalbed(saveButton, false);
-		SetButtonEnalbed(loadButton, false);
-		SetButtonEnalbed(achiveButton, false);
-		SetButtonEnalbed(rankButton, false);
+		SetButtonEnabled(saveButton, false);
+		SetButtonEnabled(loadButton, false);
+		SetButtonEnabled(achiveButton, false);
+		SetButtonEnabled(rankButton, false);
 	}
 
-	void SetButtonEnalbed(Transform buttonObj, bool isEnable)
+	void SetButtonEnabled(Transform buttonObj, bool isEnable)
 	{
 		BoxCollider col = buttonObj.GetComponent<BoxCollider>();
 		col.enabled = isEnable;
@@ -3712,7 +3699,7 @@ public class StageMain : MonoBehaviour
 		
 		Transform popupsTransform = GameObject.Find("Popup").transform;
 
-		cloudPopup = GameObject.Instantiate(Resources.Load("Prefabs/Popup/CloudeSavePopup") as GameObject) as GameObject;
+		cloudPopup = GameObject.Instantiate(Resources.Load("Prefabs/Popup/CloudeSavePopup") as GameObject);
 		cloudPopup.SetParent(popupsTransform.gameObject);
 
 		Transform buttonContainer = cloudPopup.transform.FindChild("Animation/Button");
@@ -3743,7 +3730,7 @@ public class StageMain : MonoBehaviour
 	{
 		Transform popupsTransform = GameObject.Find("Popup").transform;
 		
-		cloudPopup = GameObject.Instantiate(Resources.Load("Prefabs/Popup/CloudeLoadPopup") as GameObject) as GameObject;
+		cloudPopup = GameObject.Instantiate(Resources.Load("Prefabs/Popup/CloudeLoadPopup") as GameObject);
 		cloudPopup.SetParent(popupsTransform.gameObject);
 
 		Transform buttonContainer = cloudPopup.transform.FindChild("Animation/Button");
