@@ -585,7 +585,7 @@ public partial class GamePlay : MonoBehaviour
 			Destroy(bomb_ball, 1.0f);
 			doublecolorfinishani = true;
 		}
-		int add_score = ITEM_BUY_PRICE - 10 * m_nFailCnt;
+		int add_score = 100 - 10 * m_nFailCnt;
 		MissionManager.Instance.AddScore(add_score, MissionType.Score);
 		
 		GameObject attack = null ;

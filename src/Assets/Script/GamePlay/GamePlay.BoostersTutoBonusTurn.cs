@@ -825,9 +825,9 @@ public partial class GamePlay : MonoBehaviour
 		GameObject BonusTurnCntObj = GameObject.Find("Label (BT Count)");
 		UILabel scoreTxt = BonusTurnCntObj.GetComponent<UILabel>();
 
-		if(nPerBonus > ITEM_BUY_PRICE)
+		if(nPerBonus > 100)
 		{
-			nPerBonus = ITEM_BUY_PRICE;
+			nPerBonus = 100;
 		}
 
 		scoreTxt.text = nPerBonus.ToString() + "%";

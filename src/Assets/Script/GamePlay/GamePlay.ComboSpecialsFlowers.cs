@@ -8,7 +8,7 @@ public partial class GamePlay : MonoBehaviour
 {
     IEnumerator OnBonusColorSpecial(ItemType _itemtype, int _row, int _col, bool IsWait)
     {
-        MyInfo.Instance.CheckMission(ITEM_BUY_PRICE);
+        MyInfo.Instance.CheckMission(100);
 
         for (int i = 0; i < Map.maxRow; i++)
         {
@@ -56,7 +56,7 @@ public partial class GamePlay : MonoBehaviour
 
     IEnumerator OnColorSpecial(Item _Item1, Item _Item2)
     {
-        MyInfo.Instance.CheckMission(ITEM_BUY_PRICE);
+        MyInfo.Instance.CheckMission(100);
 
         bool onceBigbossDamage = true;
         for (int i = 0; i < Map.maxRow; i++)
@@ -571,7 +571,7 @@ public partial class GamePlay : MonoBehaviour
         }
         else
         {
-            addscore = 2400 - (ITEM_BUY_PRICE * m_nFailCnt);
+            addscore = 2400 - (100 * m_nFailCnt);
 
         }
 

@@ -862,7 +862,7 @@ public partial class GamePlay : MonoBehaviour
 
         if ((null != square) && (null != square.item))
         {
-            int nNewCnt = UnityEngine.Random.Range(0, ITEM_BUY_PRICE);
+            int nNewCnt = UnityEngine.Random.Range(0, 100);
 
             if (0 <= nNewCnt && nNewCnt < 20)
             {

@@ -6,7 +6,7 @@ public partial class GamePlay : MonoBehaviour
 {
     private System.Collections.IEnumerator OnColorLineSpecial(Item _item1, Item _item2)
     {
-        MyInfo.Instance.CheckMission(ITEM_BUY_PRICE);
+        MyInfo.Instance.CheckMission(100);
 
         for (int i = 0; i < Map.maxRow; i++)
         {
@@ -102,7 +102,7 @@ public partial class GamePlay : MonoBehaviour
 
     private System.Collections.IEnumerator OnColorAreaSpecial(Item _item1, Item _item2)
     {
-        MyInfo.Instance.CheckMission(ITEM_BUY_PRICE);
+        MyInfo.Instance.CheckMission(100);
 
         for (int i = 0; i < Map.maxRow; i++)
         {

@@ -373,7 +373,7 @@ public partial class GamePlay : MonoBehaviour {
     void OnTutoClose()
     {
         Object.Destroy(m_TutorialPopup);
-        MyInfo.Instance.m_nTutoCnt = ITEM_BUY_PRICE; // 같은조건 다시 안나오게
+        MyInfo.Instance.m_nTutoCnt = 100; // 같은조건 다시 안나오게
     }
     public void AddTutorialPopup(int nStage, int nStep, bool IsClose)
     {
@@ -449,7 +449,7 @@ public partial class GamePlay : MonoBehaviour {
     {
         Object.Destroy(m_TutorialPopup);
         m_TutorialPopup = null;
-        MyInfo.Instance.m_nTutoCnt = ITEM_BUY_PRICE; // 같은조건 다시 안나오게
+        MyInfo.Instance.m_nTutoCnt = 100; // 같은조건 다시 안나오게
     }
 
     public void EndTutorialPopup()
