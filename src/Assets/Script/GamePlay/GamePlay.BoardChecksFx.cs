@@ -368,7 +368,7 @@ public partial class GamePlay : MonoBehaviour
 				Square square = Map.Instance.GetSquare(i,j);
 				
 				if(square.item!=null) {
-					if(6 <= (int)square.item.type && (int)square.item.type <= 24)
+					if(ItemType.hbline <= square.item.type && square.item.type <= ItemType.Special)
 					{
 						m_BonusSpecialItems.Add(square.item);
 						bHit = true;
@@ -411,7 +411,7 @@ public partial class GamePlay : MonoBehaviour
 							m_BonusAreaItems.Add(square.item);
 							bHit = true;
 						}
-						else if(6 <= (int)square.item.type && (int)square.item.type <= 24 && square.item.isNotChangeitem2 () == false) 
+						else if(ItemType.hbline <= square.item.type && square.item.type <= ItemType.Special && square.item.isNotChangeitem2 () == false) 
 						{
 							m_BonusSpecialItems.Add(square.item);
 							bHit = true;

@@ -687,7 +687,7 @@ public partial class GamePlay : MonoBehaviour
 			{
 				int IsSpecialType = IsSpecialImgType(_sq.item.defaultImage);
 
-				if(IsSpecialType == 0)
+				if(IsSpecialType == SpecialType.none)
 				{
 					m_nMakeRSItemRow = _row;
 					m_nMakeRSItemCol = _col;

@@ -329,7 +329,7 @@ public partial class GamePlay : MonoBehaviour
 								continue;
 						}
 
-						if(IsSpecialImgType(square.item.defaultImage) == 0)
+						if(IsSpecialImgType(square.item.defaultImage) == SpecialType.none)
 						{
 							normallist.Add(square);
 						}

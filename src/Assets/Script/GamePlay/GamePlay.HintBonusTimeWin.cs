@@ -833,7 +833,7 @@ public partial class GamePlay : MonoBehaviour
                 Square pSquare = Map.Instance.GetSquare(i, j);
                 if (null != pSquare && null != pSquare.item && pSquare.NewCahMoveItemOut())
                 {
-                    if ((int)pSquare.item.type <= 5)
+                    if (pSquare.item.type <= ItemType.orange)
                     {
                         if (IsSpecialImgType(pSquare.item.defaultImage) == SpecialType.none)
                         {

@@ -616,7 +616,7 @@ public partial class GamePlay : MonoBehaviour {
                 if (square.item != null)
                 {
                     int nCheck = IsSpecialImgType(square.item.defaultImage);
-                    if (nCheck != 0)
+                    if (nCheck != SpecialType.none)
                     {
                         if (square.item.noReGenItem)
                             continue;
@@ -629,15 +629,15 @@ public partial class GamePlay : MonoBehaviour {
                                 {
                                     if (nCheck == 1)
                                     {
-                                        idx = 6;
+                                        idx = (int)ItemType.hbline;
                                     }
                                     else if (nCheck == 2)
                                     {
-                                        idx = 7;
+                                        idx = (int)ItemType.vbline;
                                     }
                                     else
                                     {
-                                        idx = 18;
+                                        idx = (int)ItemType.bcross;
                                     }
                                 }
                                 break;
@@ -645,15 +645,15 @@ public partial class GamePlay : MonoBehaviour {
                                 {
                                     if (nCheck == 1)
                                     {
-                                        idx = 8;
+                                        idx = (int)ItemType.hgline;
                                     }
                                     else if (nCheck == 2)
                                     {
-                                        idx = 9;
+                                        idx = (int)ItemType.vgline;
                                     }
                                     else
                                     {
-                                        idx = 19;
+                                        idx = (int)ItemType.gcross;
                                     }
                                 }
                                 break;
@@ -661,15 +661,15 @@ public partial class GamePlay : MonoBehaviour {
                                 {
                                     if (nCheck == 1)
                                     {
-                                        idx = 10;
+                                        idx = (int)ItemType.hpline;
                                     }
                                     else if (nCheck == 2)
                                     {
-                                        idx = 11;
+                                        idx = (int)ItemType.vpline;
                                     }
                                     else
                                     {
-                                        idx = 20;
+                                        idx = (int)ItemType.pcross;
                                     }
                                 }
                                 break;
@@ -677,15 +677,15 @@ public partial class GamePlay : MonoBehaviour {
                                 {
                                     if (nCheck == 1)
                                     {
-                                        idx = 12;
+                                        idx = (int)ItemType.hrline;
                                     }
                                     else if (nCheck == 2)
                                     {
-                                        idx = 13;
+                                        idx = (int)ItemType.vrline;
                                     }
                                     else
                                     {
-                                        idx = 21;
+                                        idx = (int)ItemType.rcross;
                                     }
                                 }
                                 break;
@@ -693,15 +693,15 @@ public partial class GamePlay : MonoBehaviour {
                                 {
                                     if (nCheck == 1)
                                     {
-                                        idx = 14;
+                                        idx = (int)ItemType.hyline;
                                     }
                                     else if (nCheck == 2)
                                     {
-                                        idx = 15;
+                                        idx = (int)ItemType.vyline;
                                     }
                                     else
                                     {
-                                        idx = 22;
+                                        idx = (int)ItemType.ycross;
                                     }
                                 }
                                 break;
@@ -713,22 +713,22 @@ public partial class GamePlay : MonoBehaviour {
                                     }
                                     if (nCheck == 1)
                                     {
-                                        idx = 16;
+                                        idx = (int)ItemType.holine;
                                     }
                                     else if (nCheck == 2)
                                     {
-                                        idx = 17;
+                                        idx = (int)ItemType.voline;
                                     }
                                     else
                                     {
-                                        idx = 23;
+                                        idx = (int)ItemType.ocross;
                                     }
                                 }
                                 break;
                             default:
                                 if (nCheck == 4)
                                 {
-                                    idx = 24;
+                                    idx = (int)ItemType.Special;
                                 }
                                 break;
                         }

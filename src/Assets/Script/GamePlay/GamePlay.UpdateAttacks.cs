@@ -166,7 +166,7 @@ public partial class GamePlay : MonoBehaviour {
 					InitItemUse2();
 					Map.Instance.ReGenItems ();
 				}
-				if (Input.GetKeyUp (KeyCode.H) && selectedItem != null && IsSpecialImgType(selectedItem.defaultImage)==0)
+				if (Input.GetKeyUp (KeyCode.H) && selectedItem != null && IsSpecialImgType(selectedItem.defaultImage)==SpecialType.none)
 				{
 					int _specialtype = (int)UnityEngine.Random.Range (4, 7);
 					MakeSpecialItem(selectedItem, _specialtype);
