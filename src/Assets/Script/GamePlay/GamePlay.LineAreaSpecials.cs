@@ -156,7 +156,7 @@ public partial class GamePlay : MonoBehaviour
 		float delay = 0f;
 		if (!this.IsEnd)
 		{
-			delay = (float)num * 0.05f;
+			delay = num * 0.05f;
 		}
 		Map.Instance.LinkRemove(delay, false, true, true);
 		this.IsCheckLineASpecial = false;
@@ -478,7 +478,7 @@ public partial class GamePlay : MonoBehaviour
 		float delay = 0f;
 		if (!this.IsEnd)
 		{
-			delay = (float)num * 0.05f;
+			delay = num * 0.05f;
 		}
 		Map.Instance.LinkRemove(delay, false, true, true);
 		this.IsCheckLineBSpecial = false;
@@ -647,11 +647,11 @@ public partial class GamePlay : MonoBehaviour
 		this.isFindHint = false;
 		this.findHintDelayTime = 0f;
 		this.IsItemUse = true;
-		int rt = Itemobj.itemScript.staySquare.row;
+		int row = Itemobj.itemScript.staySquare.row;
 		int col = Itemobj.itemScript.staySquare.col;
 		if (Itemobj.itemScript.staySquare.IsGlassType())
 		{
-			Map.Instance.LinkCheckCombine(rt, col, list, 0);
+			Map.Instance.LinkCheckCombine(row, col, list, 0);
 			this.IsItemUse = false;
 			return;
 		}
@@ -660,174 +660,6 @@ public partial class GamePlay : MonoBehaviour
 		{
 			this.CheckSpecialMission(2, (int)Itemobj.itemScript.staySquare.item.type);
 		}
-		int row = rt - 1;
-		int col2 = col - 1;
-		int row2 = rt - 1;
-		int col3 = col;
-		int row3 = rt - 1;
-		int col4 = col + 1;
-		int row4 = rt;
-		int col5 = col - 1;
-		int row5 = rt;
-		int col6 = col + 1;
-		int row6 = rt + 1;
-		int col7 = col - 1;
-		int row7 = rt + 1;
-		int col8 = col;
-		int row8 = rt + 1;
-		int col9 = col + 1;
-		Square square = Map.Instance.GetSquare(rt, col);
-		int score;
-		if (this.m_IsBonusTime && this.m_nFailCnt == 0)
-		{
-			score = 2400;
-		}
-		else
-		{
-			score = 1200 - 100 * this.m_nFailCnt;
-		}
-		if (square != null && square.item != null && 0 < score)
-		{
-			square.item.ShowScore(square.item.itemObject, score);
-		}
-		MissionManager.Instance.AddScore(score, MissionType.Score);
-		bool bBossFx = true;
-		foreach (Square item in square.GetNeighbors3())
-		{
-			if (item.type == SquareType.block_BigBoss1)
-			{
-				if (!bBossFx)
-				{
-					continue;
-				}
-				bBossFx = false;
-				this.m_nBossDamage = 12;
-				this.m_nBigBoss1Life -= 12;
-				if (0 >= this.m_nBigBoss1Life)
-				{
-					Map.Instance.GetSquare(this.m_nBigBoss1Row, this.m_nBigBoss1Col).RemoveBlock();
-					Map.Instance.GetSquare(this.m_nBigBoss2Row, this.m_nBigBoss2Col).RemoveBlock();
-					Map.Instance.GetSquare(this.m_nBigBoss3Row, this.m_nBigBoss3Col).RemoveBlock();
-					Map.Instance.GetSquare(this.m_nBigBoss4Row, this.m_nBigBoss4Col).RemoveBlock();
-					this.m_nBigBoss1Row = (this.m_nBigBoss2Row = (this.m_nBigBoss3Row = (this.m_nBigBoss4Row = -1)));
-					this.m_nBigBoss1Col = (this.m_nBigBoss2Col = (this.m_nBigBoss3Col = (this.m_nBigBoss4Col = -1)));
-					MyInfo.Instance.CheckMission(210);
-				}
-				else
-				{
-					this.UpdateBigBossLife(false, 0);
-				}
-			}
-			else if (item.type == SquareType.block_boss)
-			{
-				this.m_nBossDamage = 12;
-				if (item.row == this.m_nStartBoss1Row && item.col == this.m_nStartBoss1Col)
-				{
-					this.m_nBoss1Life -= 12;
-					this.onBoss1Damage = true;
-					this.onBoss1Stun = true;
-					if (0 >= this.m_nBoss1Life)
-					{
-						this.m_nStartBoss1Row = (this.m_nStartBoss1Col = -1);
-						MyInfo.Instance.CheckMission(200);
-						item.RemoveBlock();
-					}
-					else
-					{
-						this.UpdateBossLife(false, 0);
-					}
-				}
-				else if (item.row == this.m_nStartBoss2Row && item.col == this.m_nStartBoss2Col)
-				{
-					this.m_nBoss2Life -= 12;
-					this.onBoss2Damage = true;
-					this.onBoss2Stun = true;
-					if (0 >= this.m_nBoss2Life)
-					{
-						this.m_nStartBoss2Row = (this.m_nStartBoss2Col = -1);
-						MyInfo.Instance.CheckMission(200);
-						item.RemoveBlock();
-					}
-					else
-					{
-						this.UpdateBoss2Life(false, 0);
-					}
-				}
-				else
-				{
-					this.m_nBoss3Life -= 12;
-					this.onBoss3Damage = true;
-					this.onBoss3Stun = true;
-					if (0 >= this.m_nBoss3Life)
-					{
-						this.m_nStartBoss3Row = (this.m_nStartBoss3Col = -1);
-						MyInfo.Instance.CheckMission(200);
-						item.RemoveBlock();
-					}
-					else
-					{
-						this.UpdateBoss3Life(false, 0);
-					}
-				}
-			}
-			else if (item != null && item.item == null && !item.NewCahMoveItemOut() && item.type != SquareType.block_boss && item.type != SquareType.block_BigBoss1 && item.type != SquareType.plate && item.type != SquareType.plateX2 && item.type != SquareType.item_blockplate && item.type != SquareType.item_blockplate2)
-			{
-				Map.Instance.LinkRemoveSquare.Add(item);
-			}
-		}
-		this.AreaLinckCheck(row, col2, list);
-		this.AreaLinckCheck(row2, col3, list);
-		this.AreaLinckCheck(row3, col4, list);
-		this.AreaLinckCheck(row4, col5, list);
-		this.AreaLinckCheck(row5, col6, list);
-		this.AreaLinckCheck(row6, col7, list);
-		this.AreaLinckCheck(row7, col8, list);
-		this.AreaLinckCheck(row8, col9, list);
-		Map.Instance.LinkCheckCombine(rt, col, list, 0);
-		if (IsRemove)
-		{
-			if (!this.IsEnd)
-			{
-				Map.Instance.LinkRemove(0.1f, false, true, true);
-			}
-			else
-			{
-				Map.Instance.LinkRemove(0f, false, true, true);
-			}
-		}
-		this.IsItemUse = false;
-	}
-
-	public void AreaSpecial_(ItemObject Itemobj, bool IsBig, bool IsRemove, List<Combine> list = null)
-	{
-		if (this.m_IsUpdateBreak)
-		{
-			return;
-		}
-		if (Itemobj.itemScript.staySquare == null)
-		{
-			return;
-		}
-		this.RoundFx(Itemobj.itemScript.staySquare.row, Itemobj.itemScript.staySquare.col, (int)Itemobj.itemScript.staySquare.item.type, IsBig);
-		this.CheckSpecialMission(2, (int)Itemobj.itemScript.staySquare.item.type);
-		int row = Itemobj.itemScript.staySquare.row;
-		int col = Itemobj.itemScript.staySquare.col;
-		int row2 = row - 1;
-		int col2 = col - 1;
-		int row3 = row - 1;
-		int col3 = col;
-		int row4 = row - 1;
-		int col4 = col + 1;
-		int row5 = row;
-		int col5 = col - 1;
-		int row6 = row;
-		int col6 = col + 1;
-		int row7 = row + 1;
-		int col7 = col - 1;
-		int row8 = row + 1;
-		int col8 = col;
-		int row9 = row + 1;
-		int col9 = col + 1;
 		Square square = Map.Instance.GetSquare(row, col);
 		int score;
 		if (this.m_IsBonusTime && this.m_nFailCnt == 0)
@@ -927,18 +759,154 @@ public partial class GamePlay : MonoBehaviour
 				Map.Instance.LinkRemoveSquare.Add(item);
 			}
 		}
-		this.AreaLinckCheck(row2, col2, list);
-		this.AreaLinckCheck(row3, col3, list);
-		this.AreaLinckCheck(row4, col4, list);
-		this.AreaLinckCheck(row5, col5, list);
-		this.AreaLinckCheck(row6, col6, list);
-		this.AreaLinckCheck(row7, col7, list);
-		this.AreaLinckCheck(row8, col8, list);
-		this.AreaLinckCheck(row9, col9, list);
+		this.AreaLinkCheck(row - 1, col - 1, list);
+		this.AreaLinkCheck(row - 1, col, list);
+		this.AreaLinkCheck(row - 1, col + 1, list);
+		this.AreaLinkCheck(row, col - 1, list);
+		this.AreaLinkCheck(row, col + 1, list);
+		this.AreaLinkCheck(row + 1, col - 1, list);
+		this.AreaLinkCheck(row + 1, col, list);
+		this.AreaLinkCheck(row + 1, col + 1, list);
+		Map.Instance.LinkCheckCombine(row, col, list, 0);
+		if (IsRemove)
+		{
+			if (!this.IsEnd)
+			{
+				Map.Instance.LinkRemove(0.1f, false, true, true);
+			}
+			else
+			{
+				Map.Instance.LinkRemove(0f, false, true, true);
+			}
+		}
+		this.IsItemUse = false;
+	}
+
+	public void AreaSpecial_(ItemObject Itemobj, bool IsBig, bool IsRemove, List<Combine> list = null)
+	{
+		if (this.m_IsUpdateBreak)
+		{
+			return;
+		}
+		if (Itemobj.itemScript.staySquare == null)
+		{
+			return;
+		}
+		this.RoundFx(Itemobj.itemScript.staySquare.row, Itemobj.itemScript.staySquare.col, (int)Itemobj.itemScript.staySquare.item.type, IsBig);
+		this.CheckSpecialMission(2, (int)Itemobj.itemScript.staySquare.item.type);
+		int row = Itemobj.itemScript.staySquare.row;
+		int col = Itemobj.itemScript.staySquare.col;
+		Square square = Map.Instance.GetSquare(row, col);
+		int score;
+		if (this.m_IsBonusTime && this.m_nFailCnt == 0)
+		{
+			score = 2400;
+		}
+		else
+		{
+			score = 1200 - 100 * this.m_nFailCnt;
+		}
+		if (square != null && square.item != null && 0 < score)
+		{
+			square.item.ShowScore(square.item.itemObject, score);
+		}
+		MissionManager.Instance.AddScore(score, MissionType.Score);
+		bool bBossFx = true;
+		foreach (Square item in square.GetNeighbors3())
+		{
+			if (item.type == SquareType.block_BigBoss1)
+			{
+				if (!bBossFx)
+				{
+					continue;
+				}
+				bBossFx = false;
+				this.m_nBossDamage = 12;
+				this.m_nBigBoss1Life -= 12;
+				if (0 >= this.m_nBigBoss1Life)
+				{
+					Map.Instance.GetSquare(this.m_nBigBoss1Row, this.m_nBigBoss1Col).RemoveBlock();
+					Map.Instance.GetSquare(this.m_nBigBoss2Row, this.m_nBigBoss2Col).RemoveBlock();
+					Map.Instance.GetSquare(this.m_nBigBoss3Row, this.m_nBigBoss3Col).RemoveBlock();
+					Map.Instance.GetSquare(this.m_nBigBoss4Row, this.m_nBigBoss4Col).RemoveBlock();
+					this.m_nBigBoss1Row = (this.m_nBigBoss2Row = (this.m_nBigBoss3Row = (this.m_nBigBoss4Row = -1)));
+					this.m_nBigBoss1Col = (this.m_nBigBoss2Col = (this.m_nBigBoss3Col = (this.m_nBigBoss4Col = -1)));
+					MyInfo.Instance.CheckMission(210);
+				}
+				else
+				{
+					this.UpdateBigBossLife(false, 0);
+				}
+			}
+			else if (item.type == SquareType.block_boss)
+			{
+				this.m_nBossDamage = 12;
+				if (item.row == this.m_nStartBoss1Row && item.col == this.m_nStartBoss1Col)
+				{
+					this.m_nBoss1Life -= 12;
+					this.onBoss1Damage = true;
+					this.onBoss1Stun = true;
+					if (0 >= this.m_nBoss1Life)
+					{
+						this.m_nStartBoss1Row = (this.m_nStartBoss1Col = -1);
+						MyInfo.Instance.CheckMission(200);
+						item.RemoveBlock();
+					}
+					else
+					{
+						this.UpdateBossLife(false, 0);
+					}
+				}
+				else if (item.row == this.m_nStartBoss2Row && item.col == this.m_nStartBoss2Col)
+				{
+					this.m_nBoss2Life -= 12;
+					this.onBoss2Damage = true;
+					this.onBoss2Stun = true;
+					if (0 >= this.m_nBoss2Life)
+					{
+						this.m_nStartBoss2Row = (this.m_nStartBoss2Col = -1);
+						MyInfo.Instance.CheckMission(200);
+						item.RemoveBlock();
+					}
+					else
+					{
+						this.UpdateBoss2Life(false, 0);
+					}
+				}
+				else
+				{
+					this.m_nBoss3Life -= 12;
+					this.onBoss3Damage = true;
+					this.onBoss3Stun = true;
+					if (0 >= this.m_nBoss3Life)
+					{
+						this.m_nStartBoss3Row = (this.m_nStartBoss3Col = -1);
+						MyInfo.Instance.CheckMission(200);
+						item.RemoveBlock();
+					}
+					else
+					{
+						this.UpdateBoss3Life(false, 0);
+					}
+				}
+			}
+			else if (item != null && item.item == null && !item.NewCahMoveItemOut() && item.type != SquareType.block_boss && item.type != SquareType.block_BigBoss1 && item.type != SquareType.plate && item.type != SquareType.plateX2 && item.type != SquareType.item_blockplate && item.type != SquareType.item_blockplate2)
+			{
+				Map.Instance.LinkRemoveSquare.Add(item);
+			}
+		}
+		this.AreaLinkCheck(row - 1, col - 1, list);
+		this.AreaLinkCheck(row - 1, col, list);
+		this.AreaLinkCheck(row - 1, col + 1, list);
+		this.AreaLinkCheck(row, col - 1, list);
+		this.AreaLinkCheck(row, col + 1, list);
+		this.AreaLinkCheck(row + 1, col - 1, list);
+		this.AreaLinkCheck(row + 1, col, list);
+		this.AreaLinkCheck(row + 1, col + 1, list);
 		Map.Instance.LinkCheckCombine(row, col, list, 0);
 	}
 
-	private void AreaLinckCheck(int row, int col, List<Combine> list)
+	private void AreaLinkCheck(int row, int col, List<Combine> list)
 	{
 		if (row != -1 && col != -1 && row < Map.maxRow && col < Map.maxCol && Map.Instance.GetSquare(row, col) != null && Map.Instance.GetSquare(row, col).item != null && !Map.Instance.GetSquare(row, col).item.isColorDie)
 		{
