@@ -734,15 +734,14 @@ public partial class GamePlay : MonoBehaviour
                 BossAni boss = square.blockObjects[0].GetComponent<BossAni>();
                 boss.isattack = true;
                 boss.PlayAttackAni();
-                int nMaxLife = m_nBigBoss1DataLife;
-                float nLife = (float)m_nBigBoss1Life / (float)nMaxLife;
-                if (nLife <= 0.2f)
+                float fLife = (float)m_nBigBoss1Life / m_nBigBoss1DataLife;
+                if (fLife <= 0.2f)
                 {
                     StartCoroutine(OnUpdateBossDamage_3(boss, true));
                 }
                 else
                 {
-                    if (nLife <= 0.6f)
+                    if (fLife <= 0.6f)
                     {
                         StartCoroutine(OnUpdateBossDamage_2(boss, true));
                     }
@@ -762,15 +761,14 @@ public partial class GamePlay : MonoBehaviour
                 BossAni boss = square.blockObjects[0].GetComponent<BossAni>();
                 boss.isattack = true;
                 boss.PlayAttackAni();
-                int nMaxLife = m_nBigBoss1DataLife;
-                float nLife = (float)m_nBigBoss1Life / (float)nMaxLife;
-                if (nLife <= 0.2f)
+                float fLife = (float)m_nBigBoss1Life / m_nBigBoss1DataLife;
+                if (fLife <= 0.2f)
                 {
                     StartCoroutine(OnUpdateBossDamage_3(boss, true));
                 }
                 else
                 {
-                    if (nLife <= 0.6f)
+                    if (fLife <= 0.6f)
                     {
                         StartCoroutine(OnUpdateBossDamage_2(boss, true));
                     }
@@ -878,15 +876,14 @@ public partial class GamePlay : MonoBehaviour
                 BossAni boss = square.blockObjects[0].GetComponent<BossAni>();
                 boss.PlayAttackAni();
                 boss.isattack = true;
-                int nMaxLife = m_nBigBoss1DataLife;
-                float nLife = (float)m_nBigBoss1Life / (float)nMaxLife;
-                if (nLife <= 0.2f)
+                float fLife = (float)m_nBigBoss1Life / m_nBigBoss1DataLife;
+                if (fLife <= 0.2f)
                 {
                     StartCoroutine(OnUpdateBossDamage_3(boss, true));
                 }
                 else
                 {
-                    if (nLife <= 0.6f)
+                    if (fLife <= 0.6f)
                     {
                         StartCoroutine(OnUpdateBossDamage_2(boss, true));
                     }
@@ -933,15 +930,14 @@ public partial class GamePlay : MonoBehaviour
                 BossAni boss = square.blockObjects[0].GetComponent<BossAni>();
                 boss.isattack = true;
                 boss.PlayAttackAni();
-                int nMaxLife = m_nBigBoss1DataLife;
-                float nLife = (float)m_nBigBoss1Life / (float)nMaxLife;
-                if (nLife <= 0.2f)
+                float fLife = (float)m_nBigBoss1Life / m_nBigBoss1DataLife;
+                if (fLife <= 0.2f)
                 {
                     StartCoroutine(OnUpdateBossDamage_3(boss, true));
                 }
                 else
                 {
-                    if (nLife <= 0.6f)
+                    if (fLife <= 0.6f)
                     {
                         StartCoroutine(OnUpdateBossDamage_2(boss, true));
                     }
@@ -1050,15 +1046,14 @@ public partial class GamePlay : MonoBehaviour
                 BossAni boss = square.blockObjects[0].GetComponent<BossAni>();
                 boss.isattack = true;
                 boss.PlayAttackAni();
-                int nMaxLife = m_nBigBoss1DataLife;
-                float nLife = (float)m_nBigBoss1Life / (float)nMaxLife;
-                if (nLife <= 0.2f)
+                float fLife = (float)m_nBigBoss1Life / m_nBigBoss1DataLife;
+                if (fLife <= 0.2f)
                 {
                     StartCoroutine(OnUpdateBossDamage_3(boss, true));
                 }
                 else
                 {
-                    if (nLife <= 0.6f)
+                    if (fLife <= 0.6f)
                     {
                         StartCoroutine(OnUpdateBossDamage_2(boss, true));
                     }
@@ -1137,15 +1132,14 @@ public partial class GamePlay : MonoBehaviour
                 BossAni boss = square.blockObjects[0].GetComponent<BossAni>();
                 boss.isattack = true;
                 boss.PlayAttackAni();
-                int nMaxLife = m_nBigBoss1DataLife;
-                float nLife = (float)m_nBigBoss1Life / (float)nMaxLife;
-                if (nLife <= 0.2f)
+                float fLife = (float)m_nBigBoss1Life / m_nBigBoss1DataLife;
+                if (fLife <= 0.2f)
                 {
                     StartCoroutine(OnUpdateBossDamage_3(boss, true));
                 }
                 else
                 {
-                    if (nLife <= 0.6f)
+                    if (fLife <= 0.6f)
                     {
                         StartCoroutine(OnUpdateBossDamage_2(boss, true));
                     }
@@ -1273,15 +1267,14 @@ public partial class GamePlay : MonoBehaviour
                 BossAni boss = square.blockObjects[0].GetComponent<BossAni>();
                 boss.isattack = true;
                 boss.PlayAttackAni();
-                int nMaxLife = m_nBigBoss1DataLife;
-                float nLife = (float)m_nBigBoss1Life / (float)nMaxLife;
-                if (nLife <= 0.2f)
+                float fLife = (float)m_nBigBoss1Life / m_nBigBoss1DataLife;
+                if (fLife <= 0.2f)
                 {
                     StartCoroutine(OnUpdateBossDamage_3(boss, true));
                 }
                 else
                 {
-                    if (nLife <= 0.6f)
+                    if (fLife <= 0.6f)
                     {
                         StartCoroutine(OnUpdateBossDamage_2(boss, true));
                     }
@@ -1306,15 +1299,14 @@ public partial class GamePlay : MonoBehaviour
                 BossAni boss = square.blockObjects[0].GetComponent<BossAni>();
                 boss.isattack = true;
                 boss.PlayAttackAni();
-                int nMaxLife = m_nBigBoss1DataLife;
-                float nLife = (float)m_nBigBoss1Life / (float)nMaxLife;
-                if (nLife <= 0.2f)
+                float fLife = (float)m_nBigBoss1Life / m_nBigBoss1DataLife;
+                if (fLife <= 0.2f)
                 {
                     StartCoroutine(OnUpdateBossDamage_3(boss, true));
                 }
                 else
                 {
-                    if (nLife <= 0.6f)
+                    if (fLife <= 0.6f)
                     {
                         StartCoroutine(OnUpdateBossDamage_2(boss, true));
                     }

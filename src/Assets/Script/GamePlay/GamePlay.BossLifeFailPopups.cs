@@ -150,8 +150,7 @@ public partial class GamePlay : MonoBehaviour
         }
 
 
-        int fMaxLife = m_nBoss3DataLife;
-        float fHp = (float)m_nBoss3Life / fMaxLife;
+        float fHp = (float)m_nBoss3Life / m_nBoss3DataLife;
 
         if (fHp <= 0.2f)
         {
@@ -255,8 +254,7 @@ public partial class GamePlay : MonoBehaviour
         }
 
 
-        int fMaxLife = m_nBoss2DataLife;
-        float fHp = (float)m_nBoss2Life / fMaxLife;
+        float fHp = (float)m_nBoss2Life / m_nBoss2DataLife;
 
         if (fHp <= 0.2f)
         {
@@ -352,8 +350,7 @@ public partial class GamePlay : MonoBehaviour
                 }
             }
         }
-        int fMaxLife = m_nBoss1DataLife;
-        float fHp = (float)m_nBoss1Life / fMaxLife;
+        float fHp = (float)m_nBoss1Life / m_nBoss1DataLife;
 
         if (null == m_BossHpProgress)
         {
@@ -446,8 +443,7 @@ public partial class GamePlay : MonoBehaviour
                 }
             }
         }
-        int fMaxLife = m_nBigBoss1DataLife;
-        float fHp = (float)m_nBigBoss1Life / fMaxLife;
+        float fHp = (float)m_nBigBoss1Life / m_nBigBoss1DataLife;
 
         if (fHp <= 0.2f && isquabigbosslife == true)
         {
@@ -752,10 +748,7 @@ public partial class GamePlay : MonoBehaviour
             m_RevivalPopup.name = "OutOfMovesPopup";
             MyInfo.Instance.popupstack.Push(m_RevivalPopup);
 
-            string PricePattern = string.Format(
-                "Label (Price)", new object[] { });
-
-            GameObject LabelPrice = GameObject.Find(PricePattern);
+            GameObject LabelPrice = GameObject.Find("Label (Price)");
             UILabel LabelPriceSt = LabelPrice.GetComponent<UILabel>();
             LabelPriceSt.text = string.Format("x{0}", 5);
 

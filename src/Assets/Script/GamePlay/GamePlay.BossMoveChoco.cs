@@ -80,8 +80,7 @@ public partial class GamePlay : MonoBehaviour
 				
 				bossani.PlayAttackAni();
 
-				int nDataMax = m_nBigBoss1DataLife;
-				float fPer = ((float)m_nBigBoss1Life/ (float)nDataMax);
+				float fPer = ((float)m_nBigBoss1Life/ m_nBigBoss1DataLife);
 				if(fPer <= 0.2f)
 				{
 					StartCoroutine(OnUpdateBossDamage_3(bossani,true,true));
@@ -112,8 +111,7 @@ public partial class GamePlay : MonoBehaviour
 				BossAni bossani = boss.blockObjects[0].GetComponent<BossAni>();
 				bossani.PlayAttack2Ani();
 
-				int nDataMax = m_nBigBoss1DataLife;
-				float fPer = ((float)m_nBigBoss1Life/ (float)nDataMax);
+				float fPer = ((float)m_nBigBoss1Life/ m_nBigBoss1DataLife);
 				if(fPer <= 0.2f)
 				{
 					StartCoroutine(OnUpdateBossDamage_3(bossani,true,true));
@@ -218,8 +216,7 @@ public partial class GamePlay : MonoBehaviour
 				
 				bossani.PlayAttackAni();
 
-				int nDataMax = m_nBigBoss1DataLife;
-				float fPer = ((float)m_nBigBoss1Life/ (float)nDataMax);
+				float fPer = ((float)m_nBigBoss1Life/ m_nBigBoss1DataLife);
 				if(fPer <= 0.2f)
 				{
 					StartCoroutine(OnUpdateBossDamage_3(bossani,true,true));
@@ -247,8 +244,7 @@ public partial class GamePlay : MonoBehaviour
 				BossAni bossani = boss.blockObjects[0].GetComponent<BossAni>();
 				bossani.PlayAttack2Ani();
 
-				int nDataMax = m_nBigBoss1DataLife;
-				float fPer = ((float)m_nBigBoss1Life/ (float)nDataMax);
+				float fPer = ((float)m_nBigBoss1Life/ m_nBigBoss1DataLife);
 				if(fPer <= 0.2f)
 				{
 					StartCoroutine(OnUpdateBossDamage_3(bossani,true,true));
@@ -387,27 +383,23 @@ public partial class GamePlay : MonoBehaviour
 
 
 		Square square1 = null;
-		int nDataMax = 0;
 		float fPer = 0.0f;
 		if(nRow == -1 || nCol == -1)
 		{
 			if(id == 1)
 			{
 				square1 = Map.Instance.GetSquare(m_nStartBoss1Row,m_nStartBoss1Col);
-				nDataMax = m_nBoss1DataLife;
-				fPer = ((float)m_nBoss1Life/ (float)nDataMax);
+				fPer = ((float)m_nBoss1Life/ m_nBoss1DataLife);
 			}
 			else if(id == 2)
 			{
 				square1 = Map.Instance.GetSquare(m_nStartBoss2Row,m_nStartBoss2Col);
-				nDataMax = m_nBoss2DataLife;
-				fPer = ((float)m_nBoss2Life/ (float)nDataMax);
+				fPer = ((float)m_nBoss2Life/ m_nBoss2DataLife);
 			}
 			else if(id == 3)
 			{
 				square1 = Map.Instance.GetSquare(m_nStartBoss3Row,m_nStartBoss3Col);
-				nDataMax = m_nBoss3DataLife;
-				fPer = ((float)m_nBoss3Life/ (float)nDataMax);
+				fPer = ((float)m_nBoss3Life/ m_nBoss3DataLife);
 			}
 
 			if(square1 != null)
@@ -434,22 +426,19 @@ public partial class GamePlay : MonoBehaviour
 			{
 				AddLineElectroAttack(m_nStartBoss1Row,m_nStartBoss1Col,nRow,nCol,0);
 				square1 = Map.Instance.GetSquare(m_nStartBoss1Row,m_nStartBoss1Col);
-				nDataMax = m_nBoss1DataLife;
-				fPer = ((float)m_nBoss1Life/ (float)nDataMax);
+				fPer = ((float)m_nBoss1Life/ m_nBoss1DataLife);
 			}
 			else if(id == 2)
 			{
 				AddLineElectroAttack(m_nStartBoss2Row,m_nStartBoss2Col,nRow,nCol,0);
 				square1 = Map.Instance.GetSquare(m_nStartBoss2Row,m_nStartBoss2Col);
-				nDataMax = m_nBoss2DataLife;
-				fPer = ((float)m_nBoss2Life/ (float)nDataMax);
+				fPer = ((float)m_nBoss2Life/ m_nBoss2DataLife);
 			}
 			else if(id == 3)
 			{
 				AddLineElectroAttack(m_nStartBoss3Row,m_nStartBoss3Col,nRow,nCol,0);
 				square1 = Map.Instance.GetSquare(m_nStartBoss3Row,m_nStartBoss3Col);
-				nDataMax = m_nBoss3DataLife;
-				fPer = ((float)m_nBoss3Life/ (float)nDataMax);
+				fPer = ((float)m_nBoss3Life/ m_nBoss3DataLife);
 			}
 		
 			if(square1 != null)
