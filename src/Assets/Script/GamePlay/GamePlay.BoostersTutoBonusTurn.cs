@@ -569,8 +569,8 @@ public partial class GamePlay : MonoBehaviour
 	{
 		yield return new WaitForSeconds(1.0f);
 		
-		float fBonusTurnCnt = (float)nBonusTurnCnt;
-		float fBonusTurnMaxCnt = (float)nBonusTurnMaxCnt;
+		float fBonusTurnCnt = nBonusTurnCnt;
+		float fBonusTurnMaxCnt = nBonusTurnMaxCnt;
 		float fPerBonus = fBonusTurnCnt / fBonusTurnMaxCnt * 100;
 		nPerBonus = (int)fPerBonus;
 		
@@ -698,8 +698,7 @@ public partial class GamePlay : MonoBehaviour
 						TweenTransform tween = m_RanMakeSItem.AddComponent<TweenTransform>();
 						tween.eventReceiver = this.gameObject;
 						tween.callWhenFinished = "OnMakeItemEnd";
-						Transform to = _sq.item.itemObject.gameObject.transform;
-						tween.to = to;
+						tween.to = _sq.item.itemObject.gameObject.transform;
 						tween.duration = 0.5f;
 						tween.ignoreTimeScale = false;
 					}	

@@ -663,8 +663,7 @@ public partial class GamePlay : MonoBehaviour
 		TweenTransform tween = m_PlayItem1.AddComponent< TweenTransform >();
 		tween.eventReceiver = this.gameObject;
 		tween.callWhenFinished = "OnPlayEndItem2";
-		float duration = GetDuration2 (m_nItem1Col);
-		tween.duration = duration;
+		tween.duration = GetDuration2 (m_nItem1Col);
 		int at = UnityEngine.Random.Range (0, 6);
 		string fromname = string.Format ("Booster-0 (Fin)-{0}", at);
 		GameObject objFrom = GameObject.Find (fromname);
@@ -729,8 +728,7 @@ public partial class GamePlay : MonoBehaviour
 		TweenTransform tween = m_PlayItem1.AddComponent< TweenTransform >();
 		tween.eventReceiver = this.gameObject;
 		tween.callWhenFinished = "OnPlayEndItem1";
-		float duration = GetDuration1 (_nCol);
-		tween.duration = duration;
+		tween.duration = GetDuration1 (_nCol);
 		int at = UnityEngine.Random.Range (0, 6);
         string fromname = string.Format("Booster-0 (Start)-{0}", at);
 		GameObject objFrom = GameObject.Find(fromname);

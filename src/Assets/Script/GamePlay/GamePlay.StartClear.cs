@@ -60,21 +60,21 @@ public partial class GamePlay : MonoBehaviour {
 
             GameObject isclose = GameObject.Find("Button (Close)");
             UIEventTrigger uievent2;
-            uievent2 = uievent2 = isclose.AddComponent<UIEventTrigger>();
+            uievent2 = isclose.AddComponent<UIEventTrigger>();
             if (!uievent2.onClick.Exists(value => value == new EventDelegate(this, "OnExitClearPopup"))) {
                 uievent2.onClick.Add(new EventDelegate(this, "OnExitClearPopup"));
             }
 
             GameObject restarttrigger = GameObject.Find("Button (Restart)");
             UIEventTrigger uievent4;
-            uievent4 = uievent4 = restarttrigger.GetComponent<UIEventTrigger>();
+            uievent4 = restarttrigger.GetComponent<UIEventTrigger>();
             if (!uievent4.onClick.Exists(value => value == new EventDelegate(this, "OnClearReStart"))) {
                 uievent4.onClick.Add(new EventDelegate(this, "OnClearReStart"));
             }
 
             GameObject nexttrigger = GameObject.Find("Button (Next)");
             UIEventTrigger uievent;
-            uievent = uievent = nexttrigger.GetComponent<UIEventTrigger>();
+            uievent = nexttrigger.GetComponent<UIEventTrigger>();
             if (!uievent.onClick.Exists(value => value == new EventDelegate(this, "OnNext"))) {
                 uievent.onClick.Add(new EventDelegate(this, "OnNext"));
             }

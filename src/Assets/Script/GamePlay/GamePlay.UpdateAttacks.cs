@@ -168,7 +168,7 @@ public partial class GamePlay : MonoBehaviour {
 				}
 				if (Input.GetKeyUp (KeyCode.H) && selectedItem != null && IsSpecialImgType(selectedItem.defaultImage)==SpecialType.none)
 				{
-					int _specialtype = (int)UnityEngine.Random.Range (4, 7);
+					int _specialtype = UnityEngine.Random.Range (4, 7);
 					MakeSpecialItem(selectedItem, _specialtype);
 					InitSel ();
 				}
