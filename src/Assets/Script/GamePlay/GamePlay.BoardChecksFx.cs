@@ -46,8 +46,8 @@ public partial class GamePlay : MonoBehaviour
 					//장애물 : 폭발물
 					if(square.type == SquareType.block_Bomb5 || square.type == SquareType.block_Bomb7 || square.type == SquareType.block_Bomb10)
 					{
-						UILabel numLable = square.blockObjects[0].GetComponentInChildren<UILabel>();
-						int num = int.Parse(numLable.text);
+						UILabel numLabel = square.blockObjects[0].GetComponentInChildren<UILabel>();
+						int num = int.Parse(numLabel.text);
 
 						//폭발
 						if (num <= 1)
@@ -62,7 +62,7 @@ public partial class GamePlay : MonoBehaviour
 							}
 						}
 						
-						numLable.text = (num-1).ToString();
+						numLabel.text = (num-1).ToString();
 						//tweenScale duration 조절
 						if (square.type == SquareType.block_Bomb10)
 						{
@@ -171,8 +171,8 @@ public partial class GamePlay : MonoBehaviour
 		
 		for(int i=0;(i< RanMoveItems.Count/4);i++)
 		{
-			int aa = Random.Range(0, RanMoveItems.Count);			
-			Square _Square = RanMoveItems[aa];
+			int nIndex = Random.Range(0, RanMoveItems.Count);			
+			Square _Square = RanMoveItems[nIndex];
 			if(_Square !=null && _Square.item != null && null != _Square.item.itemObject && null != _Square.item.itemObject.anim)
 			{
 				int boomcnt = _Square.item.boomitem;
@@ -437,13 +437,13 @@ public partial class GamePlay : MonoBehaviour
 		GameObject _StartGo = _StartSquare.blockObjects[0].gameObject;
 		GameObject _EndGo = _EndSquare.item.itemObject.gameObject;
 
-		GameObject flower_attack = (GameObject)Instantiate(Resources.Load("Prefabs/Fx/ZombieAttack/Fx-Zombie-1") ,_StartGo.transform.localPosition, _StartGo.transform.localRotation);
-		flower_attack.SetParent(_StartGo);
+		GameObject attack = (GameObject)Instantiate(Resources.Load("Prefabs/Fx/ZombieAttack/Fx-Zombie-1") ,_StartGo.transform.localPosition, _StartGo.transform.localRotation);
+		attack.SetParent(_StartGo);
 
-		flower_attack.GetComponent<AttactCurvetween> ().startPosition = _StartGo.transform;
-		flower_attack.GetComponent<AttactCurvetween> ().finishPosition = _EndGo.transform;
+		attack.GetComponent<AttactCurvetween> ().startPosition = _StartGo.transform;
+		attack.GetComponent<AttactCurvetween> ().finishPosition = _EndGo.transform;
 
-		UISprite _attack_sprite = flower_attack.GetComponentInChildren<UISprite>();
+		UISprite _attack_sprite = attack.GetComponentInChildren<UISprite>();
 		if(nType == 0) {
 			_attack_sprite.spriteName = "Zombie_attack0";
 		} else if(nType==1) {
@@ -468,11 +468,11 @@ public partial class GamePlay : MonoBehaviour
 			_attack_sprite.spriteName = "zombie_Shield2";
 		}
 		if(nType == 0) {
-			GameObject time_ball = (GameObject)Instantiate(Resources.Load("Prefabs/Fx/ZombieAttack/Fx-Zombie-2"));
-			time_ball.transform.parent = GameObject.Find("Panel").transform;
-			time_ball.transform.localPosition = _EndGo.transform.localPosition;
-			time_ball.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
-			Destroy(time_ball, 1.3f);
+			GameObject hit = (GameObject)Instantiate(Resources.Load("Prefabs/Fx/ZombieAttack/Fx-Zombie-2"));
+			hit.transform.parent = GameObject.Find("Panel").transform;
+			hit.transform.localPosition = _EndGo.transform.localPosition;
+			hit.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
+			Destroy(hit, 1.3f);
 
 		}
 		MyInfo.Instance.UpdateSound ();
@@ -617,16 +617,16 @@ public partial class GamePlay : MonoBehaviour
 			GameObject bomb_stripe = (GameObject)Instantiate(Resources.Load("Prefabs/Fx/BombStripe/Fx-BombSprite-0"));
 			bomb_stripe.SetParent(_StartGo);
 		}
-		GameObject ba = (GameObject)Instantiate(Resources.Load("Prefabs/Fx/BombStripe/Fx-BombSprite-1"));
-		ba.SetParent(_StartGo);
+		GameObject bomb_stripe1 = (GameObject)Instantiate(Resources.Load("Prefabs/Fx/BombStripe/Fx-BombSprite-1"));
+		bomb_stripe1.SetParent(_StartGo);
 
-		LookAtTarget _Target = ba.GetComponentInChildren<LookAtTarget>();
+		LookAtTarget _Target = bomb_stripe1.GetComponentInChildren<LookAtTarget>();
 		_Target.target = _EndGo.transform;
 
-		float ans = Vector3.Distance(_StartGo.transform.localPosition, _EndGo.transform.localPosition);
+		float distance = Vector3.Distance(_StartGo.transform.localPosition, _EndGo.transform.localPosition);
 		
-		TweenHeight _Height = ba.GetComponentInChildren<TweenHeight>();
-		_Height.to = (int)ans;
+		TweenHeight _Height = bomb_stripe1.GetComponentInChildren<TweenHeight>();
+		_Height.to = (int)distance;
 				
 		
 		GameObject bomb_stripe2 = (GameObject)Instantiate(Resources.Load("Prefabs/Fx/BombStripe/Fx-BombSprite-2"));
@@ -666,14 +666,14 @@ public partial class GamePlay : MonoBehaviour
 		GameObject _EndGo = _EndSquare.blockObjects[0].gameObject;
 
 		
-		GameObject flower_attack = null;
+		GameObject flower_heal = null;
 		
-		flower_attack = (GameObject)Instantiate(Resources.Load("Prefabs/Fx/ZombieAttack/Fx-ZHeal-1"),_StartGo.transform.localPosition, _StartGo.transform.localRotation);
-		flower_attack.SetParent(_StartGo);
+		flower_heal = (GameObject)Instantiate(Resources.Load("Prefabs/Fx/ZombieAttack/Fx-ZHeal-1"),_StartGo.transform.localPosition, _StartGo.transform.localRotation);
+		flower_heal.SetParent(_StartGo);
 		
-		flower_attack.GetComponent<AttactCurvetween>().startPosition = _StartGo.transform;
-		flower_attack.GetComponent<AttactCurvetween>().finishPosition = _EndGo.transform;	
-		flower_attack.GetComponent<AttactCurvetween>().isflowerA = true;
+		flower_heal.GetComponent<AttactCurvetween>().startPosition = _StartGo.transform;
+		flower_heal.GetComponent<AttactCurvetween>().finishPosition = _EndGo.transform;	
+		flower_heal.GetComponent<AttactCurvetween>().isflowerA = true;
 		
 		MyInfo.Instance.UpdateSound ();
 	}

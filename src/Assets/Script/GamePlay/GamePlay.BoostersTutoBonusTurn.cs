@@ -948,7 +948,7 @@ public partial class GamePlay : MonoBehaviour
 		}
 	}
 	
-	private void InitBonusTrun()
+	private void InitBonusTurn()
 	{
 		nBonusTurnCnt = 0;
 		nPerBonus = 0;

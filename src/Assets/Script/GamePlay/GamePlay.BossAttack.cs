@@ -31,10 +31,10 @@ public partial class GamePlay : MonoBehaviour
                 }
                 if (m_nBigBoss1Attack1Turn_qua != 0)
                 {
-                    m_nCheckBigBoss1Attac1Turn++;
-                    if (m_nCheckBigBoss1Attac1Turn >= m_nBigBoss1Attack1Turn_qua)
+                    m_nCheckBigBoss1Attack1Turn++;
+                    if (m_nCheckBigBoss1Attack1Turn >= m_nBigBoss1Attack1Turn_qua)
                     {
-                        m_nCheckBigBoss1Attac1Turn = 0;
+                        m_nCheckBigBoss1Attack1Turn = 0;
                         MakeBigbossAttackType(m_nBigBoss1Attack1Type_qua);
                         bAttack = true;
                     }
@@ -42,10 +42,10 @@ public partial class GamePlay : MonoBehaviour
 
                 if (m_nBigBoss1Attack2Turn_qua != 0)
                 {
-                    m_nCheckBigBoss1Attac2Turn++;
-                    if (m_nCheckBigBoss1Attac2Turn >= m_nBigBoss1Attack2Turn_qua)
+                    m_nCheckBigBoss1Attack2Turn++;
+                    if (m_nCheckBigBoss1Attack2Turn >= m_nBigBoss1Attack2Turn_qua)
                     {
-                        m_nCheckBigBoss1Attac2Turn = 0;
+                        m_nCheckBigBoss1Attack2Turn = 0;
                         MakeBigbossAttackType(m_nBigBoss1Attack2Type_qua);
                         bAttack = true;
                     }
@@ -53,10 +53,10 @@ public partial class GamePlay : MonoBehaviour
 
                 if (m_nBigBoss1Attack3Turn_qua != 0)
                 {
-                    m_nCheckBigBoss1Attac3Turn++;
-                    if (m_nCheckBigBoss1Attac3Turn >= m_nBigBoss1Attack3Turn_qua)
+                    m_nCheckBigBoss1Attack3Turn++;
+                    if (m_nCheckBigBoss1Attack3Turn >= m_nBigBoss1Attack3Turn_qua)
                     {
-                        m_nCheckBigBoss1Attac3Turn = 0;
+                        m_nCheckBigBoss1Attack3Turn = 0;
                         MakeBigbossAttackType(m_nBigBoss1Attack3Type_qua);
                         bAttack = true;
                     }
@@ -79,10 +79,10 @@ public partial class GamePlay : MonoBehaviour
                     }
                     if (m_nBigBoss1Attack1Turn_half != 0)
                     {
-                        m_nCheckBigBoss1Attac1Turn++;
-                        if (m_nCheckBigBoss1Attac1Turn >= m_nBigBoss1Attack1Turn_half)
+                        m_nCheckBigBoss1Attack1Turn++;
+                        if (m_nCheckBigBoss1Attack1Turn >= m_nBigBoss1Attack1Turn_half)
                         {
-                            m_nCheckBigBoss1Attac1Turn = 0;
+                            m_nCheckBigBoss1Attack1Turn = 0;
                             MakeBigbossAttackType(m_nBigBoss1Attack1Type_half);
                             bAttack = true;
                         }
@@ -90,10 +90,10 @@ public partial class GamePlay : MonoBehaviour
 
                     if (m_nBigBoss1Attack2Turn_half != 0)
                     {
-                        m_nCheckBigBoss1Attac2Turn++;
-                        if (m_nCheckBigBoss1Attac2Turn >= m_nBigBoss1Attack2Turn_half)
+                        m_nCheckBigBoss1Attack2Turn++;
+                        if (m_nCheckBigBoss1Attack2Turn >= m_nBigBoss1Attack2Turn_half)
                         {
-                            m_nCheckBigBoss1Attac2Turn = 0;
+                            m_nCheckBigBoss1Attack2Turn = 0;
                             MakeBigbossAttackType(m_nBigBoss1Attack2Type_half);
                             bAttack = true;
                         }
@@ -101,10 +101,10 @@ public partial class GamePlay : MonoBehaviour
 
                     if (m_nBigBoss1Attack3Turn_half != 0)
                     {
-                        m_nCheckBigBoss1Attac3Turn++;
-                        if (m_nCheckBigBoss1Attac3Turn >= m_nBigBoss1Attack3Turn_half)
+                        m_nCheckBigBoss1Attack3Turn++;
+                        if (m_nCheckBigBoss1Attack3Turn >= m_nBigBoss1Attack3Turn_half)
                         {
-                            m_nCheckBigBoss1Attac3Turn = 0;
+                            m_nCheckBigBoss1Attack3Turn = 0;
                             MakeBigbossAttackType(m_nBigBoss1Attack3Type_half);
                             bAttack = true;
                         }
@@ -114,10 +114,10 @@ public partial class GamePlay : MonoBehaviour
                 {
                     if (m_nBigBoss1Attack1Turn_full != 0)
                     {
-                        m_nCheckBigBoss1Attac1Turn++;
-                        if (m_nCheckBigBoss1Attac1Turn >= m_nBigBoss1Attack1Turn_full)
+                        m_nCheckBigBoss1Attack1Turn++;
+                        if (m_nCheckBigBoss1Attack1Turn >= m_nBigBoss1Attack1Turn_full)
                         {
-                            m_nCheckBigBoss1Attac1Turn = 0;
+                            m_nCheckBigBoss1Attack1Turn = 0;
                             MakeBigbossAttackType(m_nBigBoss1Attack1Type_full);
                             bAttack = true;
                         }
@@ -125,10 +125,10 @@ public partial class GamePlay : MonoBehaviour
 
                     if (m_nBigBoss1Attack2Turn_full != 0)
                     {
-                        m_nCheckBigBoss1Attac2Turn++;
-                        if (m_nCheckBigBoss1Attac2Turn >= m_nBigBoss1Attack2Turn_full)
+                        m_nCheckBigBoss1Attack2Turn++;
+                        if (m_nCheckBigBoss1Attack2Turn >= m_nBigBoss1Attack2Turn_full)
                         {
-                            m_nCheckBigBoss1Attac2Turn = 0;
+                            m_nCheckBigBoss1Attack2Turn = 0;
                             MakeBigbossAttackType(m_nBigBoss1Attack2Type_full);
                             bAttack = true;
                         }
@@ -136,10 +136,10 @@ public partial class GamePlay : MonoBehaviour
 
                     if (m_nBigBoss1Attack3Turn_full != 0)
                     {
-                        m_nCheckBigBoss1Attac3Turn++;
-                        if (m_nCheckBigBoss1Attac3Turn >= m_nBigBoss1Attack3Turn_full)
+                        m_nCheckBigBoss1Attack3Turn++;
+                        if (m_nCheckBigBoss1Attack3Turn >= m_nBigBoss1Attack3Turn_full)
                         {
-                            m_nCheckBigBoss1Attac3Turn = 0;
+                            m_nCheckBigBoss1Attack3Turn = 0;
                             MakeBigbossAttackType(m_nBigBoss1Attack3Type_full);
                             bAttack = true;
                         }

@@ -449,16 +449,16 @@ public partial class GamePlay : MonoBehaviour
         {
             isquabigbosslife = false;                         
             ishalfbigbosslife = false;
-            m_nCheckBigBoss1Attac1Turn = 0;
-            m_nCheckBigBoss1Attac2Turn = 0;
-            m_nCheckBigBoss1Attac3Turn = 0;
+            m_nCheckBigBoss1Attack1Turn = 0;
+            m_nCheckBigBoss1Attack2Turn = 0;
+            m_nCheckBigBoss1Attack3Turn = 0;
         }
         else if (fHp <= 0.6f && ishalfbigbosslife == true)
         {
             ishalfbigbosslife = false;
-            m_nCheckBigBoss1Attac1Turn = 0;
-            m_nCheckBigBoss1Attac2Turn = 0;
-            m_nCheckBigBoss1Attac3Turn = 0;
+            m_nCheckBigBoss1Attack1Turn = 0;
+            m_nCheckBigBoss1Attack2Turn = 0;
+            m_nCheckBigBoss1Attack3Turn = 0;
         }
 
         if (null == m_BigBossHpProgress)
@@ -582,7 +582,7 @@ public partial class GamePlay : MonoBehaviour
         return nCheck;
     }
 
-    private void UPdateBossPlayDefaultAni(BossAni ani, int nType)
+    private void UpdateBossPlayDefaultAni(BossAni ani, int nType)
     {
         int nCheck = IsUpdateBossDamage();
         if (ani.name == "Boss1")
@@ -666,7 +666,7 @@ public partial class GamePlay : MonoBehaviour
             }
             else
             {
-                UPdateBossPlayDefaultAni(ani, 1);
+                UpdateBossPlayDefaultAni(ani, 1);
             }
         }
     }
@@ -698,7 +698,7 @@ public partial class GamePlay : MonoBehaviour
             }
             else
             {
-                UPdateBossPlayDefaultAni(ani, 2);
+                UpdateBossPlayDefaultAni(ani, 2);
             }
         }
     }
@@ -730,7 +730,7 @@ public partial class GamePlay : MonoBehaviour
             }
             else
             {
-                UPdateBossPlayDefaultAni(ani, 3);
+                UpdateBossPlayDefaultAni(ani, 3);
             }
         }
     }

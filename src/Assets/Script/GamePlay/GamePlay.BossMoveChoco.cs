@@ -289,7 +289,7 @@ public partial class GamePlay : MonoBehaviour
 		int nRow = -1, nCol = -1;
 
 		List<Square> normallist = new List<Square>();
-		List<Square> specialist = new List<Square>();
+		List<Square> speciallist = new List<Square>();
 
 		for(int i = 0; i < Map.maxRow-1; i++)
 		{
@@ -331,7 +331,7 @@ public partial class GamePlay : MonoBehaviour
 						}
 						else
 						{
-							specialist.Add(square);
+							speciallist.Add(square);
 						}
 					}
 				}
@@ -340,13 +340,13 @@ public partial class GamePlay : MonoBehaviour
 
 		if(normallist.Count == 0)
 		{
-			if(specialist.Count == 0)
+			if(speciallist.Count == 0)
 			{
 				return;
 			}
 			else
 			{
-				Square temp = specialist[UnityEngine.Random.Range(0,specialist.Count)];
+				Square temp = speciallist[UnityEngine.Random.Range(0,speciallist.Count)];
 				nRow = temp.row;
 				nCol = temp.col;
 
@@ -1002,10 +1002,10 @@ public partial class GamePlay : MonoBehaviour
 				square.item.ChangeChoco();
 				
 				square.type = SquareType.block_choco;
-				GameObject submarine = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Squares/brick_Choco2"));
-				submarine.transform.parent = GameObject.Find("Panel").transform;
-				submarine.transform.localScale = new Vector3(1,1,0);
-				square.AddObject(submarine);
+				GameObject choco = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Squares/brick_Choco2"));
+				choco.transform.parent = GameObject.Find("Panel").transform;
+				choco.transform.localScale = new Vector3(1,1,0);
+				square.AddObject(choco);
 
 
 			}
@@ -1025,11 +1025,11 @@ public partial class GamePlay : MonoBehaviour
 				{
 					MissionManager.Instance.AddScore(-1,MissionType.MBlock_);
 
-					GameObject submarine = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Squares/brick"));
-					submarine.transform.parent = GameObject.Find("Panel").transform;
-					submarine.transform.localScale = new Vector3(1,1,0);
+					GameObject brick = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Squares/brick"));
+					brick.transform.parent = GameObject.Find("Panel").transform;
+					brick.transform.localScale = new Vector3(1,1,0);
 					
-					square.AddObject(submarine);
+					square.AddObject(brick);
 				}
 
 				square.type = SquareType.block_chocoplate_plate;

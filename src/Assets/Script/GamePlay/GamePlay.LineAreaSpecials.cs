@@ -36,7 +36,7 @@ public partial class GamePlay : MonoBehaviour
 			Square square3 = Map.Instance.GetSquare(_nRow, j);
 			if (square3 != null && square3.item != null)
 			{
-				this.nCheckScore = j;
+				this.nShowScoreIdx = j;
 			}
 		}
 		if (nCnt == 0)
@@ -61,7 +61,7 @@ public partial class GamePlay : MonoBehaviour
 			Square square4 = Map.Instance.GetSquare(_nRow, k);
 			if (square4 != null && square4.item != null)
 			{
-				if (this.nCheckScore == k && 0 < score)
+				if (this.nShowScoreIdx == k && 0 < score)
 				{
 					square4.item.ShowScore(square4.item.itemObject, score);
 				}
@@ -170,7 +170,7 @@ public partial class GamePlay : MonoBehaviour
 			Square square = Map.Instance.GetSquare(_nRow, i);
 			if (square != null && square.item != null)
 			{
-				this.nCheckScore = i;
+				this.nShowScoreIdx = i;
 			}
 		}
 		int num3;
@@ -202,7 +202,7 @@ public partial class GamePlay : MonoBehaviour
 				}
 				else
 				{
-					if (this.nCheckScore == j && 0 < num3)
+					if (this.nShowScoreIdx == j && 0 < num3)
 					{
 						square2.item.ShowScore(square2.item.itemObject, num3);
 					}
@@ -358,7 +358,7 @@ public partial class GamePlay : MonoBehaviour
 			Square square3 = Map.Instance.GetSquare(j, _nCol);
 			if (square3 != null && square3.item != null)
 			{
-				this.nCheckScore = j;
+				this.nShowScoreIdx = j;
 			}
 		}
 		if (nCnt == 0)
@@ -383,7 +383,7 @@ public partial class GamePlay : MonoBehaviour
 			Square square4 = Map.Instance.GetSquare(k, _nCol);
 			if (square4 != null && square4.item != null)
 			{
-				if (this.nCheckScore == k && 0 < score)
+				if (this.nShowScoreIdx == k && 0 < score)
 				{
 					square4.item.ShowScore(square4.item.itemObject, score);
 				}
@@ -492,7 +492,7 @@ public partial class GamePlay : MonoBehaviour
 			Square square = Map.Instance.GetSquare(i, _nCol);
 			if (square != null && square.item != null)
 			{
-				this.nCheckScore = i;
+				this.nShowScoreIdx = i;
 			}
 		}
 		int num3;
@@ -524,7 +524,7 @@ public partial class GamePlay : MonoBehaviour
 				}
 				else
 				{
-					if (this.nCheckScore == j && 0 < num3)
+					if (this.nShowScoreIdx == j && 0 < num3)
 					{
 						square2.item.ShowScore(square2.item.itemObject, num3);
 					}

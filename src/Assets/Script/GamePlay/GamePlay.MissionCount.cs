@@ -129,7 +129,7 @@ public partial class GamePlay : MonoBehaviour {
 
 							if(nMission1 == 200) { // 보스
 								// 보스변경
-								bossLiftObj.SetActive(false);
+								bossAliveObj.SetActive(false);
 								bossDeadObj.SetActive(true);
 							}
 						}
@@ -193,7 +193,7 @@ public partial class GamePlay : MonoBehaviour {
 
 							if(nMission1 == 200) { // 보스
 								// 보스변경
-								bossLiftObj.SetActive(false);
+								bossAliveObj.SetActive(false);
 								bossDeadObj.SetActive(true);
 							}
 						}
@@ -258,7 +258,7 @@ public partial class GamePlay : MonoBehaviour {
 
 							if(nMission1 == 200) { // 보스
 								// 보스변경
-								bossLiftObj.SetActive(false);
+								bossAliveObj.SetActive(false);
 								bossDeadObj.SetActive(true);
 							}
 						}
@@ -346,11 +346,11 @@ public partial class GamePlay : MonoBehaviour {
 
 						if(nMission1 == 200) { // 보스
 							// 보스변경
-							bossLiftObj.SetActive(false);
+							bossAliveObj.SetActive(false);
 							bossDeadObj.SetActive(true);
 						} else if(nMission1 == 210) {
 							// 보스변경
-							bossLiftObj.SetActive(false);
+							bossAliveObj.SetActive(false);
 							bossDeadObj.SetActive(true);
 						}
 					}

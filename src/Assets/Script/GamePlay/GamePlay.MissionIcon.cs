@@ -93,7 +93,7 @@ public partial class GamePlay : MonoBehaviour
 
 				if (200 == nMission1)
 				{
-					bossLiftObj = box_obj3_1;
+					bossAliveObj = box_obj3_1;
 					bossDeadObj = box_obj3;
 				}
 
@@ -221,7 +221,7 @@ public partial class GamePlay : MonoBehaviour
 
 				if (200 == nMission1)
 				{
-					bossLiftObj = box_obj2_1;
+					bossAliveObj = box_obj2_1;
 					bossDeadObj = box_obj2;
 				}
 				GameObject Blocknumber_mission_2_1 = BlockNumber_2_1;
@@ -324,7 +324,7 @@ public partial class GamePlay : MonoBehaviour
 
 			if (200 == nMission1)
 			{
-				bossLiftObj = obj_3_1_1;
+				bossAliveObj = obj_3_1_1;
 				bossDeadObj = obj_3_1;
 			}
 			GameObject Blocknumber_mission_3_1 = BlockNumber_3_1;
@@ -443,7 +443,7 @@ public partial class GamePlay : MonoBehaviour
 
 				if (200 == nMission1)
 				{
-					bossLiftObj = obj_2_1_1;
+					bossAliveObj = obj_2_1_1;
 					bossDeadObj = obj_2_1;
 				}
 
@@ -560,12 +560,12 @@ public partial class GamePlay : MonoBehaviour
 
 				if (200 == nMission1)
 				{
-					bossLiftObj = obj_1_1_1;
+					bossAliveObj = obj_1_1_1;
 					bossDeadObj = obj_1_1;
 				}
 				else if (210 == nMission1)
 				{
-					bossLiftObj = obj_1_1_1;
+					bossAliveObj = obj_1_1_1;
 					bossDeadObj = obj_1_1;
 				}
 
@@ -648,7 +648,7 @@ public partial class GamePlay : MonoBehaviour
 
 				if (200 == nMission1)
 				{
-					bossLiftObj = obj_3_1_1;
+					bossAliveObj = obj_3_1_1;
 					bossDeadObj = obj_3_1;
 				}
 
@@ -784,7 +784,7 @@ public partial class GamePlay : MonoBehaviour
 
 				if (200 == nMission1)
 				{
-					bossLiftObj = obj_2_1_1;
+					bossAliveObj = obj_2_1_1;
 					bossDeadObj = obj_2_1;
 				}
 
@@ -889,7 +889,7 @@ public partial class GamePlay : MonoBehaviour
 
 			if (200 == nMission1)
 			{
-				bossLiftObj = obj_3_1_1;
+				bossAliveObj = obj_3_1_1;
 				bossDeadObj = obj_3_1;
 			}
 
@@ -1026,7 +1026,7 @@ public partial class GamePlay : MonoBehaviour
 
 			if (200 == nMission1)
 			{
-				bossLiftObj = obj_3_1_1;
+				bossAliveObj = obj_3_1_1;
 				bossDeadObj = obj_3_1;
 			}
 
@@ -1302,7 +1302,7 @@ public partial class GamePlay : MonoBehaviour
 
 			if (200 == nMission1)
 			{
-				bossLiftObj = obj_3_1_1;
+				bossAliveObj = obj_3_1_1;
 				bossDeadObj = obj_3_1;
 			}
 
@@ -1426,7 +1426,7 @@ public partial class GamePlay : MonoBehaviour
 
 				if (200 == nMission1)
 				{
-					bossLiftObj = obj_3_1_1;
+					bossAliveObj = obj_3_1_1;
 					bossDeadObj = obj_3_1;
 				}
 					
@@ -1547,7 +1547,7 @@ public partial class GamePlay : MonoBehaviour
 
 				if (200 == nMission1)
 				{
-					bossLiftObj = box2_1;
+					bossAliveObj = box2_1;
 					bossDeadObj = obj_2_1;
 				}
 				GameObject Blocknumber_mission_2_1 = BlockNumber_2_1;

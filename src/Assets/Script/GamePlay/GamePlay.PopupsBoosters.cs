@@ -697,7 +697,7 @@ public partial class GamePlay : MonoBehaviour
 		ShowTuto3 (4);
 		IsShowTuto34 = true;
 
-        IsITem1Use2 = false;
+        IsItem1Use2 = false;
 
 		GameObject obj = GameObject.Find("Fx-Circle-1");
 		if (null != obj) {

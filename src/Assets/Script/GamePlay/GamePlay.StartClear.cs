@@ -542,9 +542,9 @@ public partial class GamePlay : MonoBehaviour {
         m_nCheckBoss1MoveTurn = 0;
         m_nCheckBoss2MoveTurn = 0;
         m_nCheckBoss3MoveTurn = 0;
-        m_nCheckBigBoss1Attac1Turn = 0;
-        m_nCheckBigBoss1Attac2Turn = 0;
-        m_nCheckBigBoss1Attac3Turn = 0;
+        m_nCheckBigBoss1Attack1Turn = 0;
+        m_nCheckBigBoss1Attack2Turn = 0;
+        m_nCheckBigBoss1Attack3Turn = 0;
 
         _timeHintNextMove = timeHintNextMove;
         m_BossHpProgress = null;
@@ -589,7 +589,7 @@ public partial class GamePlay : MonoBehaviour {
         UpdateGradeProgress(0);
         Object.Destroy(m_GradeLevel);
 
-        InitBonusTrun();
+        InitBonusTurn();
 
 
         m_IsBossHahaSound1 = false;

@@ -17,7 +17,7 @@ public partial class GamePlay : MonoBehaviour {
 
 				if (MyInfo.Instance.popupstack.Count == 0)
 				{
-					if (null == m_TutorialPopup && null == m_MissionTutoObj && !IsITem1Use2)
+					if (null == m_TutorialPopup && null == m_MissionTutoObj && !IsItem1Use2)
 						onExit();
 				}					
 				else
@@ -37,7 +37,7 @@ public partial class GamePlay : MonoBehaviour {
 			}
 			else
 			{
-				if (null == m_TutorialPopup && null == m_MissionTutoObj && !IsITem1Use2)
+				if (null == m_TutorialPopup && null == m_MissionTutoObj && !IsItem1Use2)
 					onExit();
 			}
 		}
@@ -180,7 +180,7 @@ public partial class GamePlay : MonoBehaviour {
 					IsItem1Use = false;
 					isnotOption = true;
 					IsItemUse = true;
-					IsITem1Use2 = true;
+					IsItem1Use2 = true;
 					int row = selectedItem.itemObject.itemScript.staySquare.row;
 					int col = selectedItem.itemObject.itemScript.staySquare.col;
 
@@ -700,45 +700,45 @@ public partial class GamePlay : MonoBehaviour {
         
         if (!isquabigbosslife)
         {
-            if (m_nBigBoss1Attack1Turn_qua - m_nCheckBigBoss1Attac1Turn == 1)
+            if (m_nBigBoss1Attack1Turn_qua - m_nCheckBigBoss1Attack1Turn == 1)
             {
                 IsPlayAttack = true;
             }
-            else if (m_nBigBoss1Attack2Turn_qua - m_nCheckBigBoss1Attac2Turn==1)
+            else if (m_nBigBoss1Attack2Turn_qua - m_nCheckBigBoss1Attack2Turn==1)
             {
                 IsPlayAttack = true;
             }
-            else if (m_nBigBoss1Attack3Turn_qua - m_nCheckBigBoss1Attac3Turn == 1)
+            else if (m_nBigBoss1Attack3Turn_qua - m_nCheckBigBoss1Attack3Turn == 1)
             {
                 IsPlayAttack = true;
             }
         }
         else if (!ishalfbigbosslife)
         {
-            if (m_nBigBoss1Attack1Turn_half - m_nCheckBigBoss1Attac1Turn == 1)
+            if (m_nBigBoss1Attack1Turn_half - m_nCheckBigBoss1Attack1Turn == 1)
             {
                 IsPlayAttack = true;
             }
-            else if (m_nBigBoss1Attack2Turn_half - m_nCheckBigBoss1Attac2Turn == 1)
+            else if (m_nBigBoss1Attack2Turn_half - m_nCheckBigBoss1Attack2Turn == 1)
             {
                 IsPlayAttack = true;
             }
-            else if (m_nBigBoss1Attack3Turn_half - m_nCheckBigBoss1Attac3Turn == 1)
+            else if (m_nBigBoss1Attack3Turn_half - m_nCheckBigBoss1Attack3Turn == 1)
             {
                 IsPlayAttack = true;
             }
         }
         else
         {
-            if (m_nBigBoss1Attack1Turn_full - m_nCheckBigBoss1Attac1Turn == 1)
+            if (m_nBigBoss1Attack1Turn_full - m_nCheckBigBoss1Attack1Turn == 1)
             {
                 IsPlayAttack = true;
             }
-            else if (m_nBigBoss1Attack2Turn_full - m_nCheckBigBoss1Attac2Turn == 1)
+            else if (m_nBigBoss1Attack2Turn_full - m_nCheckBigBoss1Attack2Turn == 1)
             {
                 IsPlayAttack = true;
             }
-            else if (m_nBigBoss1Attack3Turn_full - m_nCheckBigBoss1Attac3Turn == 1)
+            else if (m_nBigBoss1Attack3Turn_full - m_nCheckBigBoss1Attack3Turn == 1)
             {
                 IsPlayAttack = true;
             }

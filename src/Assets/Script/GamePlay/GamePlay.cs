@@ -119,7 +119,7 @@ public partial class GamePlay : MonoBehaviour {
 	private int			m_nItem1Col = -1;
 	private bool		m_IsUpdateBreak;
 	private bool		IsItem1Use				= false;
-	private bool		IsITem1Use2				= false;
+	private bool		IsItem1Use2				= false;
 	//item2
 	private bool		IsItem2Use1				= false;
 	private bool		IsItem2Use2				= false;
@@ -182,9 +182,9 @@ public partial class GamePlay : MonoBehaviour {
 	private int			m_nCheckBoss2AttackTurn;
 	private int			m_nCheckBoss3AttackTurn;
 
-	private int			m_nCheckBigBoss1Attac1Turn;
-	private int			m_nCheckBigBoss1Attac2Turn;
-	private int			m_nCheckBigBoss1Attac3Turn;
+	private int			m_nCheckBigBoss1Attack1Turn;
+	private int			m_nCheckBigBoss1Attack2Turn;
+	private int			m_nCheckBigBoss1Attack3Turn;
 
 	private int			m_nCheckBoss1MoveTurn;
 	private int			m_nCheckBoss2MoveTurn;
@@ -208,7 +208,7 @@ public partial class GamePlay : MonoBehaviour {
 	private bool		m_IsBonusEnd;
 	private bool		IsCheckLineASpecial;
 	private bool		IsCheckLineBSpecial;
-	private int			nCheckScore;
+	private int			nShowScoreIdx;
 	private float		_timeHintNextMove		= 3f;
 	private int			m_nItem3TurnCnt;
 	private bool		IsShowTuto33			= false;
@@ -290,7 +290,7 @@ public partial class GamePlay : MonoBehaviour {
 	[SerializeField] private GameObject BlockNumber_2_1;
 	[SerializeField] private GameObject BlockNumber_2_2;
 	[SerializeField] private GameObject BlockNumber_1_1;
-	private GameObject bossLiftObj;
+	private GameObject bossAliveObj;
 	private GameObject bossDeadObj;
 	public static GamePlay Instance;
 	
@@ -636,11 +636,11 @@ public partial class GamePlay : MonoBehaviour {
 		int _nRanX = UnityEngine.Random.Range(0, 9);
 		int _nRanY = UnityEngine.Random.Range(0, 10);
 		
-		Square _TestSqure = Map.Instance.GetSquare(_nRanX, _nRanY);
+		Square _TestSquare = Map.Instance.GetSquare(_nRanX, _nRanY);
 		
-		if(_TestSqure != null && _TestSqure.item != null && null != _TestSqure.item.itemObject)
+		if(_TestSquare != null && _TestSquare.item != null && null != _TestSquare.item.itemObject)
 		{
-			LineDoubleSpecial(_TestSqure.item.itemObject);
+			LineDoubleSpecial(_TestSquare.item.itemObject);
 		}
 		else
 		{
@@ -769,9 +769,9 @@ public partial class GamePlay : MonoBehaviour {
 		GameObject barobj = GameObject.Find("Progress Bar");
 		UISlider gradeProgress = barobj.GetComponent<UISlider>();
 		
-		float nNow = (float)nScore / (float)m_nMaxGrade;
+		float fNow = (float)nScore / (float)m_nMaxGrade;
 		
-		gradeProgress.value = nNow;
+		gradeProgress.value = fNow;
 	}
 	
 	int	m_nMakeRSItemRow = -1;
