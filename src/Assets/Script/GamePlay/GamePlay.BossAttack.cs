@@ -794,16 +794,16 @@ public partial class GamePlay : MonoBehaviour
         {
             for (int l = 0; l < Map.maxCol; l++)
             {
-                Square _Squre = Map.Instance.GetSquare(k, l);
-                if (_Squre.item != null)
+                Square _Square = Map.Instance.GetSquare(k, l);
+                if (_Square.item != null)
                 {
-                    if (_Squre.NewCahMoveItemOut() == true)
+                    if (_Square.NewCahMoveItemOut() == true)
                     {
-                        if (_Squre.item.isNotChangeitem2() == false)
+                        if (_Square.item.isNotChangeitem2() == false)
                         {
                             if (m_nMaxCnt <= 5)
                             {
-                                if (_Squre.item.type == ItemType.orange)
+                                if (_Square.item.type == ItemType.orange)
                                 {
                                     continue;
                                 }
@@ -823,7 +823,7 @@ public partial class GamePlay : MonoBehaviour
         }
 
         int nCnt = 0;
-        bool bAttackOn2 = false;
+        bool bFailed = false;
         bool bEnd = false;
         while (bEnd == false)
         {
@@ -832,28 +832,28 @@ public partial class GamePlay : MonoBehaviour
             if (nCnt > 50)
             {
                 bEnd = true;
-                bAttackOn2 = true;
+                bFailed = true;
             }
 
             nRow = Random.Range(0, (Map.maxRow - 1));
             nCol = Random.Range(0, Map.maxCol);
 
-            Square _Squre = Map.Instance.GetSquare(nRow, nCol);
-            if (_Squre != null)
+            Square _Square = Map.Instance.GetSquare(nRow, nCol);
+            if (_Square != null)
             {
-                if (_Squre.item != null)
+                if (_Square.item != null)
                 {
-                    if (_Squre.item.itemObject != null)
+                    if (_Square.item.itemObject != null)
                     {
-                        if (_Squre.NewCahMoveItemOut() == true)
+                        if (_Square.NewCahMoveItemOut() == true)
                         {
-                            if (_Squre.item.isNotChangeitem2() == false)
+                            if (_Square.item.isNotChangeitem2() == false)
                             {
                                 if (IsCheckMakeBossAttack(nRow, nCol) == true)
                                 {
                                     if (m_nMaxCnt <= 5)
                                     {
-                                        if (_Squre.item.type == ItemType.orange)
+                                        if (_Square.item.type == ItemType.orange)
                                         {
                                             continue;
                                         }
@@ -868,7 +868,7 @@ public partial class GamePlay : MonoBehaviour
         }
 
         Square square = null;
-        if (bAttackOn2 == true || nRow == -1 || nCol == -1)
+        if (bFailed == true || nRow == -1 || nCol == -1)
         {
             square = Map.Instance.GetSquare(m_nBigBoss1Row, m_nBigBoss1Col);
             if (square != null)
@@ -906,16 +906,16 @@ public partial class GamePlay : MonoBehaviour
 
             for (int i = 1; i < Map.maxCol; i++)
             {
-                Square _Squre = Map.Instance.GetSquare(nRow, (nCol + i));
-                if (_Squre != null)
+                Square _Square = Map.Instance.GetSquare(nRow, (nCol + i));
+                if (_Square != null)
                 {
-                    if (_Squre.item != null)
+                    if (_Square.item != null)
                     {
-                        if (_Squre.IsGlassType() == false)
+                        if (_Square.IsGlassType() == false)
                         {
-                            if(bossAttacklist.Exists(value => value == _Squre) == false)
+                            if(bossAttacklist.Exists(value => value == _Square) == false)
                             {
-                                bossAttacklist.Add(_Squre);
+                                bossAttacklist.Add(_Square);
                                 
                                 StartCoroutine(OnStartBossAttack(nRow, (nCol + i)));
                             }
@@ -964,16 +964,16 @@ public partial class GamePlay : MonoBehaviour
         {
             for (int l = 0; l < Map.maxCol; l++)
             {
-                Square _Squre = Map.Instance.GetSquare(k, l);
-                if (_Squre.item != null)
+                Square _Square = Map.Instance.GetSquare(k, l);
+                if (_Square.item != null)
                 {
-                    if (_Squre.NewCahMoveItemOut() == true)
+                    if (_Square.NewCahMoveItemOut() == true)
                     {
-                        if (_Squre.item.isNotChangeitem2() == false)
+                        if (_Square.item.isNotChangeitem2() == false)
                         {
                             if (m_nMaxCnt <= 5)
                             {
-                                if (_Squre.item.type == ItemType.orange)
+                                if (_Square.item.type == ItemType.orange)
                                 {
                                     continue;
                                 }
@@ -993,7 +993,7 @@ public partial class GamePlay : MonoBehaviour
         }
 
         int nCnt = 0;
-        bool bAttackOn2 = false;
+        bool bFailed = false;
         bool bEnd = false;
         while (bEnd == false)
         {
@@ -1002,28 +1002,28 @@ public partial class GamePlay : MonoBehaviour
             if (nCnt > 50)
             {
                 bEnd = true;
-                bAttackOn2 = true;
+                bFailed = true;
             }
 
             nRow = Random.Range(0, (Map.maxRow - 1));
             nCol = Random.Range(0, Map.maxCol);
 
-            Square _Squre = Map.Instance.GetSquare(nRow, nCol);
-            if (_Squre != null)
+            Square _Square = Map.Instance.GetSquare(nRow, nCol);
+            if (_Square != null)
             {
-                if (_Squre.item != null)
+                if (_Square.item != null)
                 {
-                    if (_Squre.item.itemObject != null)
+                    if (_Square.item.itemObject != null)
                     {
-                        if (_Squre.NewCahMoveItemOut() == true)
+                        if (_Square.NewCahMoveItemOut() == true)
                         {
-                            if (_Squre.item.isNotChangeitem2() == false)
+                            if (_Square.item.isNotChangeitem2() == false)
                             {
                                 if (IsCheckMakeBossAttack(nRow, nCol) == true)
                                 {
                                     if (m_nMaxCnt <= 5)
                                     {
-                                        if (_Squre.item.type == ItemType.orange)
+                                        if (_Square.item.type == ItemType.orange)
                                         {
                                             continue;
                                         }
@@ -1038,7 +1038,7 @@ public partial class GamePlay : MonoBehaviour
         }
 
         Square square = null;
-        if (bAttackOn2 == true || nRow == -1 || nCol == -1)
+        if (bFailed == true || nRow == -1 || nCol == -1)
         {
             square = Map.Instance.GetSquare(m_nBigBoss1Row, m_nBigBoss1Col);
             if (square != null)
@@ -1074,16 +1074,16 @@ public partial class GamePlay : MonoBehaviour
             }
             
 
-            Square _Squre = Map.Instance.GetSquare(nRow, (nCol + 1));
-            if (_Squre != null)
+            Square _Square = Map.Instance.GetSquare(nRow, (nCol + 1));
+            if (_Square != null)
             {
-                if (_Squre.item != null)
+                if (_Square.item != null)
                 {
-                    if (_Squre.IsGlassType() == false)
+                    if (_Square.IsGlassType() == false)
                     {
-                        if(bossAttacklist.Exists(value => value == _Squre) == false)
+                        if(bossAttacklist.Exists(value => value == _Square) == false)
                         {
-                            bossAttacklist.Add(_Squre);
+                            bossAttacklist.Add(_Square);
 
                             StartCoroutine(OnStartBossAttack(nRow, (nCol + 1)));
                         }
@@ -1091,16 +1091,16 @@ public partial class GamePlay : MonoBehaviour
                 }
             }
 
-            Square _Squre2 = Map.Instance.GetSquare(nRow - 1, nCol);
-            if (_Squre2 != null)
+            Square _Square2 = Map.Instance.GetSquare(nRow - 1, nCol);
+            if (_Square2 != null)
             {
-                if (_Squre2.item != null)
+                if (_Square2.item != null)
                 {
-                    if (_Squre2.IsGlassType() == false)
+                    if (_Square2.IsGlassType() == false)
                     {
-                        if(bossAttacklist.Exists(value => value == _Squre2) == false)
+                        if(bossAttacklist.Exists(value => value == _Square2) == false)
                         {
-                            bossAttacklist.Add(_Squre2);
+                            bossAttacklist.Add(_Square2);
 
                             
                             StartCoroutine(OnStartBossAttack(nRow - 1, nCol));
@@ -1109,16 +1109,16 @@ public partial class GamePlay : MonoBehaviour
                 }
             }
 
-            Square _Squre3 = Map.Instance.GetSquare(nRow - 1, (nCol + 1));
-            if (_Squre3 != null)
+            Square _Square3 = Map.Instance.GetSquare(nRow - 1, (nCol + 1));
+            if (_Square3 != null)
             {
-                if (_Squre3.item != null)
+                if (_Square3.item != null)
                 {
-                    if (_Squre3.IsGlassType() == false)
+                    if (_Square3.IsGlassType() == false)
                     {
-                        if(bossAttacklist.Exists(value => value == _Squre3) == false)
+                        if(bossAttacklist.Exists(value => value == _Square3) == false)
                         {
-                            bossAttacklist.Add(_Squre3);
+                            bossAttacklist.Add(_Square3);
 
                             StartCoroutine(OnStartBossAttack(nRow - 1, (nCol + 1)));
                         }
@@ -1167,16 +1167,16 @@ public partial class GamePlay : MonoBehaviour
         {
             for (int l = 0; l < Map.maxCol; l++)
             {
-                Square _Squre = Map.Instance.GetSquare(k, l);
-                if (_Squre.item != null)
+                Square _Square = Map.Instance.GetSquare(k, l);
+                if (_Square.item != null)
                 {
-                    if (_Squre.NewCahMoveItemOut() == true)
+                    if (_Square.NewCahMoveItemOut() == true)
                     {
-                        if (_Squre.item.isNotChangeitem2() == false)
+                        if (_Square.item.isNotChangeitem2() == false)
                         {
                             if (m_nMaxCnt <= 5)
                             {
-                                if (_Squre.item.type == ItemType.orange)
+                                if (_Square.item.type == ItemType.orange)
                                 {
                                     continue;
                                 }
@@ -1201,7 +1201,7 @@ public partial class GamePlay : MonoBehaviour
         }
 
         int nCnt = 0;
-        bool bAttackOn2 = false;
+        bool bFailed = false;
         bool bEnd = false;
         while (bEnd == false)
         {
@@ -1210,38 +1210,38 @@ public partial class GamePlay : MonoBehaviour
             if (nCnt > 50)
             {
                 bEnd = true;
-                bAttackOn2 = true;
+                bFailed = true;
             }
 
             nRow = Random.Range(0, (Map.maxRow - 1));
             nCol = Random.Range(0, Map.maxCol);
 
-            Square _Squre = Map.Instance.GetSquare(nRow, nCol);
-            if (_Squre != null)
+            Square _Square = Map.Instance.GetSquare(nRow, nCol);
+            if (_Square != null)
             {
-                if (_Squre.item != null)
+                if (_Square.item != null)
                 {
-                    if (_Squre.item.itemObject != null)
+                    if (_Square.item.itemObject != null)
                     {
-                        if (_Squre.NewCahMoveItemOut() == true)
+                        if (_Square.NewCahMoveItemOut() == true)
                         {
-                            if (_Squre.item.isNotChangeitem2() == false)
+                            if (_Square.item.isNotChangeitem2() == false)
                             {
                                 if (IsCheckMakeBossAttack(nRow, nCol) == true)
                                 {
                                     if (m_nMaxCnt <= 5)
                                     {
-                                        if (_Squre.item.type == ItemType.orange)
+                                        if (_Square.item.type == ItemType.orange)
                                         {
                                             continue;
                                         }
                                     }
-                                    if (square4List.Exists(value => value == _Squre) == false)
+                                    if (square4List.Exists(value => value == _Square) == false)
                                     {
-                                        if(bossAttacklist.Exists(value => value == _Squre) == false)
+                                        if(bossAttacklist.Exists(value => value == _Square) == false)
                                         {
-                                            bossAttacklist.Add(_Squre);
-                                            square4List.Add(_Squre);
+                                            bossAttacklist.Add(_Square);
+                                            square4List.Add(_Square);
                                         }
                                     }
 
@@ -1258,7 +1258,7 @@ public partial class GamePlay : MonoBehaviour
         }
 
         Square square = null;
-        if (bAttackOn2 == true || nRow == -1 || nCol == -1)
+        if (bFailed == true || nRow == -1 || nCol == -1)
         {
             bossAttacklist.RemoveAll(square4List.Contains);
             square = Map.Instance.GetSquare(m_nBigBoss1Row, m_nBigBoss1Col);

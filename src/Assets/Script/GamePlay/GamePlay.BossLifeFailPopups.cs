@@ -92,19 +92,19 @@ public partial class GamePlay : MonoBehaviour
     public void UpdateBoss3Life(bool isnotAni = false, int isflower = 0)
     {
         Square square = Map.Instance.GetSquare(m_nStartBoss3Row, m_nStartBoss3Col);
-        BossAni bosAni = null;
+        BossAni bossAni = null;
         GameObject zombieHp = null;
 
         if (square != null)
         {
-            bosAni = square.blockObjects[0].GetComponent<BossAni>();
+            bossAni = square.blockObjects[0].GetComponent<BossAni>();
             if (isflower == 1)
             {
-                bosAni.PlayDamageAni();
+                bossAni.PlayDamageAni();
             }
             else if (isflower == 2)
             {
-                bosAni.PlayHealAni();
+                bossAni.PlayHealAni();
             }
             if (isnotAni == false)
             {
@@ -113,17 +113,17 @@ public partial class GamePlay : MonoBehaviour
                     onBoss3DamageCnt++;
                     if (onBoss3DamageCnt == 2)
                     {
-                        bosAni.PlayBossStunAni();
+                        bossAni.PlayBossStunAni();
                         onBoss3Stun = true;
                     }
                     else
                     {
-                        bosAni.PlayDamageAni();
+                        bossAni.PlayDamageAni();
                     }
                 }
                 else
                 {
-                    bosAni.PlayBossStunAni();
+                    bossAni.PlayBossStunAni();
                 }
             }
             UILabel[] nUILabels = square.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
@@ -158,7 +158,7 @@ public partial class GamePlay : MonoBehaviour
             {
                 m_IsBossHahaSound3 = true;
             }
-            StartCoroutine(OnUpdateBossDamage_3(bosAni));
+            StartCoroutine(OnUpdateBossDamage_3(bossAni));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nStartBoss3Row,
@@ -168,7 +168,7 @@ public partial class GamePlay : MonoBehaviour
         }
         else if (fHp <= 0.6f)
         {
-            StartCoroutine(OnUpdateBossDamage_2(bosAni));
+            StartCoroutine(OnUpdateBossDamage_2(bossAni));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nStartBoss3Row,
@@ -181,7 +181,7 @@ public partial class GamePlay : MonoBehaviour
         }
         else
         {
-            StartCoroutine(OnUpdateBossDamage_1(bosAni));
+            StartCoroutine(OnUpdateBossDamage_1(bossAni));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nStartBoss3Row,
@@ -197,18 +197,18 @@ public partial class GamePlay : MonoBehaviour
     public void UpdateBoss2Life(bool isnotAni = false, int isflower = 0)
     {
         Square square = Map.Instance.GetSquare(m_nStartBoss2Row, m_nStartBoss2Col);
-        BossAni bosAni = null;
+        BossAni bossAni = null;
         GameObject zombieHp = null;
         if (square != null)
         {
-            bosAni = square.blockObjects[0].GetComponent<BossAni>();
+            bossAni = square.blockObjects[0].GetComponent<BossAni>();
             if (isflower == 1)
             {
-                bosAni.PlayDamageAni();
+                bossAni.PlayDamageAni();
             }
             else if (isflower == 2)
             {
-                bosAni.PlayHealAni();
+                bossAni.PlayHealAni();
             }
             if (isnotAni == false)
             {
@@ -217,17 +217,17 @@ public partial class GamePlay : MonoBehaviour
                     onBoss2DamageCnt++;
                     if (onBoss2DamageCnt == 2)
                     {
-                        bosAni.PlayBossStunAni();
+                        bossAni.PlayBossStunAni();
                         onBoss2Stun = true;
                     }
                     else
                     {
-                        bosAni.PlayDamageAni();
+                        bossAni.PlayDamageAni();
                     }
                 }
                 else
                 {
-                    bosAni.PlayBossStunAni();
+                    bossAni.PlayBossStunAni();
                 }
             }
             UILabel[] nUILabels = square.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
@@ -262,7 +262,7 @@ public partial class GamePlay : MonoBehaviour
             {
                 m_IsBossHahaSound2 = true;
             }
-            StartCoroutine(OnUpdateBossDamage_3(bosAni));
+            StartCoroutine(OnUpdateBossDamage_3(bossAni));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nStartBoss2Row,
@@ -272,7 +272,7 @@ public partial class GamePlay : MonoBehaviour
         }
         else if (fHp <= 0.6f)
         {
-            StartCoroutine(OnUpdateBossDamage_2(bosAni));
+            StartCoroutine(OnUpdateBossDamage_2(bossAni));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nStartBoss2Row,
@@ -285,7 +285,7 @@ public partial class GamePlay : MonoBehaviour
         }
         else
         {
-            StartCoroutine(OnUpdateBossDamage_1(bosAni));
+            StartCoroutine(OnUpdateBossDamage_1(bossAni));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nStartBoss2Row,
@@ -303,18 +303,18 @@ public partial class GamePlay : MonoBehaviour
     public void UpdateBossLife(bool isnotAni = false, int isflower = 0)
     {
         Square square = Map.Instance.GetSquare(m_nStartBoss1Row, m_nStartBoss1Col);
-        BossAni bosAni = null;
+        BossAni bossAni = null;
         GameObject zombieHp = GameObject.Find("ZombieHP");
         if (square != null)
         {
-            bosAni = square.blockObjects[0].GetComponent<BossAni>();
+            bossAni = square.blockObjects[0].GetComponent<BossAni>();
             if (isflower == 1)
             {
-                bosAni.PlayDamageAni();
+                bossAni.PlayDamageAni();
             }
             else if (isflower == 2)
             {
-                bosAni.PlayHealAni();
+                bossAni.PlayHealAni();
             }
             if(isnotAni == false)
             {
@@ -323,17 +323,17 @@ public partial class GamePlay : MonoBehaviour
                     onBoss1DamageCnt++;
                     if (onBoss1DamageCnt == 2)
                     {
-                        bosAni.PlayBossStunAni();
+                        bossAni.PlayBossStunAni();
                         onBoss1Stun = true;
                     }
                     else
                     {
-                        bosAni.PlayDamageAni();
+                        bossAni.PlayDamageAni();
                     }
                 }
                 else
                 {
-                    bosAni.PlayBossStunAni();
+                    bossAni.PlayBossStunAni();
                 }
             }
             UILabel[] nUILabels = square.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
@@ -364,7 +364,7 @@ public partial class GamePlay : MonoBehaviour
             {
                 m_IsBossHahaSound1 = true;
             }
-            StartCoroutine(OnUpdateBossDamage_3(bosAni));
+            StartCoroutine(OnUpdateBossDamage_3(bossAni));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nStartBoss1Row,
@@ -374,7 +374,7 @@ public partial class GamePlay : MonoBehaviour
         }
         else if (fHp <= 0.6f)
         {
-            StartCoroutine(OnUpdateBossDamage_2(bosAni));
+            StartCoroutine(OnUpdateBossDamage_2(bossAni));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nStartBoss1Row,
@@ -387,7 +387,7 @@ public partial class GamePlay : MonoBehaviour
         }
         else
         {
-            StartCoroutine(OnUpdateBossDamage_1(bosAni));
+            StartCoroutine(OnUpdateBossDamage_1(bossAni));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nStartBoss1Row,
@@ -412,22 +412,22 @@ public partial class GamePlay : MonoBehaviour
     public void UpdateBigBossLife(bool isnotAni = false, int isflower = 0)
     {
         Square square = Map.Instance.GetSquare(m_nBigBoss1Row, m_nBigBoss1Col);
-        BossAni bosAni = null;
+        BossAni bossAni = null;
         GameObject zombieHp = GameObject.Find("ZombieHP");
         if (square != null)
         {
-            bosAni = square.blockObjects[0].GetComponent<BossAni>();
+            bossAni = square.blockObjects[0].GetComponent<BossAni>();
             if (isflower == 1)
             {
-                bosAni.PlayDamageAni();
+                bossAni.PlayDamageAni();
             }
             else if (isflower == 2)
             {
-                bosAni.PlayHealAni();
+                bossAni.PlayHealAni();
             }
             if (isnotAni == false)
             {
-                bosAni.PlayDamageAni();
+                bossAni.PlayDamageAni();
             }
             UILabel[] nUILabels = square.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
             if (nUILabels != null)
@@ -473,7 +473,7 @@ public partial class GamePlay : MonoBehaviour
             {
                 m_IsBigBossHahaSound = true;
             }
-            StartCoroutine(OnUpdateBossDamage_3(bosAni, false, true));
+            StartCoroutine(OnUpdateBossDamage_3(bossAni, false, true));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nBigBoss1Row,
@@ -483,7 +483,7 @@ public partial class GamePlay : MonoBehaviour
         }
         else if (fHp <= 0.6f)
         {
-            StartCoroutine(OnUpdateBossDamage_2(bosAni, false, true));
+            StartCoroutine(OnUpdateBossDamage_2(bossAni, false, true));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nBigBoss1Row,
@@ -496,7 +496,7 @@ public partial class GamePlay : MonoBehaviour
         }
         else
         {
-            StartCoroutine(OnUpdateBossDamage_1(bosAni, false, true));
+            StartCoroutine(OnUpdateBossDamage_1(bossAni, false, true));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nBigBoss1Row,
@@ -518,7 +518,7 @@ public partial class GamePlay : MonoBehaviour
         int nIndex = UnityEngine.Random.Range(0,3);
         string pattern = string.Format("Damage-{0}", nIndex.ToString());
 
-        GameObject zombiDamage = GameObject.Find(pattern);
+        GameObject zombieDamage = GameObject.Find(pattern);
         Square square = Map.Instance.GetSquare(nBossRow, nBossCol);
         if (square != null)
         {
@@ -529,7 +529,7 @@ public partial class GamePlay : MonoBehaviour
                 {
                     if (nUILabels[nJ].name.CompareTo(pattern) == 0)
                     {
-                        zombiDamage = nUILabels[nJ].gameObject;
+                        zombieDamage = nUILabels[nJ].gameObject;
                         break;
                     }
 
@@ -547,7 +547,7 @@ public partial class GamePlay : MonoBehaviour
             goDamage = (GameObject)Instantiate(Resources.Load("Prefabs/Squares/BossDamage"));
         }
 
-        goDamage.SetParent(zombiDamage);
+        goDamage.SetParent(zombieDamage);
         Destroy(goDamage, 1f);
         UILabel DamageLabel = goDamage.GetComponentInChildren<UILabel>();
         DamageLabel.text = nDamage.ToString();
@@ -876,8 +876,8 @@ public partial class GamePlay : MonoBehaviour
     }
     private void BGMONOFF(bool IsOnOff)
     {
-        GameObject GteGameObj = GameObject.Find("BGM");
-        GteGameObj.GetComponent<AudioSource>().enabled = IsOnOff;
+        GameObject bgmObj = GameObject.Find("BGM");
+        bgmObj.GetComponent<AudioSource>().enabled = IsOnOff;
     }
     private void AddFailPopup()
     {

@@ -58,9 +58,9 @@ public partial class GamePlay : MonoBehaviour {
 			m_ClearPopup.name = "ClearPopup";
 			MyInfo.Instance.popupstack.Push(m_ClearPopup);
 
-            GameObject isclose = GameObject.Find("Button (Close)");
+            GameObject closetrigger = GameObject.Find("Button (Close)");
             UIEventTrigger uievent2;
-            uievent2 = isclose.AddComponent<UIEventTrigger>();
+            uievent2 = closetrigger.AddComponent<UIEventTrigger>();
             if (!uievent2.onClick.Exists(value => value == new EventDelegate(this, "OnExitClearPopup"))) {
                 uievent2.onClick.Add(new EventDelegate(this, "OnExitClearPopup"));
             }
@@ -127,9 +127,9 @@ public partial class GamePlay : MonoBehaviour {
                     percent = 0;
                 else
                 {
-					float flto = (float)curscore/(float)max;
-					flto = flto *100;
-                    percent = (int)flto;
+					float fPercent = (float)curscore/(float)max;
+					fPercent = fPercent *100;
+                    percent = (int)fPercent;
                 }
 
                 Transform rankalert = GameObject.Find("RankAlert").transform;                
@@ -393,21 +393,21 @@ public partial class GamePlay : MonoBehaviour {
         
             if(IsClose == true)
             {
-                GameObject isclose = GameObject.Find("Fx-Circle_t1");
-                if(null != isclose )
+                GameObject circle = GameObject.Find("Fx-Circle_t1");
+                if(null != circle )
                 {
                     UIEventTrigger uievent;
-                    uievent = isclose.GetComponent<UIEventTrigger>();
+                    uievent = circle.GetComponent<UIEventTrigger>();
                     if (!uievent.onClick.Exists(value => value == new EventDelegate(this, "OnTuto1"))) {
                         uievent.onClick.Add(new EventDelegate(this, "OnTuto1"));
                     }
                 }
 
-                GameObject isclose2 = GameObject.Find("Fx-Circle_t4");
-                if(null != isclose2 )
+                GameObject circle2 = GameObject.Find("Fx-Circle_t4");
+                if(null != circle2 )
                 {
                     UIEventTrigger uievent;
-                    uievent = isclose2.GetComponent<UIEventTrigger>();
+                    uievent = circle2.GetComponent<UIEventTrigger>();
                     if (!uievent.onClick.Exists(value => value == new EventDelegate(this, "OnTuto4"))) {
                         uievent.onClick.Add(new EventDelegate(this, "OnTuto4"));
                     }
@@ -420,9 +420,9 @@ public partial class GamePlay : MonoBehaviour {
 
     void OnTuto1()
     {
-        GameObject isclose = GameObject.Find("Fx-Circle_t2");
+        GameObject circle = GameObject.Find("Fx-Circle_t2");
         UIEventTrigger uievent;
-        uievent = isclose.GetComponent<UIEventTrigger>();
+        uievent = circle.GetComponent<UIEventTrigger>();
         if (!uievent.onClick.Exists(value => value == new EventDelegate(this, "OnTuto2"))) {
             uievent.onClick.Add(new EventDelegate(this, "OnTuto2"));
         }
@@ -430,9 +430,9 @@ public partial class GamePlay : MonoBehaviour {
 
     void OnTuto2()
     {
-        GameObject isclose = GameObject.Find("Fx-Circle_t3");
+        GameObject circle = GameObject.Find("Fx-Circle_t3");
         UIEventTrigger uievent;
-        uievent = isclose.GetComponent<UIEventTrigger>();
+        uievent = circle.GetComponent<UIEventTrigger>();
         if (!uievent.onClick.Exists(value => value == new EventDelegate(this, "OnTuto3"))) {
             uievent.onClick.Add(new EventDelegate(this, "OnTuto3"));
         }
@@ -622,7 +622,7 @@ public partial class GamePlay : MonoBehaviour {
                             continue;
 
                         int idx = 0;
-                        bool IstestMaxShop = false;
+                        bool IsUnusedColor = false;
                         switch (square.item.type)
                         {
                             case ItemData.Type.BrownBear:
@@ -709,7 +709,7 @@ public partial class GamePlay : MonoBehaviour {
                                 {
                                     if(m_nMaxCnt <= 5)
                                     {
-                                        IstestMaxShop = true;
+                                        IsUnusedColor = true;
                                     }
                                     if (nCheck == 1)
                                     {
@@ -733,7 +733,7 @@ public partial class GamePlay : MonoBehaviour {
                                 break;
                         }
 
-                        if(IstestMaxShop == false)
+                        if(IsUnusedColor == false)
                             m_nSpecialItems.Add(idx);
                     }
                 }
@@ -766,11 +766,11 @@ public partial class GamePlay : MonoBehaviour {
 
         if (null == m_BigBossHpProgress)
         {
-            Square _Squre = Map.Instance.GetSquare(m_nBigBoss1Row, m_nBigBoss1Col); 
+            Square _Square = Map.Instance.GetSquare(m_nBigBoss1Row, m_nBigBoss1Col); 
             GameObject BossHpProgressObj = null;
-            if (_Squre != null)
+            if (_Square != null)
             {
-                UILabel[] BossHpProgressObjs = _Squre.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
+                UILabel[] BossHpProgressObjs = _Square.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
                 if(BossHpProgressObjs != null)
                 {
                     for(int i = 0; i < BossHpProgressObjs.Length; ++i)
@@ -804,14 +804,14 @@ public partial class GamePlay : MonoBehaviour {
 
         {
 
-            Square _Squre = Map.Instance.GetSquare(m_nStartBoss1Row, m_nStartBoss1Col);
+            Square _Square = Map.Instance.GetSquare(m_nStartBoss1Row, m_nStartBoss1Col);
 
             GameObject BossHpProgressObj = null;
-            if (_Squre != null)
+            if (_Square != null)
 
 
             {
-            UILabel[] BossHpProgressObjs = _Squre.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
+            UILabel[] BossHpProgressObjs = _Square.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
                 if(BossHpProgressObjs != null)
                 {
                     for(int i = 0; i < BossHpProgressObjs.Length; ++i)
@@ -855,13 +855,13 @@ public partial class GamePlay : MonoBehaviour {
 		yield return new WaitForSeconds(delayTime);
 		if (null == m_Boss2HpProgress)
 		{
-			Square _Squre = Map.Instance.GetSquare(m_nStartBoss2Row, m_nStartBoss2Col);
+			Square _Square = Map.Instance.GetSquare(m_nStartBoss2Row, m_nStartBoss2Col);
 
 
             GameObject Boss2HpProgressObj = null;
-            if (_Squre != null)
+            if (_Square != null)
             {
-                UILabel[] Boss2HpProgressObjs = _Squre.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
+                UILabel[] Boss2HpProgressObjs = _Square.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
                 if(Boss2HpProgressObjs != null)
                 {
                     for(int i = 0; i < Boss2HpProgressObjs.Length; ++i)
@@ -901,12 +901,12 @@ public partial class GamePlay : MonoBehaviour {
 		yield return new WaitForSeconds(delayTime);
 		if (null == m_Boss3HpProgress)
 		{
-			Square _Squre = Map.Instance.GetSquare(m_nStartBoss3Row, m_nStartBoss3Col);
+			Square _Square = Map.Instance.GetSquare(m_nStartBoss3Row, m_nStartBoss3Col);
 
             GameObject Boss3HpProgressObj = null;
-			if (_Squre != null)
+			if (_Square != null)
 			{                
-                UILabel[] Boss3HpProgressObjs = _Squre.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
+                UILabel[] Boss3HpProgressObjs = _Square.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
                 if(Boss3HpProgressObjs != null)
                 {
                     for(int i = 0; i < Boss3HpProgressObjs.Length; ++i)
