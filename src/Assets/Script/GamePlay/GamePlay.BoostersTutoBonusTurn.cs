@@ -193,8 +193,8 @@ public partial class GamePlay : MonoBehaviour
 				UISprite spriteItem = objSprite.GetComponent<UISprite>();
 				spriteItem.spriteName = string.Format("Item-{0:N0}", (itemUse[i]-1));
 
-				UILabel nItemCount = objLabel.GetComponent<UILabel>();
-				nItemCount.text = MyInfo.Instance.GetItemCount(itemUse[i]-1).ToString();
+				UILabel itemCountLabel = objLabel.GetComponent<UILabel>();
+				itemCountLabel.text = MyInfo.Instance.GetItemCount(itemUse[i]-1).ToString();
 			}
 		}
 	}
@@ -316,10 +316,10 @@ public partial class GamePlay : MonoBehaviour
 			m_MissionTutoObj = (GameObject)GameObject.Instantiate( Resources.Load( string.Format( "Prefabs/Tutorial/Tutorial (Mission)-{0:N0}", nSel ) ) );
 		}
 
-		GameObject ZPopupObj = GameObject.Find("Popup");
+		GameObject PopupObj = GameObject.Find("Popup");
 		if( null != m_MissionTutoObj )
 		{
-			m_MissionTutoObj.SetParent( ZPopupObj );
+			m_MissionTutoObj.SetParent( PopupObj );
 		}
 
 		MyInfo.Instance.UpdateSound();
@@ -346,10 +346,10 @@ public partial class GamePlay : MonoBehaviour
 			m_MissionTutoObj = (GameObject)GameObject.Instantiate( Resources.Load( string.Format( "Prefabs/Tutorial/Tutorial (TimeMission)-{0:N0}", nSel ) ) );
 		}
 		
-		GameObject ZPopupObj = GameObject.Find("Popup");
+		GameObject PopupObj = GameObject.Find("Popup");
 		if( null != m_MissionTutoObj )
 		{
-			m_MissionTutoObj.SetParent( ZPopupObj );
+			m_MissionTutoObj.SetParent( PopupObj );
 			m_MissionTutoObj.transform.localPosition = new Vector3(0, 30, 0);
 		}
 		
@@ -372,7 +372,7 @@ public partial class GamePlay : MonoBehaviour
 
 		Destroy(m_MissionTutoObj);
 
-		GameObject ZPopupObj = GameObject.Find("Popup");
+		GameObject PopupObj = GameObject.Find("Popup");
 
 		if( nSel == 1)
 		{
@@ -397,7 +397,7 @@ public partial class GamePlay : MonoBehaviour
 
 		if( null != m_MissionTutoObj )
 		{
-			m_MissionTutoObj.SetParent( ZPopupObj );
+			m_MissionTutoObj.SetParent( PopupObj );
 			m_MissionTutoObj.transform.localPosition = new Vector3(0, 30, 0);
 		}
 
@@ -420,7 +420,7 @@ public partial class GamePlay : MonoBehaviour
 
 		Destroy(m_MissionTutoObj);
 		
-		GameObject ZPopupObj = GameObject.Find("Popup");
+		GameObject PopupObj = GameObject.Find("Popup");
 
 		if( nSel == 1)
 		{
@@ -441,7 +441,7 @@ public partial class GamePlay : MonoBehaviour
 		
 		if( null != m_MissionTutoObj )
 		{
-			m_MissionTutoObj.SetParent( ZPopupObj );
+			m_MissionTutoObj.SetParent( PopupObj );
 			m_MissionTutoObj.transform.localPosition = new Vector3(0, 30, 0);
 		}
 
@@ -467,7 +467,7 @@ public partial class GamePlay : MonoBehaviour
 			Destroy(m_MissionTutoObj);
 		}
 
-		GameObject ZPopupObj = GameObject.Find("Popup");
+		GameObject PopupObj = GameObject.Find("Popup");
 
 		string path = "";
 
@@ -484,7 +484,7 @@ public partial class GamePlay : MonoBehaviour
 
 		if( null != m_MissionTutoObj )
 		{
-			m_MissionTutoObj.SetParent( ZPopupObj );
+			m_MissionTutoObj.SetParent( PopupObj );
 			m_MissionTutoObj.transform.localPosition = new Vector3(0, 30, 0);
 		}
 
@@ -511,7 +511,7 @@ public partial class GamePlay : MonoBehaviour
 		if( nSel == 3 && IsShowTuto33 ) return;
 		if( nSel == 4 && IsShowTuto34 ) return;
 
-		GameObject ZPopupObj = GameObject.Find("Popup");
+		GameObject PopupObj = GameObject.Find("Popup");
 		
 		if( nSel == 1 )
 		{
@@ -548,7 +548,7 @@ public partial class GamePlay : MonoBehaviour
 		
 		if( null != m_MissionTutoObj )
 		{
-			m_MissionTutoObj.SetParent( ZPopupObj );
+			m_MissionTutoObj.SetParent( PopupObj );
 			m_MissionTutoObj.transform.localPosition = new Vector3(0, 30, 0);
 		}
 
@@ -576,7 +576,7 @@ public partial class GamePlay : MonoBehaviour
 		
 		if ( LevelData.limitAmount > 0 && false == IsEnd && false == m_IsBonusTime && nBonusTurnCnt >= nBonusTurnMaxCnt )
 		{
-			GameObject _ZParentObj = GameObject.Find("balloon");
+			GameObject _ParentObj = GameObject.Find("balloon");
 			
 			GameObject BonusTurnFx = null;
 			
@@ -623,7 +623,7 @@ public partial class GamePlay : MonoBehaviour
 				BonusTurnFx = (GameObject)GameObject.Instantiate( Resources.Load( "Prefabs/BounsTrun/Fx-BonusTurn_time" ));
 			}
 			
-			BonusTurnFx.SetParent(_ZParentObj);
+			BonusTurnFx.SetParent(_ParentObj);
 			
 			Destroy(BonusTurnFx, fDelTime);		
 			
@@ -685,9 +685,9 @@ public partial class GamePlay : MonoBehaviour
 			
 			if(_sq.item != null && _sq.NewCahMoveItemOut() && !_sq.item.isNotChangeitem2() && !IsOrange)
 			{
-				int IsSpecialType = IsSpecialImgType(_sq.item.defaultImage);
+				int nSpecialType = IsSpecialImgType(_sq.item.defaultImage);
 
-				if(IsSpecialType == SpecialType.none)
+				if(nSpecialType == SpecialType.none)
 				{
 					m_nMakeRSItemRow = _row;
 					m_nMakeRSItemCol = _col;
@@ -822,14 +822,14 @@ public partial class GamePlay : MonoBehaviour
 		}
 
 		GameObject BonusTurnCntObj = GameObject.Find("Label (BT Count)");
-		UILabel scoreTxt = BonusTurnCntObj.GetComponent<UILabel>();
+		UILabel countTxt = BonusTurnCntObj.GetComponent<UILabel>();
 
 		if(nPerBonus > 100)
 		{
 			nPerBonus = 100;
 		}
 
-		scoreTxt.text = nPerBonus.ToString() + "%";
+		countTxt.text = nPerBonus.ToString() + "%";
 	}
 
 	public void CheckUpdateBonusTurn( int nType )
@@ -985,10 +985,10 @@ public partial class GamePlay : MonoBehaviour
 		}
 		
 		GameObject BonusTurnCntObj = GameObject.Find("Label (BT Count)");
-		UILabel scoreTxt = BonusTurnCntObj.GetComponent<UILabel>();
+		UILabel countTxt = BonusTurnCntObj.GetComponent<UILabel>();
 
 
-		scoreTxt.text = nPerBonus.ToString() + "%";
+		countTxt.text = nPerBonus.ToString() + "%";
 
 		MyInfo.Instance.UpdateSound();
 	}

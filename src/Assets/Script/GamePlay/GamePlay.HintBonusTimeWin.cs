@@ -862,13 +862,13 @@ public partial class GamePlay : MonoBehaviour
 
         if ((null != square) && (null != square.item))
         {
-            int nNewCnt = UnityEngine.Random.Range(0, 100);
+            int nRand = UnityEngine.Random.Range(0, 100);
 
-            if (0 <= nNewCnt && nNewCnt < 20)
+            if (0 <= nRand && nRand < 20)
             {
                 MakeLineSnack(square.row, square.col, 1, (int)square.item.type + 1);
             }
-            else if (20 <= nNewCnt && nNewCnt < 40)
+            else if (20 <= nRand && nRand < 40)
             {
                 MakeLineSnack(square.row, square.col, 2, (int)square.item.type + 1);
             }

@@ -22,13 +22,13 @@ public partial class GamePlay : MonoBehaviour
 			Map.Instance.LinkCheckCombine(_nRow, _nCol, list, 1);
 			return;
 		}
-		int num = 0;
+		int nItemCnt = 0;
 		for (int i = 0; i < Map.maxRow; i++)
 		{
 			Square square2 = Map.Instance.GetSquare(i, _nCol);
 			if (square2 != null && square2.item != null)
 			{
-				num++;
+				nItemCnt++;
 			}
 		}
 		for (int j = 0; j < Map.maxCol; j++)
@@ -41,7 +41,7 @@ public partial class GamePlay : MonoBehaviour
 		}
 		if (nCnt == 0)
 		{
-			nCnt = num;
+			nCnt = nItemCnt;
 		}
 		this.IsCheckLineASpecial = true;
 		this.IsItemUse = true;
@@ -156,7 +156,7 @@ public partial class GamePlay : MonoBehaviour
 		float delay = 0f;
 		if (!this.IsEnd)
 		{
-			delay = num * 0.05f;
+			delay = nItemCnt * 0.05f;
 		}
 		Map.Instance.LinkRemove(delay, false, true, true);
 		this.IsCheckLineASpecial = false;
@@ -173,17 +173,17 @@ public partial class GamePlay : MonoBehaviour
 				this.nShowScoreIdx = i;
 			}
 		}
-		int num3;
+		int score;
 		if (this.m_IsBonusTime && this.m_nFailCnt == 0)
 		{
-			num3 = 1560;
+			score = 1560;
 		}
 		else
 		{
-			num3 = 780 - 100 * this.m_nFailCnt;
+			score = 780 - 100 * this.m_nFailCnt;
 		}
-		MissionManager.Instance.AddScore(num3, MissionType.Score);
-		bool flag = true;
+		MissionManager.Instance.AddScore(score, MissionType.Score);
+		bool bBossFx = true;
 		for (int j = 0; j < Map.maxCol; j++)
 		{
 			Square square2 = Map.Instance.GetSquare(_nRow, j);
@@ -202,9 +202,9 @@ public partial class GamePlay : MonoBehaviour
 				}
 				else
 				{
-					if (this.nShowScoreIdx == j && 0 < num3)
+					if (this.nShowScoreIdx == j && 0 < score)
 					{
-						square2.item.ShowScore(square2.item.itemObject, num3);
+						square2.item.ShowScore(square2.item.itemObject, score);
 					}
 					if (!square2.item.isColorDie)
 					{
@@ -229,9 +229,9 @@ public partial class GamePlay : MonoBehaviour
 					}
 					else
 					{
-						if (square2.type == SquareType.block_BigBoss1 && flag)
+						if (square2.type == SquareType.block_BigBoss1 && bBossFx)
 						{
-							flag = false;
+							bBossFx = false;
 							this.m_nBossDamage = 10;
 							this.m_nBigBoss1Life -= 10;
 							if (0 >= this.m_nBigBoss1Life)
@@ -313,16 +313,16 @@ public partial class GamePlay : MonoBehaviour
 
 	public int GetLineBSpecialCnt(int _nCol, int _nRow)
 	{
-		int num = 0;
+		int cnt = 0;
 		for (int i = 0; i < Map.maxRow; i++)
 		{
 			Square square = Map.Instance.GetSquare(i, _nCol);
 			if (square != null && square.item != null)
 			{
-				num++;
+				cnt++;
 			}
 		}
-		return num;
+		return cnt;
 	}
 
 	public void LineBSpecial(int _nCol, int _nRow, int nCnt = 0, bool IsWait = false, bool IsCheck = true, List<Combine> list = null)
@@ -344,13 +344,13 @@ public partial class GamePlay : MonoBehaviour
 			Map.Instance.LinkCheckCombine(_nRow, _nCol, list, 1);
 			return;
 		}
-		int num = 0;
+		int nItemCnt = 0;
 		for (int i = 0; i < Map.maxRow; i++)
 		{
 			Square square2 = Map.Instance.GetSquare(i, _nCol);
 			if (square2 != null && square2.item != null)
 			{
-				num++;
+				nItemCnt++;
 			}
 		}
 		for (int j = 0; j < Map.maxRow; j++)
@@ -363,7 +363,7 @@ public partial class GamePlay : MonoBehaviour
 		}
 		if (nCnt == 0)
 		{
-			nCnt = num;
+			nCnt = nItemCnt;
 		}
 		this.IsCheckLineBSpecial = true;
 		this.IsItemUse = true;
@@ -478,7 +478,7 @@ public partial class GamePlay : MonoBehaviour
 		float delay = 0f;
 		if (!this.IsEnd)
 		{
-			delay = num * 0.05f;
+			delay = nItemCnt * 0.05f;
 		}
 		Map.Instance.LinkRemove(delay, false, true, true);
 		this.IsCheckLineBSpecial = false;
@@ -495,17 +495,17 @@ public partial class GamePlay : MonoBehaviour
 				this.nShowScoreIdx = i;
 			}
 		}
-		int num3;
+		int score;
 		if (this.m_IsBonusTime && this.m_nFailCnt == 0)
 		{
-			num3 = 1560;
+			score = 1560;
 		}
 		else
 		{
-			num3 = 780 - 100 * this.m_nFailCnt;
+			score = 780 - 100 * this.m_nFailCnt;
 		}
-		MissionManager.Instance.AddScore(num3, MissionType.Score);
-		bool flag = true;
+		MissionManager.Instance.AddScore(score, MissionType.Score);
+		bool bBossFx = true;
 		for (int j = 0; j < Map.maxRow; j++)
 		{
 			Square square2 = Map.Instance.GetSquare(j, _nCol);
@@ -524,9 +524,9 @@ public partial class GamePlay : MonoBehaviour
 				}
 				else
 				{
-					if (this.nShowScoreIdx == j && 0 < num3)
+					if (this.nShowScoreIdx == j && 0 < score)
 					{
-						square2.item.ShowScore(square2.item.itemObject, num3);
+						square2.item.ShowScore(square2.item.itemObject, score);
 					}
 					if (!square2.item.isColorDie)
 					{
@@ -551,9 +551,9 @@ public partial class GamePlay : MonoBehaviour
 					}
 					else
 					{
-						if (square2.type == SquareType.block_BigBoss1 && flag)
+						if (square2.type == SquareType.block_BigBoss1 && bBossFx)
 						{
-							flag = false;
+							bBossFx = false;
 							this.m_nBossDamage = 10;
 							this.m_nBigBoss1Life -= 10;
 							if (0 >= this.m_nBigBoss1Life)

@@ -122,8 +122,8 @@ public partial class GamePlay : MonoBehaviour
 
 				GameObject mission3_3 = GameObject.Find("Mission Icon-3-3");
 
-				string sPrefabName_3_scroe = string.Format("Prefabs/Mission/Mission-Score");
-				GameObject box_obj3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_scroe));
+				string sPrefabName_3_score = string.Format("Prefabs/Mission/Mission-Score");
+				GameObject box_obj3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_score));
 
 				ScoreMission scoreCombocomp = box_obj3_3_score.GetComponent<ScoreMission>();
 				if (scoreCombocomp != null)
@@ -677,8 +677,8 @@ public partial class GamePlay : MonoBehaviour
 
 				GameObject mission3_3 = GameObject.Find("Mission Icon-3-3");
 
-				string sPrefabName_3_scroe = string.Format("Prefabs/Mission/Mission-Score");
-				GameObject obj_3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_scroe));
+				string sPrefabName_3_score = string.Format("Prefabs/Mission/Mission-Score");
+				GameObject obj_3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_score));
 
 				ScoreMission scoreCombocomp = obj_3_3_score.GetComponent<ScoreMission>();
 				if (scoreCombocomp != null)
@@ -1139,8 +1139,8 @@ public partial class GamePlay : MonoBehaviour
 
 				GameObject mission3_3 = GameObject.Find("Mission Icon-3-3");
 
-				string sPrefabName_3_scroe = string.Format("Prefabs/Mission/Mission-Score");
-				GameObject obj_3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_scroe));
+				string sPrefabName_3_score = string.Format("Prefabs/Mission/Mission-Score");
+				GameObject obj_3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_score));
 
 				ScoreMission scoreCombocomp = obj_3_3_score.GetComponent<ScoreMission>();
 				if (scoreCombocomp != null)
@@ -1449,8 +1449,8 @@ public partial class GamePlay : MonoBehaviour
 				label_3_2.text = MyInfo.Instance.m_nMissionBlockCnt_plate.ToString();
 
 				GameObject mission_3_3 = GameObject.Find("Mission Icon-3-3");
-				string sPrefabName_3_scroe = string.Format("Prefabs/Mission/Mission-Score");
-				GameObject obj_3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_scroe));
+				string sPrefabName_3_score = string.Format("Prefabs/Mission/Mission-Score");
+				GameObject obj_3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_score));
 
 				ScoreMission scoreCombocomp = obj_3_3_score.GetComponent<ScoreMission>();
 				if (scoreCombocomp != null)

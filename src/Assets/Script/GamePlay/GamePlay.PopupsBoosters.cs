@@ -664,10 +664,10 @@ public partial class GamePlay : MonoBehaviour
 		tween.eventReceiver = this.gameObject;
 		tween.callWhenFinished = "OnPlayEndItem2";
 		tween.duration = GetDuration2 (m_nItem1Col);
-		int at = UnityEngine.Random.Range (0, 6);
-		string fromname = string.Format ("Booster-0 (Fin)-{0}", at);
-		GameObject objFrom = GameObject.Find (fromname);
-		tween.to = objFrom.transform;
+		int nRan = UnityEngine.Random.Range (0, 6);
+		string toname = string.Format ("Booster-0 (Fin)-{0}", nRan);
+		GameObject objTo = GameObject.Find (toname);
+		tween.to = objTo.transform;
 		tween.ignoreTimeScale = false;
 
 		m_nItem1Row = -1;
@@ -729,8 +729,8 @@ public partial class GamePlay : MonoBehaviour
 		tween.eventReceiver = this.gameObject;
 		tween.callWhenFinished = "OnPlayEndItem1";
 		tween.duration = GetDuration1 (_nCol);
-		int at = UnityEngine.Random.Range (0, 6);
-        string fromname = string.Format("Booster-0 (Start)-{0}", at);
+		int nRan = UnityEngine.Random.Range (0, 6);
+        string fromname = string.Format("Booster-0 (Start)-{0}", nRan);
 		GameObject objFrom = GameObject.Find(fromname);
 		tween.from = objFrom.transform;
 		Square tmp = Map.Instance.GetSquare(_nRow, _nCol);

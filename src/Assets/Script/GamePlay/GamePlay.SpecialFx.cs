@@ -158,7 +158,7 @@ public partial class GamePlay : MonoBehaviour
             _item2.Destroy2();
         }
 
-        bool IsNOBonusArea = false;
+        bool IsBonusArea = false;
 
         if (IsBonusTime3((int)_item1.type) == true)
         {
@@ -172,11 +172,11 @@ public partial class GamePlay : MonoBehaviour
 
             }
 
-            IsNOBonusArea = true;
+            IsBonusArea = true;
         }
 
 
-        if (IsNOBonusArea == true)
+        if (IsBonusArea == true)
         {
             Map.Instance.LinkRemove(0f, true, true, true);
 

@@ -22,17 +22,17 @@ public partial class GamePlay : MonoBehaviour {
 				}					
 				else
 				{
-					GameObject ggt = MyInfo.Instance.popupstack.Peek();					
-					if (ggt.name == "ClearPopup")
+					GameObject topPopup = MyInfo.Instance.popupstack.Peek();					
+					if (topPopup.name == "ClearPopup")
 						OnExitClearPopup();
-					else if (ggt.name == "OutOfMovesPopup")
+					else if (topPopup.name == "OutOfMovesPopup")
 						OnRevivalClose();
-					else if (ggt.name == "FailPopup")
+					else if (topPopup.name == "FailPopup")
 						OnExitFailPopup();
-					else if (ggt.name == "OptionInGamePopup")
+					else if (topPopup.name == "OptionInGamePopup")
 						OnClosePopup();
 					else
-						Destroy(ggt);
+						Destroy(topPopup);
 				}
 			}
 			else
@@ -262,12 +262,12 @@ public partial class GamePlay : MonoBehaviour {
 
 		
 		for(int i=0; i<itemUse.Length;i++){
-			GameObject m_itemCnt = GameObject.Find(string.Format("Label (ItemQuanty-{0})", i));
-			if (m_itemCnt == null)
+			GameObject itemCntObj = GameObject.Find(string.Format("Label (ItemQuanty-{0})", i));
+			if (itemCntObj == null)
 			{
 				return;
 			}
-			UILabel num = m_itemCnt.GetComponent<UILabel>();
+			UILabel num = itemCntObj.GetComponent<UILabel>();
 			num.text = MyInfo.Instance.GetItemCount (itemUse[i]-1 ).ToString ();	// itemUse
 		}
 	}
@@ -283,29 +283,29 @@ public partial class GamePlay : MonoBehaviour {
 		if (m_nMaxCnt <= 5 && _item.type == ItemType.orange)
 			return;
 
-		int nITemType = (int)_item.type;
+		int nItemType = (int)_item.type;
 		int row = _item.staySquare.row;
 		int col = _item.staySquare.col;
 		if (nSkill == 4)
 		{			
 			Map.Instance.m_nSpecial = 1;
-			if (nITemType == (int)ItemType.blue)
+			if (nItemType == (int)ItemType.blue)
 			{
 				TestMakeSnack (ItemType.hbline, _item);
 			}
-			else if (nITemType == (int)ItemType.green)
+			else if (nItemType == (int)ItemType.green)
 			{
 				TestMakeSnack (ItemType.hgline, _item);
 			}
-			else if (nITemType == (int)ItemType.skyBlue)
+			else if (nItemType == (int)ItemType.skyBlue)
 			{
 				TestMakeSnack (ItemType.hpline, _item);
 			}					
-			else if (nITemType == (int)ItemType.red)
+			else if (nItemType == (int)ItemType.red)
 			{
 				TestMakeSnack (ItemType.hrline, _item);
 			}
-			else if (nITemType == (int)ItemType.yellow)
+			else if (nItemType == (int)ItemType.yellow)
 			{
 				TestMakeSnack (ItemType.hyline, _item);
 			}		
@@ -318,23 +318,23 @@ public partial class GamePlay : MonoBehaviour {
 		else if(nSkill == 5)
 		{
 			Map.Instance.m_nSpecial = 2;
-			if (nITemType == (int)ItemType.blue)
+			if (nItemType == (int)ItemType.blue)
 			{
 				TestMakeSnack (ItemType.vbline, _item);
 			}
-			else if (nITemType == (int)ItemType.green)
+			else if (nItemType == (int)ItemType.green)
 			{
 				TestMakeSnack (ItemType.vgline, _item);
 			}
-			else if (nITemType == (int)ItemType.skyBlue)
+			else if (nItemType == (int)ItemType.skyBlue)
 			{
 				TestMakeSnack (ItemType.vpline, _item);
 			}					
-			else if (nITemType == (int)ItemType.red)
+			else if (nItemType == (int)ItemType.red)
 			{
 				TestMakeSnack (ItemType.vrline, _item);
 			}
-			else if (nITemType == (int)ItemType.yellow)
+			else if (nItemType == (int)ItemType.yellow)
 			{
 				TestMakeSnack (ItemType.vyline, _item);
 			}		
@@ -345,7 +345,7 @@ public partial class GamePlay : MonoBehaviour {
 		}
 		else
 		{
-			MakeAreaSnack(row, col, nITemType);
+			MakeAreaSnack(row, col, nItemType);
 		}
 		MyInfo.Instance.UpdateSound();
 	}
@@ -405,8 +405,8 @@ public partial class GamePlay : MonoBehaviour {
 			obj.transform.localScale = new Vector3(1, 1, 0);
 			Map.Instance.GetSquare(_row, _col).shieldCounter = m_shieldcounter1;
 			
-			GameObject nn = GameObject.Find("Label(ShieldCounter)");
-            nn.name = "ShieldCounter" + Map.Instance.GetSquare(_row, _col).shieldid.ToString();
+			GameObject counterObj = GameObject.Find("Label(ShieldCounter)");
+            counterObj.name = "ShieldCounter" + Map.Instance.GetSquare(_row, _col).shieldid.ToString();
 
             obj.GetComponent<ShieldClass>().shieldnum.text = Map.Instance.GetSquare (_row,_col).shieldCounter .ToString ();
 			obj.name = _row.ToString()+"-"+_col.ToString();
@@ -459,8 +459,8 @@ public partial class GamePlay : MonoBehaviour {
 			obj.transform.parent = GameObject.Find ("Panel").transform;
 			obj.transform.localScale = new Vector3 (1, 1, 0);
 			Map.Instance.GetSquare (_row, _col).shieldCounter = 2;
-			GameObject nn = GameObject.Find ("Label(ShieldCounter)");
-            nn.name = "ShieldCounter" + Map.Instance.GetSquare(_row, _col).shieldid.ToString();
+			GameObject counterObj = GameObject.Find ("Label(ShieldCounter)");
+            counterObj.name = "ShieldCounter" + Map.Instance.GetSquare(_row, _col).shieldid.ToString();
 
             obj.GetComponent<ShieldClass> ().shieldnum.text = Map.Instance.GetSquare (_row, _col).shieldCounter.ToString ();
 			obj.name=_row.ToString()+"-"+_col.ToString();
@@ -483,8 +483,8 @@ public partial class GamePlay : MonoBehaviour {
 			obj.transform.localScale = new Vector3(1, 1, 0);
 			Map.Instance.GetSquare(_row, _col).shieldCounter = m_shieldcounter2;
 			
-			GameObject nn = GameObject.Find("Label(ShieldCounter)");
-            nn.name = "ShieldCounter" + Map.Instance.GetSquare(_row, _col).shieldid.ToString();
+			GameObject counterObj = GameObject.Find("Label(ShieldCounter)");
+            counterObj.name = "ShieldCounter" + Map.Instance.GetSquare(_row, _col).shieldid.ToString();
 
             obj.GetComponent<ShieldClass>().shieldnum.text = Map.Instance.GetSquare(_row, _col).shieldCounter.ToString();
 			obj.name = _row.ToString()+"-"+_col.ToString();
