@@ -122,7 +122,7 @@ public partial class GamePlay : MonoBehaviour
 
 				GameObject mission3_3 = GameObject.Find("Mission Icon-3-3");
 
-				string sPrefabName_3_score = string.Format("Prefabs/Mission/Mission-Score");
+				string sPrefabName_3_score = "Prefabs/Mission/Mission-Score";
 				GameObject box_obj3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_score));
 
 				ScoreMission scoreCombocomp = box_obj3_3_score.GetComponent<ScoreMission>();
@@ -171,7 +171,7 @@ public partial class GamePlay : MonoBehaviour
 				label_3_1_1.text = MyInfo.Instance.m_nMissionBlockCnt_box.ToString();
 
 				GameObject mission_icon3_2 = GameObject.Find("Icon-3-2");
-				string sPrefabName_3_2_score = string.Format("Prefabs/Mission/Mission-Score");
+				string sPrefabName_3_2_score = "Prefabs/Mission/Mission-Score";
 				GameObject obj_3_2_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_2_score));
 
 				ScoreMission scoreCombocomp3 = obj_3_2_score.GetComponent<ScoreMission>();
@@ -453,7 +453,7 @@ public partial class GamePlay : MonoBehaviour
 
 				GameObject mission2_2 = GameObject.Find("Mission Icon-2-2");
 
-				string sPrefabName_2_2_score = string.Format("Prefabs/Mission/Mission-Score");
+				string sPrefabName_2_2_score = "Prefabs/Mission/Mission-Score";
 				GameObject obj_2_2_score = (GameObject)Instantiate(Resources.Load(sPrefabName_2_2_score));
 
 				ScoreMission scoreCombocomp = obj_2_2_score.GetComponent<ScoreMission>();
@@ -489,7 +489,7 @@ public partial class GamePlay : MonoBehaviour
 				label_2_0.text = nMission1Cnt.ToString();
 
 				GameObject mission_icon2_1 = GameObject.Find("Icon-2-1");
-				string sPrefabName_2_1_score = string.Format("Prefabs/Mission/Mission-Score");
+				string sPrefabName_2_1_score = "Prefabs/Mission/Mission-Score";
 				GameObject obj_2_1_score = (GameObject)Instantiate(Resources.Load(sPrefabName_2_1_score));
 
 				ScoreMission scoreCombocomp2 = obj_2_1_score.GetComponent<ScoreMission>();
@@ -677,7 +677,7 @@ public partial class GamePlay : MonoBehaviour
 
 				GameObject mission3_3 = GameObject.Find("Mission Icon-3-3");
 
-				string sPrefabName_3_score = string.Format("Prefabs/Mission/Mission-Score");
+				string sPrefabName_3_score = "Prefabs/Mission/Mission-Score";
 				GameObject obj_3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_score));
 
 				ScoreMission scoreCombocomp = obj_3_3_score.GetComponent<ScoreMission>();
@@ -724,7 +724,7 @@ public partial class GamePlay : MonoBehaviour
 				label_3_1_2.text = nMission2Cnt.ToString();
 
 				GameObject mission_icon3_2 = GameObject.Find("Icon-3-2");
-				string sPrefabName_3_2_score = string.Format("Prefabs/Mission/Mission-Score");
+				string sPrefabName_3_2_score = "Prefabs/Mission/Mission-Score";
 				GameObject obj_3_2_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_2_score));
 
 				ScoreMission scoreCombocomp3 = obj_3_2_score.GetComponent<ScoreMission>();
@@ -1139,7 +1139,7 @@ public partial class GamePlay : MonoBehaviour
 
 				GameObject mission3_3 = GameObject.Find("Mission Icon-3-3");
 
-				string sPrefabName_3_score = string.Format("Prefabs/Mission/Mission-Score");
+				string sPrefabName_3_score = "Prefabs/Mission/Mission-Score";
 				GameObject obj_3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_score));
 
 				ScoreMission scoreCombocomp = obj_3_3_score.GetComponent<ScoreMission>();
@@ -1182,7 +1182,7 @@ public partial class GamePlay : MonoBehaviour
 				label_3_1_0.text = MyInfo.Instance.m_nMissionBlockCnt_plate.ToString();
 
 				GameObject mission_icon3_2 = GameObject.Find("Icon-3-2");
-				string sPrefabName_3_2_score = string.Format("Prefabs/Mission/Mission-Score");
+				string sPrefabName_3_2_score = "Prefabs/Mission/Mission-Score";
 				GameObject obj_3_2_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_2_score));
 
 				ScoreMission scoreCombocomp3 = obj_3_2_score.GetComponent<ScoreMission>();
@@ -1449,7 +1449,7 @@ public partial class GamePlay : MonoBehaviour
 				label_3_2.text = MyInfo.Instance.m_nMissionBlockCnt_plate.ToString();
 
 				GameObject mission_3_3 = GameObject.Find("Mission Icon-3-3");
-				string sPrefabName_3_score = string.Format("Prefabs/Mission/Mission-Score");
+				string sPrefabName_3_score = "Prefabs/Mission/Mission-Score";
 				GameObject obj_3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_score));
 
 				ScoreMission scoreCombocomp = obj_3_3_score.GetComponent<ScoreMission>();
@@ -1496,7 +1496,7 @@ public partial class GamePlay : MonoBehaviour
 				label_3_1_0.text = MyInfo.Instance.m_nMissionBlockCnt_plate.ToString();
 
 				GameObject mission_icon3_2 = GameObject.Find("Icon-3-2");
-				string sPrefabName_3_2_score = string.Format("Prefabs/Mission/Mission-Score");
+				string sPrefabName_3_2_score = "Prefabs/Mission/Mission-Score";
 				GameObject obj_3_2_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_2_score));
 
 				ScoreMission scoreCombocomp3 = obj_3_2_score.GetComponent<ScoreMission>();
