@@ -124,7 +124,7 @@ public partial class GamePlay : MonoBehaviour
 		LevelData.limitAmount--;
 		if ( LevelData.limitAmount <= 0 )
 		{
-			timelimit = 0.0f;
+			secondTimer = 0.0f;
 			isBlockedInput = true;
 			m_IsMoveCheck = true;
 			isnotOption = true;

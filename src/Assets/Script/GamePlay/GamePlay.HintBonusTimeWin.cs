@@ -973,7 +973,7 @@ public partial class GamePlay : MonoBehaviour
                     LevelData.limitAmount = 0;
                     if (IsTimeBreakCheck == false)
                     {
-                        timelimit = 0;
+                        secondTimer = 0;
                         m_IsStartTime = false;
 
                         if (MissionManager.Instance.IsWin() && IsCheckMission())

@@ -346,7 +346,7 @@ public partial class GamePlay : MonoBehaviour {
         Time.timeScale = 1.0f;
 
         int mysaveval = MyInfo.Instance.SaveStage;
-        int nowstage = currentLevel / 300;
+        int nowarea = currentLevel / 300;
         for(int i = 0; i < 2; ++i)
         {
             if(mysaveval - 1 < 300 * (i + 1))
@@ -358,16 +358,16 @@ public partial class GamePlay : MonoBehaviour {
             {
                 if(MyInfo.Instance.GetSaveClearArea(i+1) == 0)
                 {
-                    MyInfo.Instance.m_nArea = nowstage + 1;
+                    MyInfo.Instance.m_nArea = nowarea + 1;
                     MyInfo.Instance.m_IsAreaFirstClear = true;
                     MyInfo.Instance.m_nRealNowstage = -1;
-                    SceneManager.LoadScene(string.Format("Map{0}", (nowstage + 2)));
+                    SceneManager.LoadScene(string.Format("Map{0}", (nowarea + 2)));
                     return;
                 }
             }
         }
 
-        SceneManager.LoadScene(string.Format("Map{0}", (nowstage +1)));
+        SceneManager.LoadScene(string.Format("Map{0}", (nowarea +1)));
     }
 
     void OnTutoClose()
@@ -484,7 +484,7 @@ public partial class GamePlay : MonoBehaviour {
 
         FindHintItems();
 
-        timelimit = 0;
+        secondTimer = 0;
         m_IsStartTime = false;
 
         isBlockedInput = false;
@@ -551,7 +551,7 @@ public partial class GamePlay : MonoBehaviour {
 		m_Boss2HpProgress = null;
 		m_Boss3HpProgress = null;
         m_IsStartTime = false;
-        timelimit = 0;
+        secondTimer = 0;
 
         m_nBoss1Life = m_nBoss1DataLife;
         m_nBoss2Life = m_nBoss2DataLife;

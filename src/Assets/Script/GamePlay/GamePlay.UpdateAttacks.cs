@@ -87,11 +87,11 @@ public partial class GamePlay : MonoBehaviour {
 				{
 					if(m_IsStartTime)
 					{
-						timelimit+=Time.deltaTime;
+						secondTimer+=Time.deltaTime;
 					}
-					if(timelimit>=1f)
+					if(secondTimer>=1f)
 					{
-						timelimit=0f;
+						secondTimer=0f;
 						OnTimeMode();				
 					}
 				}
@@ -267,8 +267,8 @@ public partial class GamePlay : MonoBehaviour {
 			{
 				return;
 			}
-			UILabel num = itemCntObj.GetComponent<UILabel>();
-			num.text = MyInfo.Instance.GetItemCount (itemUse[i]-1 ).ToString ();	// itemUse
+			UILabel countLabel = itemCntObj.GetComponent<UILabel>();
+			countLabel.text = MyInfo.Instance.GetItemCount (itemUse[i]-1 ).ToString ();	// itemUse
 		}
 	}
 

@@ -253,7 +253,7 @@ public partial class GamePlay : MonoBehaviour {
 	private bool	m_IsBossHahaSound2 = false;
 	private bool	m_IsBossHahaSound3 = false;
 	private bool	m_IsBigBossHahaSound = false;
-	private float timelimit = 0.0f;
+	private float secondTimer = 0.0f;
 	public int		m_nBigBossCnt;
 	public bool		IsTimeBreakCheck;
 	private bool	doublecolorfinishani = false;
@@ -481,8 +481,8 @@ public partial class GamePlay : MonoBehaviour {
 		isonce25hp = false;
 
 		GameObject obj = GameObject.Find("NowStage");
-		UILabel v = obj.GetComponent<UILabel>();
-		v.text = (currentLevel+1).ToString();
+		UILabel nowStage = obj.GetComponent<UILabel>();
+		nowStage.text = (currentLevel+1).ToString();
 
 		for(int i = 0; i < itemUse.Length; i++)
 		{
