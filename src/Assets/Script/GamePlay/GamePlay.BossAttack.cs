@@ -31,10 +31,10 @@ public partial class GamePlay : MonoBehaviour
                 }
                 if (m_nBigBoss1Attack1Turn_qua != 0)
                 {
-                    m_nCheckBigBoss1Attac1Turn++;
-                    if (m_nCheckBigBoss1Attac1Turn >= m_nBigBoss1Attack1Turn_qua)
+                    m_nCheckBigBoss1Attack1Turn++;
+                    if (m_nCheckBigBoss1Attack1Turn >= m_nBigBoss1Attack1Turn_qua)
                     {
-                        m_nCheckBigBoss1Attac1Turn = 0;
+                        m_nCheckBigBoss1Attack1Turn = 0;
                         MakeBigbossAttackType(m_nBigBoss1Attack1Type_qua);
                         bAttack = true;
                     }
@@ -42,10 +42,10 @@ public partial class GamePlay : MonoBehaviour
 
                 if (m_nBigBoss1Attack2Turn_qua != 0)
                 {
-                    m_nCheckBigBoss1Attac2Turn++;
-                    if (m_nCheckBigBoss1Attac2Turn >= m_nBigBoss1Attack2Turn_qua)
+                    m_nCheckBigBoss1Attack2Turn++;
+                    if (m_nCheckBigBoss1Attack2Turn >= m_nBigBoss1Attack2Turn_qua)
                     {
-                        m_nCheckBigBoss1Attac2Turn = 0;
+                        m_nCheckBigBoss1Attack2Turn = 0;
                         MakeBigbossAttackType(m_nBigBoss1Attack2Type_qua);
                         bAttack = true;
                     }
@@ -53,10 +53,10 @@ public partial class GamePlay : MonoBehaviour
 
                 if (m_nBigBoss1Attack3Turn_qua != 0)
                 {
-                    m_nCheckBigBoss1Attac3Turn++;
-                    if (m_nCheckBigBoss1Attac3Turn >= m_nBigBoss1Attack3Turn_qua)
+                    m_nCheckBigBoss1Attack3Turn++;
+                    if (m_nCheckBigBoss1Attack3Turn >= m_nBigBoss1Attack3Turn_qua)
                     {
-                        m_nCheckBigBoss1Attac3Turn = 0;
+                        m_nCheckBigBoss1Attack3Turn = 0;
                         MakeBigbossAttackType(m_nBigBoss1Attack3Type_qua);
                         bAttack = true;
                     }
@@ -79,10 +79,10 @@ public partial class GamePlay : MonoBehaviour
                     }
                     if (m_nBigBoss1Attack1Turn_half != 0)
                     {
-                        m_nCheckBigBoss1Attac1Turn++;
-                        if (m_nCheckBigBoss1Attac1Turn >= m_nBigBoss1Attack1Turn_half)
+                        m_nCheckBigBoss1Attack1Turn++;
+                        if (m_nCheckBigBoss1Attack1Turn >= m_nBigBoss1Attack1Turn_half)
                         {
-                            m_nCheckBigBoss1Attac1Turn = 0;
+                            m_nCheckBigBoss1Attack1Turn = 0;
                             MakeBigbossAttackType(m_nBigBoss1Attack1Type_half);
                             bAttack = true;
                         }
@@ -90,10 +90,10 @@ public partial class GamePlay : MonoBehaviour
 
                     if (m_nBigBoss1Attack2Turn_half != 0)
                     {
-                        m_nCheckBigBoss1Attac2Turn++;
-                        if (m_nCheckBigBoss1Attac2Turn >= m_nBigBoss1Attack2Turn_half)
+                        m_nCheckBigBoss1Attack2Turn++;
+                        if (m_nCheckBigBoss1Attack2Turn >= m_nBigBoss1Attack2Turn_half)
                         {
-                            m_nCheckBigBoss1Attac2Turn = 0;
+                            m_nCheckBigBoss1Attack2Turn = 0;
                             MakeBigbossAttackType(m_nBigBoss1Attack2Type_half);
                             bAttack = true;
                         }
@@ -101,10 +101,10 @@ public partial class GamePlay : MonoBehaviour
 
                     if (m_nBigBoss1Attack3Turn_half != 0)
                     {
-                        m_nCheckBigBoss1Attac3Turn++;
-                        if (m_nCheckBigBoss1Attac3Turn >= m_nBigBoss1Attack3Turn_half)
+                        m_nCheckBigBoss1Attack3Turn++;
+                        if (m_nCheckBigBoss1Attack3Turn >= m_nBigBoss1Attack3Turn_half)
                         {
-                            m_nCheckBigBoss1Attac3Turn = 0;
+                            m_nCheckBigBoss1Attack3Turn = 0;
                             MakeBigbossAttackType(m_nBigBoss1Attack3Type_half);
                             bAttack = true;
                         }
@@ -114,10 +114,10 @@ public partial class GamePlay : MonoBehaviour
                 {
                     if (m_nBigBoss1Attack1Turn_full != 0)
                     {
-                        m_nCheckBigBoss1Attac1Turn++;
-                        if (m_nCheckBigBoss1Attac1Turn >= m_nBigBoss1Attack1Turn_full)
+                        m_nCheckBigBoss1Attack1Turn++;
+                        if (m_nCheckBigBoss1Attack1Turn >= m_nBigBoss1Attack1Turn_full)
                         {
-                            m_nCheckBigBoss1Attac1Turn = 0;
+                            m_nCheckBigBoss1Attack1Turn = 0;
                             MakeBigbossAttackType(m_nBigBoss1Attack1Type_full);
                             bAttack = true;
                         }
@@ -125,10 +125,10 @@ public partial class GamePlay : MonoBehaviour
 
                     if (m_nBigBoss1Attack2Turn_full != 0)
                     {
-                        m_nCheckBigBoss1Attac2Turn++;
-                        if (m_nCheckBigBoss1Attac2Turn >= m_nBigBoss1Attack2Turn_full)
+                        m_nCheckBigBoss1Attack2Turn++;
+                        if (m_nCheckBigBoss1Attack2Turn >= m_nBigBoss1Attack2Turn_full)
                         {
-                            m_nCheckBigBoss1Attac2Turn = 0;
+                            m_nCheckBigBoss1Attack2Turn = 0;
                             MakeBigbossAttackType(m_nBigBoss1Attack2Type_full);
                             bAttack = true;
                         }
@@ -136,10 +136,10 @@ public partial class GamePlay : MonoBehaviour
 
                     if (m_nBigBoss1Attack3Turn_full != 0)
                     {
-                        m_nCheckBigBoss1Attac3Turn++;
-                        if (m_nCheckBigBoss1Attac3Turn >= m_nBigBoss1Attack3Turn_full)
+                        m_nCheckBigBoss1Attack3Turn++;
+                        if (m_nCheckBigBoss1Attack3Turn >= m_nBigBoss1Attack3Turn_full)
                         {
-                            m_nCheckBigBoss1Attac3Turn = 0;
+                            m_nCheckBigBoss1Attack3Turn = 0;
                             MakeBigbossAttackType(m_nBigBoss1Attack3Type_full);
                             bAttack = true;
                         }
@@ -734,15 +734,14 @@ public partial class GamePlay : MonoBehaviour
                 BossAni boss = square.blockObjects[0].GetComponent<BossAni>();
                 boss.isattack = true;
                 boss.PlayAttackAni();
-                int nMaxLife = m_nBigBoss1DataLife;
-                float nLife = (float)m_nBigBoss1Life / (float)nMaxLife;
-                if (nLife <= 0.2f)
+                float fLife = (float)m_nBigBoss1Life / m_nBigBoss1DataLife;
+                if (fLife <= 0.2f)
                 {
                     StartCoroutine(OnUpdateBossDamage_3(boss, true));
                 }
                 else
                 {
-                    if (nLife <= 0.6f)
+                    if (fLife <= 0.6f)
                     {
                         StartCoroutine(OnUpdateBossDamage_2(boss, true));
                     }
@@ -762,15 +761,14 @@ public partial class GamePlay : MonoBehaviour
                 BossAni boss = square.blockObjects[0].GetComponent<BossAni>();
                 boss.isattack = true;
                 boss.PlayAttackAni();
-                int nMaxLife = m_nBigBoss1DataLife;
-                float nLife = (float)m_nBigBoss1Life / (float)nMaxLife;
-                if (nLife <= 0.2f)
+                float fLife = (float)m_nBigBoss1Life / m_nBigBoss1DataLife;
+                if (fLife <= 0.2f)
                 {
                     StartCoroutine(OnUpdateBossDamage_3(boss, true));
                 }
                 else
                 {
-                    if (nLife <= 0.6f)
+                    if (fLife <= 0.6f)
                     {
                         StartCoroutine(OnUpdateBossDamage_2(boss, true));
                     }
@@ -796,16 +794,16 @@ public partial class GamePlay : MonoBehaviour
         {
             for (int l = 0; l < Map.maxCol; l++)
             {
-                Square _Squre = Map.Instance.GetSquare(k, l);
-                if (_Squre.item != null)
+                Square _Square = Map.Instance.GetSquare(k, l);
+                if (_Square.item != null)
                 {
-                    if (_Squre.NewCahMoveItemOut() == true)
+                    if (_Square.NewCahMoveItemOut() == true)
                     {
-                        if (_Squre.item.isNotChangeitem2() == false)
+                        if (_Square.item.isNotChangeitem2() == false)
                         {
                             if (m_nMaxCnt <= 5)
                             {
-                                if (_Squre.item.type == ItemType.orange)
+                                if (_Square.item.type == ItemType.orange)
                                 {
                                     continue;
                                 }
@@ -825,7 +823,7 @@ public partial class GamePlay : MonoBehaviour
         }
 
         int nCnt = 0;
-        bool bAttackOn2 = false;
+        bool bFailed = false;
         bool bEnd = false;
         while (bEnd == false)
         {
@@ -834,28 +832,28 @@ public partial class GamePlay : MonoBehaviour
             if (nCnt > 50)
             {
                 bEnd = true;
-                bAttackOn2 = true;
+                bFailed = true;
             }
 
             nRow = Random.Range(0, (Map.maxRow - 1));
             nCol = Random.Range(0, Map.maxCol);
 
-            Square _Squre = Map.Instance.GetSquare(nRow, nCol);
-            if (_Squre != null)
+            Square _Square = Map.Instance.GetSquare(nRow, nCol);
+            if (_Square != null)
             {
-                if (_Squre.item != null)
+                if (_Square.item != null)
                 {
-                    if (_Squre.item.itemObject != null)
+                    if (_Square.item.itemObject != null)
                     {
-                        if (_Squre.NewCahMoveItemOut() == true)
+                        if (_Square.NewCahMoveItemOut() == true)
                         {
-                            if (_Squre.item.isNotChangeitem2() == false)
+                            if (_Square.item.isNotChangeitem2() == false)
                             {
                                 if (IsCheckMakeBossAttack(nRow, nCol) == true)
                                 {
                                     if (m_nMaxCnt <= 5)
                                     {
-                                        if (_Squre.item.type == ItemType.orange)
+                                        if (_Square.item.type == ItemType.orange)
                                         {
                                             continue;
                                         }
@@ -870,7 +868,7 @@ public partial class GamePlay : MonoBehaviour
         }
 
         Square square = null;
-        if (bAttackOn2 == true || nRow == -1 || nCol == -1)
+        if (bFailed == true || nRow == -1 || nCol == -1)
         {
             square = Map.Instance.GetSquare(m_nBigBoss1Row, m_nBigBoss1Col);
             if (square != null)
@@ -878,15 +876,14 @@ public partial class GamePlay : MonoBehaviour
                 BossAni boss = square.blockObjects[0].GetComponent<BossAni>();
                 boss.PlayAttackAni();
                 boss.isattack = true;
-                int nMaxLife = m_nBigBoss1DataLife;
-                float nLife = (float)m_nBigBoss1Life / (float)nMaxLife;
-                if (nLife <= 0.2f)
+                float fLife = (float)m_nBigBoss1Life / m_nBigBoss1DataLife;
+                if (fLife <= 0.2f)
                 {
                     StartCoroutine(OnUpdateBossDamage_3(boss, true));
                 }
                 else
                 {
-                    if (nLife <= 0.6f)
+                    if (fLife <= 0.6f)
                     {
                         StartCoroutine(OnUpdateBossDamage_2(boss, true));
                     }
@@ -909,16 +906,16 @@ public partial class GamePlay : MonoBehaviour
 
             for (int i = 1; i < Map.maxCol; i++)
             {
-                Square _Squre = Map.Instance.GetSquare(nRow, (nCol + i));
-                if (_Squre != null)
+                Square _Square = Map.Instance.GetSquare(nRow, (nCol + i));
+                if (_Square != null)
                 {
-                    if (_Squre.item != null)
+                    if (_Square.item != null)
                     {
-                        if (_Squre.IsGlassType() == false)
+                        if (_Square.IsGlassType() == false)
                         {
-                            if(bossAttacklist.Exists(value => value == _Squre) == false)
+                            if(bossAttacklist.Exists(value => value == _Square) == false)
                             {
-                                bossAttacklist.Add(_Squre);
+                                bossAttacklist.Add(_Square);
                                 
                                 StartCoroutine(OnStartBossAttack(nRow, (nCol + i)));
                             }
@@ -933,15 +930,14 @@ public partial class GamePlay : MonoBehaviour
                 BossAni boss = square.blockObjects[0].GetComponent<BossAni>();
                 boss.isattack = true;
                 boss.PlayAttackAni();
-                int nMaxLife = m_nBigBoss1DataLife;
-                float nLife = (float)m_nBigBoss1Life / (float)nMaxLife;
-                if (nLife <= 0.2f)
+                float fLife = (float)m_nBigBoss1Life / m_nBigBoss1DataLife;
+                if (fLife <= 0.2f)
                 {
                     StartCoroutine(OnUpdateBossDamage_3(boss, true));
                 }
                 else
                 {
-                    if (nLife <= 0.6f)
+                    if (fLife <= 0.6f)
                     {
                         StartCoroutine(OnUpdateBossDamage_2(boss, true));
                     }
@@ -968,16 +964,16 @@ public partial class GamePlay : MonoBehaviour
         {
             for (int l = 0; l < Map.maxCol; l++)
             {
-                Square _Squre = Map.Instance.GetSquare(k, l);
-                if (_Squre.item != null)
+                Square _Square = Map.Instance.GetSquare(k, l);
+                if (_Square.item != null)
                 {
-                    if (_Squre.NewCahMoveItemOut() == true)
+                    if (_Square.NewCahMoveItemOut() == true)
                     {
-                        if (_Squre.item.isNotChangeitem2() == false)
+                        if (_Square.item.isNotChangeitem2() == false)
                         {
                             if (m_nMaxCnt <= 5)
                             {
-                                if (_Squre.item.type == ItemType.orange)
+                                if (_Square.item.type == ItemType.orange)
                                 {
                                     continue;
                                 }
@@ -997,7 +993,7 @@ public partial class GamePlay : MonoBehaviour
         }
 
         int nCnt = 0;
-        bool bAttackOn2 = false;
+        bool bFailed = false;
         bool bEnd = false;
         while (bEnd == false)
         {
@@ -1006,28 +1002,28 @@ public partial class GamePlay : MonoBehaviour
             if (nCnt > 50)
             {
                 bEnd = true;
-                bAttackOn2 = true;
+                bFailed = true;
             }
 
             nRow = Random.Range(0, (Map.maxRow - 1));
             nCol = Random.Range(0, Map.maxCol);
 
-            Square _Squre = Map.Instance.GetSquare(nRow, nCol);
-            if (_Squre != null)
+            Square _Square = Map.Instance.GetSquare(nRow, nCol);
+            if (_Square != null)
             {
-                if (_Squre.item != null)
+                if (_Square.item != null)
                 {
-                    if (_Squre.item.itemObject != null)
+                    if (_Square.item.itemObject != null)
                     {
-                        if (_Squre.NewCahMoveItemOut() == true)
+                        if (_Square.NewCahMoveItemOut() == true)
                         {
-                            if (_Squre.item.isNotChangeitem2() == false)
+                            if (_Square.item.isNotChangeitem2() == false)
                             {
                                 if (IsCheckMakeBossAttack(nRow, nCol) == true)
                                 {
                                     if (m_nMaxCnt <= 5)
                                     {
-                                        if (_Squre.item.type == ItemType.orange)
+                                        if (_Square.item.type == ItemType.orange)
                                         {
                                             continue;
                                         }
@@ -1042,7 +1038,7 @@ public partial class GamePlay : MonoBehaviour
         }
 
         Square square = null;
-        if (bAttackOn2 == true || nRow == -1 || nCol == -1)
+        if (bFailed == true || nRow == -1 || nCol == -1)
         {
             square = Map.Instance.GetSquare(m_nBigBoss1Row, m_nBigBoss1Col);
             if (square != null)
@@ -1050,15 +1046,14 @@ public partial class GamePlay : MonoBehaviour
                 BossAni boss = square.blockObjects[0].GetComponent<BossAni>();
                 boss.isattack = true;
                 boss.PlayAttackAni();
-                int nMaxLife = m_nBigBoss1DataLife;
-                float nLife = (float)m_nBigBoss1Life / (float)nMaxLife;
-                if (nLife <= 0.2f)
+                float fLife = (float)m_nBigBoss1Life / m_nBigBoss1DataLife;
+                if (fLife <= 0.2f)
                 {
                     StartCoroutine(OnUpdateBossDamage_3(boss, true));
                 }
                 else
                 {
-                    if (nLife <= 0.6f)
+                    if (fLife <= 0.6f)
                     {
                         StartCoroutine(OnUpdateBossDamage_2(boss, true));
                     }
@@ -1079,16 +1074,16 @@ public partial class GamePlay : MonoBehaviour
             }
             
 
-            Square _Squre = Map.Instance.GetSquare(nRow, (nCol + 1));
-            if (_Squre != null)
+            Square _Square = Map.Instance.GetSquare(nRow, (nCol + 1));
+            if (_Square != null)
             {
-                if (_Squre.item != null)
+                if (_Square.item != null)
                 {
-                    if (_Squre.IsGlassType() == false)
+                    if (_Square.IsGlassType() == false)
                     {
-                        if(bossAttacklist.Exists(value => value == _Squre) == false)
+                        if(bossAttacklist.Exists(value => value == _Square) == false)
                         {
-                            bossAttacklist.Add(_Squre);
+                            bossAttacklist.Add(_Square);
 
                             StartCoroutine(OnStartBossAttack(nRow, (nCol + 1)));
                         }
@@ -1096,16 +1091,16 @@ public partial class GamePlay : MonoBehaviour
                 }
             }
 
-            Square _Squre2 = Map.Instance.GetSquare(nRow - 1, nCol);
-            if (_Squre2 != null)
+            Square _Square2 = Map.Instance.GetSquare(nRow - 1, nCol);
+            if (_Square2 != null)
             {
-                if (_Squre2.item != null)
+                if (_Square2.item != null)
                 {
-                    if (_Squre2.IsGlassType() == false)
+                    if (_Square2.IsGlassType() == false)
                     {
-                        if(bossAttacklist.Exists(value => value == _Squre2) == false)
+                        if(bossAttacklist.Exists(value => value == _Square2) == false)
                         {
-                            bossAttacklist.Add(_Squre2);
+                            bossAttacklist.Add(_Square2);
 
                             
                             StartCoroutine(OnStartBossAttack(nRow - 1, nCol));
@@ -1114,16 +1109,16 @@ public partial class GamePlay : MonoBehaviour
                 }
             }
 
-            Square _Squre3 = Map.Instance.GetSquare(nRow - 1, (nCol + 1));
-            if (_Squre3 != null)
+            Square _Square3 = Map.Instance.GetSquare(nRow - 1, (nCol + 1));
+            if (_Square3 != null)
             {
-                if (_Squre3.item != null)
+                if (_Square3.item != null)
                 {
-                    if (_Squre3.IsGlassType() == false)
+                    if (_Square3.IsGlassType() == false)
                     {
-                        if(bossAttacklist.Exists(value => value == _Squre3) == false)
+                        if(bossAttacklist.Exists(value => value == _Square3) == false)
                         {
-                            bossAttacklist.Add(_Squre3);
+                            bossAttacklist.Add(_Square3);
 
                             StartCoroutine(OnStartBossAttack(nRow - 1, (nCol + 1)));
                         }
@@ -1137,15 +1132,14 @@ public partial class GamePlay : MonoBehaviour
                 BossAni boss = square.blockObjects[0].GetComponent<BossAni>();
                 boss.isattack = true;
                 boss.PlayAttackAni();
-                int nMaxLife = m_nBigBoss1DataLife;
-                float nLife = (float)m_nBigBoss1Life / (float)nMaxLife;
-                if (nLife <= 0.2f)
+                float fLife = (float)m_nBigBoss1Life / m_nBigBoss1DataLife;
+                if (fLife <= 0.2f)
                 {
                     StartCoroutine(OnUpdateBossDamage_3(boss, true));
                 }
                 else
                 {
-                    if (nLife <= 0.6f)
+                    if (fLife <= 0.6f)
                     {
                         StartCoroutine(OnUpdateBossDamage_2(boss, true));
                     }
@@ -1173,16 +1167,16 @@ public partial class GamePlay : MonoBehaviour
         {
             for (int l = 0; l < Map.maxCol; l++)
             {
-                Square _Squre = Map.Instance.GetSquare(k, l);
-                if (_Squre.item != null)
+                Square _Square = Map.Instance.GetSquare(k, l);
+                if (_Square.item != null)
                 {
-                    if (_Squre.NewCahMoveItemOut() == true)
+                    if (_Square.NewCahMoveItemOut() == true)
                     {
-                        if (_Squre.item.isNotChangeitem2() == false)
+                        if (_Square.item.isNotChangeitem2() == false)
                         {
                             if (m_nMaxCnt <= 5)
                             {
-                                if (_Squre.item.type == ItemType.orange)
+                                if (_Square.item.type == ItemType.orange)
                                 {
                                     continue;
                                 }
@@ -1207,7 +1201,7 @@ public partial class GamePlay : MonoBehaviour
         }
 
         int nCnt = 0;
-        bool bAttackOn2 = false;
+        bool bFailed = false;
         bool bEnd = false;
         while (bEnd == false)
         {
@@ -1216,38 +1210,38 @@ public partial class GamePlay : MonoBehaviour
             if (nCnt > 50)
             {
                 bEnd = true;
-                bAttackOn2 = true;
+                bFailed = true;
             }
 
             nRow = Random.Range(0, (Map.maxRow - 1));
             nCol = Random.Range(0, Map.maxCol);
 
-            Square _Squre = Map.Instance.GetSquare(nRow, nCol);
-            if (_Squre != null)
+            Square _Square = Map.Instance.GetSquare(nRow, nCol);
+            if (_Square != null)
             {
-                if (_Squre.item != null)
+                if (_Square.item != null)
                 {
-                    if (_Squre.item.itemObject != null)
+                    if (_Square.item.itemObject != null)
                     {
-                        if (_Squre.NewCahMoveItemOut() == true)
+                        if (_Square.NewCahMoveItemOut() == true)
                         {
-                            if (_Squre.item.isNotChangeitem2() == false)
+                            if (_Square.item.isNotChangeitem2() == false)
                             {
                                 if (IsCheckMakeBossAttack(nRow, nCol) == true)
                                 {
                                     if (m_nMaxCnt <= 5)
                                     {
-                                        if (_Squre.item.type == ItemType.orange)
+                                        if (_Square.item.type == ItemType.orange)
                                         {
                                             continue;
                                         }
                                     }
-                                    if (square4List.Exists(value => value == _Squre) == false)
+                                    if (square4List.Exists(value => value == _Square) == false)
                                     {
-                                        if(bossAttacklist.Exists(value => value == _Squre) == false)
+                                        if(bossAttacklist.Exists(value => value == _Square) == false)
                                         {
-                                            bossAttacklist.Add(_Squre);
-                                            square4List.Add(_Squre);
+                                            bossAttacklist.Add(_Square);
+                                            square4List.Add(_Square);
                                         }
                                     }
 
@@ -1264,7 +1258,7 @@ public partial class GamePlay : MonoBehaviour
         }
 
         Square square = null;
-        if (bAttackOn2 == true || nRow == -1 || nCol == -1)
+        if (bFailed == true || nRow == -1 || nCol == -1)
         {
             bossAttacklist.RemoveAll(square4List.Contains);
             square = Map.Instance.GetSquare(m_nBigBoss1Row, m_nBigBoss1Col);
@@ -1273,15 +1267,14 @@ public partial class GamePlay : MonoBehaviour
                 BossAni boss = square.blockObjects[0].GetComponent<BossAni>();
                 boss.isattack = true;
                 boss.PlayAttackAni();
-                int nMaxLife = m_nBigBoss1DataLife;
-                float nLife = (float)m_nBigBoss1Life / (float)nMaxLife;
-                if (nLife <= 0.2f)
+                float fLife = (float)m_nBigBoss1Life / m_nBigBoss1DataLife;
+                if (fLife <= 0.2f)
                 {
                     StartCoroutine(OnUpdateBossDamage_3(boss, true));
                 }
                 else
                 {
-                    if (nLife <= 0.6f)
+                    if (fLife <= 0.6f)
                     {
                         StartCoroutine(OnUpdateBossDamage_2(boss, true));
                     }
@@ -1306,15 +1299,14 @@ public partial class GamePlay : MonoBehaviour
                 BossAni boss = square.blockObjects[0].GetComponent<BossAni>();
                 boss.isattack = true;
                 boss.PlayAttackAni();
-                int nMaxLife = m_nBigBoss1DataLife;
-                float nLife = (float)m_nBigBoss1Life / (float)nMaxLife;
-                if (nLife <= 0.2f)
+                float fLife = (float)m_nBigBoss1Life / m_nBigBoss1DataLife;
+                if (fLife <= 0.2f)
                 {
                     StartCoroutine(OnUpdateBossDamage_3(boss, true));
                 }
                 else
                 {
-                    if (nLife <= 0.6f)
+                    if (fLife <= 0.6f)
                     {
                         StartCoroutine(OnUpdateBossDamage_2(boss, true));
                     }

@@ -80,8 +80,7 @@ public partial class GamePlay : MonoBehaviour
 				
 				bossani.PlayAttackAni();
 
-				int nDataMax = m_nBigBoss1DataLife;
-				float fPer = ((float)m_nBigBoss1Life/ (float)nDataMax);
+				float fPer = ((float)m_nBigBoss1Life/ m_nBigBoss1DataLife);
 				if(fPer <= 0.2f)
 				{
 					StartCoroutine(OnUpdateBossDamage_3(bossani,true,true));
@@ -112,8 +111,7 @@ public partial class GamePlay : MonoBehaviour
 				BossAni bossani = boss.blockObjects[0].GetComponent<BossAni>();
 				bossani.PlayAttack2Ani();
 
-				int nDataMax = m_nBigBoss1DataLife;
-				float fPer = ((float)m_nBigBoss1Life/ (float)nDataMax);
+				float fPer = ((float)m_nBigBoss1Life/ m_nBigBoss1DataLife);
 				if(fPer <= 0.2f)
 				{
 					StartCoroutine(OnUpdateBossDamage_3(bossani,true,true));
@@ -218,8 +216,7 @@ public partial class GamePlay : MonoBehaviour
 				
 				bossani.PlayAttackAni();
 
-				int nDataMax = m_nBigBoss1DataLife;
-				float fPer = ((float)m_nBigBoss1Life/ (float)nDataMax);
+				float fPer = ((float)m_nBigBoss1Life/ m_nBigBoss1DataLife);
 				if(fPer <= 0.2f)
 				{
 					StartCoroutine(OnUpdateBossDamage_3(bossani,true,true));
@@ -247,8 +244,7 @@ public partial class GamePlay : MonoBehaviour
 				BossAni bossani = boss.blockObjects[0].GetComponent<BossAni>();
 				bossani.PlayAttack2Ani();
 
-				int nDataMax = m_nBigBoss1DataLife;
-				float fPer = ((float)m_nBigBoss1Life/ (float)nDataMax);
+				float fPer = ((float)m_nBigBoss1Life/ m_nBigBoss1DataLife);
 				if(fPer <= 0.2f)
 				{
 					StartCoroutine(OnUpdateBossDamage_3(bossani,true,true));
@@ -293,7 +289,7 @@ public partial class GamePlay : MonoBehaviour
 		int nRow = -1, nCol = -1;
 
 		List<Square> normallist = new List<Square>();
-		List<Square> specialist = new List<Square>();
+		List<Square> speciallist = new List<Square>();
 
 		for(int i = 0; i < Map.maxRow-1; i++)
 		{
@@ -329,13 +325,13 @@ public partial class GamePlay : MonoBehaviour
 								continue;
 						}
 
-						if(IsSpecialImgType(square.item.defaultImage) == 0)
+						if(IsSpecialImgType(square.item.defaultImage) == SpecialType.none)
 						{
 							normallist.Add(square);
 						}
 						else
 						{
-							specialist.Add(square);
+							speciallist.Add(square);
 						}
 					}
 				}
@@ -344,13 +340,13 @@ public partial class GamePlay : MonoBehaviour
 
 		if(normallist.Count == 0)
 		{
-			if(specialist.Count == 0)
+			if(speciallist.Count == 0)
 			{
 				return;
 			}
 			else
 			{
-				Square temp = specialist[UnityEngine.Random.Range(0,specialist.Count)];
+				Square temp = speciallist[UnityEngine.Random.Range(0,speciallist.Count)];
 				nRow = temp.row;
 				nCol = temp.col;
 
@@ -387,27 +383,23 @@ public partial class GamePlay : MonoBehaviour
 
 
 		Square square1 = null;
-		int nDataMax = 0;
 		float fPer = 0.0f;
 		if(nRow == -1 || nCol == -1)
 		{
 			if(id == 1)
 			{
 				square1 = Map.Instance.GetSquare(m_nStartBoss1Row,m_nStartBoss1Col);
-				nDataMax = m_nBoss1DataLife;
-				fPer = ((float)m_nBoss1Life/ (float)nDataMax);
+				fPer = ((float)m_nBoss1Life/ m_nBoss1DataLife);
 			}
 			else if(id == 2)
 			{
 				square1 = Map.Instance.GetSquare(m_nStartBoss2Row,m_nStartBoss2Col);
-				nDataMax = m_nBoss2DataLife;
-				fPer = ((float)m_nBoss2Life/ (float)nDataMax);
+				fPer = ((float)m_nBoss2Life/ m_nBoss2DataLife);
 			}
 			else if(id == 3)
 			{
 				square1 = Map.Instance.GetSquare(m_nStartBoss3Row,m_nStartBoss3Col);
-				nDataMax = m_nBoss3DataLife;
-				fPer = ((float)m_nBoss3Life/ (float)nDataMax);
+				fPer = ((float)m_nBoss3Life/ m_nBoss3DataLife);
 			}
 
 			if(square1 != null)
@@ -434,22 +426,19 @@ public partial class GamePlay : MonoBehaviour
 			{
 				AddLineElectroAttack(m_nStartBoss1Row,m_nStartBoss1Col,nRow,nCol,0);
 				square1 = Map.Instance.GetSquare(m_nStartBoss1Row,m_nStartBoss1Col);
-				nDataMax = m_nBoss1DataLife;
-				fPer = ((float)m_nBoss1Life/ (float)nDataMax);
+				fPer = ((float)m_nBoss1Life/ m_nBoss1DataLife);
 			}
 			else if(id == 2)
 			{
 				AddLineElectroAttack(m_nStartBoss2Row,m_nStartBoss2Col,nRow,nCol,0);
 				square1 = Map.Instance.GetSquare(m_nStartBoss2Row,m_nStartBoss2Col);
-				nDataMax = m_nBoss2DataLife;
-				fPer = ((float)m_nBoss2Life/ (float)nDataMax);
+				fPer = ((float)m_nBoss2Life/ m_nBoss2DataLife);
 			}
 			else if(id == 3)
 			{
 				AddLineElectroAttack(m_nStartBoss3Row,m_nStartBoss3Col,nRow,nCol,0);
 				square1 = Map.Instance.GetSquare(m_nStartBoss3Row,m_nStartBoss3Col);
-				nDataMax = m_nBoss3DataLife;
-				fPer = ((float)m_nBoss3Life/ (float)nDataMax);
+				fPer = ((float)m_nBoss3Life/ m_nBoss3DataLife);
 			}
 		
 			if(square1 != null)
@@ -1013,10 +1002,10 @@ public partial class GamePlay : MonoBehaviour
 				square.item.ChangeChoco();
 				
 				square.type = SquareType.block_choco;
-				GameObject submarine = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Squares/brick_Choco2"));
-				submarine.transform.parent = GameObject.Find("Panel").transform;
-				submarine.transform.localScale = new Vector3(1,1,0);
-				square.AddObject(submarine);
+				GameObject choco = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Squares/brick_Choco2"));
+				choco.transform.parent = GameObject.Find("Panel").transform;
+				choco.transform.localScale = new Vector3(1,1,0);
+				square.AddObject(choco);
 
 
 			}
@@ -1036,11 +1025,11 @@ public partial class GamePlay : MonoBehaviour
 				{
 					MissionManager.Instance.AddScore(-1,MissionType.MBlock_);
 
-					GameObject submarine = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Squares/brick"));
-					submarine.transform.parent = GameObject.Find("Panel").transform;
-					submarine.transform.localScale = new Vector3(1,1,0);
+					GameObject brick = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Squares/brick"));
+					brick.transform.parent = GameObject.Find("Panel").transform;
+					brick.transform.localScale = new Vector3(1,1,0);
 					
-					square.AddObject(submarine);
+					square.AddObject(brick);
 				}
 
 				square.type = SquareType.block_chocoplate_plate;

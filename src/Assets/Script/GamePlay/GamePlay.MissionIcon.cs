@@ -93,7 +93,7 @@ public partial class GamePlay : MonoBehaviour
 
 				if (200 == nMission1)
 				{
-					bossLiftObj = box_obj3_1;
+					bossAliveObj = box_obj3_1;
 					bossDeadObj = box_obj3;
 				}
 
@@ -122,8 +122,8 @@ public partial class GamePlay : MonoBehaviour
 
 				GameObject mission3_3 = GameObject.Find("Mission Icon-3-3");
 
-				string sPrefabName_3_scroe = string.Format("Prefabs/Mission/Mission-Score");
-				GameObject box_obj3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_scroe));
+				string sPrefabName_3_score = "Prefabs/Mission/Mission-Score";
+				GameObject box_obj3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_score));
 
 				ScoreMission scoreCombocomp = box_obj3_3_score.GetComponent<ScoreMission>();
 				if (scoreCombocomp != null)
@@ -171,7 +171,7 @@ public partial class GamePlay : MonoBehaviour
 				label_3_1_1.text = MyInfo.Instance.m_nMissionBlockCnt_box.ToString();
 
 				GameObject mission_icon3_2 = GameObject.Find("Icon-3-2");
-				string sPrefabName_3_2_score = string.Format("Prefabs/Mission/Mission-Score");
+				string sPrefabName_3_2_score = "Prefabs/Mission/Mission-Score";
 				GameObject obj_3_2_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_2_score));
 
 				ScoreMission scoreCombocomp3 = obj_3_2_score.GetComponent<ScoreMission>();
@@ -221,7 +221,7 @@ public partial class GamePlay : MonoBehaviour
 
 				if (200 == nMission1)
 				{
-					bossLiftObj = box_obj2_1;
+					bossAliveObj = box_obj2_1;
 					bossDeadObj = box_obj2;
 				}
 				GameObject Blocknumber_mission_2_1 = BlockNumber_2_1;
@@ -324,7 +324,7 @@ public partial class GamePlay : MonoBehaviour
 
 			if (200 == nMission1)
 			{
-				bossLiftObj = obj_3_1_1;
+				bossAliveObj = obj_3_1_1;
 				bossDeadObj = obj_3_1;
 			}
 			GameObject Blocknumber_mission_3_1 = BlockNumber_3_1;
@@ -443,7 +443,7 @@ public partial class GamePlay : MonoBehaviour
 
 				if (200 == nMission1)
 				{
-					bossLiftObj = obj_2_1_1;
+					bossAliveObj = obj_2_1_1;
 					bossDeadObj = obj_2_1;
 				}
 
@@ -453,7 +453,7 @@ public partial class GamePlay : MonoBehaviour
 
 				GameObject mission2_2 = GameObject.Find("Mission Icon-2-2");
 
-				string sPrefabName_2_2_score = string.Format("Prefabs/Mission/Mission-Score");
+				string sPrefabName_2_2_score = "Prefabs/Mission/Mission-Score";
 				GameObject obj_2_2_score = (GameObject)Instantiate(Resources.Load(sPrefabName_2_2_score));
 
 				ScoreMission scoreCombocomp = obj_2_2_score.GetComponent<ScoreMission>();
@@ -489,7 +489,7 @@ public partial class GamePlay : MonoBehaviour
 				label_2_0.text = nMission1Cnt.ToString();
 
 				GameObject mission_icon2_1 = GameObject.Find("Icon-2-1");
-				string sPrefabName_2_1_score = string.Format("Prefabs/Mission/Mission-Score");
+				string sPrefabName_2_1_score = "Prefabs/Mission/Mission-Score";
 				GameObject obj_2_1_score = (GameObject)Instantiate(Resources.Load(sPrefabName_2_1_score));
 
 				ScoreMission scoreCombocomp2 = obj_2_1_score.GetComponent<ScoreMission>();
@@ -560,12 +560,12 @@ public partial class GamePlay : MonoBehaviour
 
 				if (200 == nMission1)
 				{
-					bossLiftObj = obj_1_1_1;
+					bossAliveObj = obj_1_1_1;
 					bossDeadObj = obj_1_1;
 				}
 				else if (210 == nMission1)
 				{
-					bossLiftObj = obj_1_1_1;
+					bossAliveObj = obj_1_1_1;
 					bossDeadObj = obj_1_1;
 				}
 
@@ -648,7 +648,7 @@ public partial class GamePlay : MonoBehaviour
 
 				if (200 == nMission1)
 				{
-					bossLiftObj = obj_3_1_1;
+					bossAliveObj = obj_3_1_1;
 					bossDeadObj = obj_3_1;
 				}
 
@@ -677,8 +677,8 @@ public partial class GamePlay : MonoBehaviour
 
 				GameObject mission3_3 = GameObject.Find("Mission Icon-3-3");
 
-				string sPrefabName_3_scroe = string.Format("Prefabs/Mission/Mission-Score");
-				GameObject obj_3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_scroe));
+				string sPrefabName_3_score = "Prefabs/Mission/Mission-Score";
+				GameObject obj_3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_score));
 
 				ScoreMission scoreCombocomp = obj_3_3_score.GetComponent<ScoreMission>();
 				if (scoreCombocomp != null)
@@ -724,7 +724,7 @@ public partial class GamePlay : MonoBehaviour
 				label_3_1_2.text = nMission2Cnt.ToString();
 
 				GameObject mission_icon3_2 = GameObject.Find("Icon-3-2");
-				string sPrefabName_3_2_score = string.Format("Prefabs/Mission/Mission-Score");
+				string sPrefabName_3_2_score = "Prefabs/Mission/Mission-Score";
 				GameObject obj_3_2_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_2_score));
 
 				ScoreMission scoreCombocomp3 = obj_3_2_score.GetComponent<ScoreMission>();
@@ -784,7 +784,7 @@ public partial class GamePlay : MonoBehaviour
 
 				if (200 == nMission1)
 				{
-					bossLiftObj = obj_2_1_1;
+					bossAliveObj = obj_2_1_1;
 					bossDeadObj = obj_2_1;
 				}
 
@@ -889,7 +889,7 @@ public partial class GamePlay : MonoBehaviour
 
 			if (200 == nMission1)
 			{
-				bossLiftObj = obj_3_1_1;
+				bossAliveObj = obj_3_1_1;
 				bossDeadObj = obj_3_1;
 			}
 
@@ -1026,7 +1026,7 @@ public partial class GamePlay : MonoBehaviour
 
 			if (200 == nMission1)
 			{
-				bossLiftObj = obj_3_1_1;
+				bossAliveObj = obj_3_1_1;
 				bossDeadObj = obj_3_1;
 			}
 
@@ -1139,8 +1139,8 @@ public partial class GamePlay : MonoBehaviour
 
 				GameObject mission3_3 = GameObject.Find("Mission Icon-3-3");
 
-				string sPrefabName_3_scroe = string.Format("Prefabs/Mission/Mission-Score");
-				GameObject obj_3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_scroe));
+				string sPrefabName_3_score = "Prefabs/Mission/Mission-Score";
+				GameObject obj_3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_score));
 
 				ScoreMission scoreCombocomp = obj_3_3_score.GetComponent<ScoreMission>();
 				if (scoreCombocomp != null)
@@ -1182,7 +1182,7 @@ public partial class GamePlay : MonoBehaviour
 				label_3_1_0.text = MyInfo.Instance.m_nMissionBlockCnt_plate.ToString();
 
 				GameObject mission_icon3_2 = GameObject.Find("Icon-3-2");
-				string sPrefabName_3_2_score = string.Format("Prefabs/Mission/Mission-Score");
+				string sPrefabName_3_2_score = "Prefabs/Mission/Mission-Score";
 				GameObject obj_3_2_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_2_score));
 
 				ScoreMission scoreCombocomp3 = obj_3_2_score.GetComponent<ScoreMission>();
@@ -1302,7 +1302,7 @@ public partial class GamePlay : MonoBehaviour
 
 			if (200 == nMission1)
 			{
-				bossLiftObj = obj_3_1_1;
+				bossAliveObj = obj_3_1_1;
 				bossDeadObj = obj_3_1;
 			}
 
@@ -1426,7 +1426,7 @@ public partial class GamePlay : MonoBehaviour
 
 				if (200 == nMission1)
 				{
-					bossLiftObj = obj_3_1_1;
+					bossAliveObj = obj_3_1_1;
 					bossDeadObj = obj_3_1;
 				}
 					
@@ -1449,8 +1449,8 @@ public partial class GamePlay : MonoBehaviour
 				label_3_2.text = MyInfo.Instance.m_nMissionBlockCnt_plate.ToString();
 
 				GameObject mission_3_3 = GameObject.Find("Mission Icon-3-3");
-				string sPrefabName_3_scroe = string.Format("Prefabs/Mission/Mission-Score");
-				GameObject obj_3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_scroe));
+				string sPrefabName_3_score = "Prefabs/Mission/Mission-Score";
+				GameObject obj_3_3_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_score));
 
 				ScoreMission scoreCombocomp = obj_3_3_score.GetComponent<ScoreMission>();
 				if (scoreCombocomp != null)
@@ -1496,7 +1496,7 @@ public partial class GamePlay : MonoBehaviour
 				label_3_1_0.text = MyInfo.Instance.m_nMissionBlockCnt_plate.ToString();
 
 				GameObject mission_icon3_2 = GameObject.Find("Icon-3-2");
-				string sPrefabName_3_2_score = string.Format("Prefabs/Mission/Mission-Score");
+				string sPrefabName_3_2_score = "Prefabs/Mission/Mission-Score";
 				GameObject obj_3_2_score = (GameObject)Instantiate(Resources.Load(sPrefabName_3_2_score));
 
 				ScoreMission scoreCombocomp3 = obj_3_2_score.GetComponent<ScoreMission>();
@@ -1547,7 +1547,7 @@ public partial class GamePlay : MonoBehaviour
 
 				if (200 == nMission1)
 				{
-					bossLiftObj = box2_1;
+					bossAliveObj = box2_1;
 					bossDeadObj = obj_2_1;
 				}
 				GameObject Blocknumber_mission_2_1 = BlockNumber_2_1;

@@ -663,12 +663,11 @@ public partial class GamePlay : MonoBehaviour
 		TweenTransform tween = m_PlayItem1.AddComponent< TweenTransform >();
 		tween.eventReceiver = this.gameObject;
 		tween.callWhenFinished = "OnPlayEndItem2";
-		float duration = GetDuration2 (m_nItem1Col);
-		tween.duration = duration;
-		int at = UnityEngine.Random.Range (0, 6);
-		string fromname = string.Format ("Booster-0 (Fin)-{0}", at);
-		GameObject objFrom = GameObject.Find (fromname);
-		tween.to = objFrom.transform;
+		tween.duration = GetDuration2 (m_nItem1Col);
+		int nRan = UnityEngine.Random.Range (0, 6);
+		string toname = string.Format ("Booster-0 (Fin)-{0}", nRan);
+		GameObject objTo = GameObject.Find (toname);
+		tween.to = objTo.transform;
 		tween.ignoreTimeScale = false;
 
 		m_nItem1Row = -1;
@@ -698,7 +697,7 @@ public partial class GamePlay : MonoBehaviour
 		ShowTuto3 (4);
 		IsShowTuto34 = true;
 
-        IsITem1Use2 = false;
+        IsItem1Use2 = false;
 
 		GameObject obj = GameObject.Find("Fx-Circle-1");
 		if (null != obj) {
@@ -729,10 +728,9 @@ public partial class GamePlay : MonoBehaviour
 		TweenTransform tween = m_PlayItem1.AddComponent< TweenTransform >();
 		tween.eventReceiver = this.gameObject;
 		tween.callWhenFinished = "OnPlayEndItem1";
-		float duration = GetDuration1 (_nCol);
-		tween.duration = duration;
-		int at = UnityEngine.Random.Range (0, 6);
-        string fromname = string.Format("Booster-0 (Start)-{0}", at);
+		tween.duration = GetDuration1 (_nCol);
+		int nRan = UnityEngine.Random.Range (0, 6);
+        string fromname = string.Format("Booster-0 (Start)-{0}", nRan);
 		GameObject objFrom = GameObject.Find(fromname);
 		tween.from = objFrom.transform;
 		Square tmp = Map.Instance.GetSquare(_nRow, _nCol);

@@ -92,19 +92,19 @@ public partial class GamePlay : MonoBehaviour
     public void UpdateBoss3Life(bool isnotAni = false, int isflower = 0)
     {
         Square square = Map.Instance.GetSquare(m_nStartBoss3Row, m_nStartBoss3Col);
-        BossAni bosAni = null;
+        BossAni bossAni = null;
         GameObject zombieHp = null;
 
         if (square != null)
         {
-            bosAni = square.blockObjects[0].GetComponent<BossAni>();
+            bossAni = square.blockObjects[0].GetComponent<BossAni>();
             if (isflower == 1)
             {
-                bosAni.PlayDamageAni();
+                bossAni.PlayDamageAni();
             }
             else if (isflower == 2)
             {
-                bosAni.PlayHealAni();
+                bossAni.PlayHealAni();
             }
             if (isnotAni == false)
             {
@@ -113,17 +113,17 @@ public partial class GamePlay : MonoBehaviour
                     onBoss3DamageCnt++;
                     if (onBoss3DamageCnt == 2)
                     {
-                        bosAni.PlayBossStunAni();
+                        bossAni.PlayBossStunAni();
                         onBoss3Stun = true;
                     }
                     else
                     {
-                        bosAni.PlayDamageAni();
+                        bossAni.PlayDamageAni();
                     }
                 }
                 else
                 {
-                    bosAni.PlayBossStunAni();
+                    bossAni.PlayBossStunAni();
                 }
             }
             UILabel[] nUILabels = square.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
@@ -150,8 +150,7 @@ public partial class GamePlay : MonoBehaviour
         }
 
 
-        int fMaxLife = m_nBoss3DataLife;
-        float fHp = (float)m_nBoss3Life / fMaxLife;
+        float fHp = (float)m_nBoss3Life / m_nBoss3DataLife;
 
         if (fHp <= 0.2f)
         {
@@ -159,7 +158,7 @@ public partial class GamePlay : MonoBehaviour
             {
                 m_IsBossHahaSound3 = true;
             }
-            StartCoroutine(OnUpdateBossDamage_3(bosAni));
+            StartCoroutine(OnUpdateBossDamage_3(bossAni));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nStartBoss3Row,
@@ -169,7 +168,7 @@ public partial class GamePlay : MonoBehaviour
         }
         else if (fHp <= 0.6f)
         {
-            StartCoroutine(OnUpdateBossDamage_2(bosAni));
+            StartCoroutine(OnUpdateBossDamage_2(bossAni));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nStartBoss3Row,
@@ -182,7 +181,7 @@ public partial class GamePlay : MonoBehaviour
         }
         else
         {
-            StartCoroutine(OnUpdateBossDamage_1(bosAni));
+            StartCoroutine(OnUpdateBossDamage_1(bossAni));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nStartBoss3Row,
@@ -198,18 +197,18 @@ public partial class GamePlay : MonoBehaviour
     public void UpdateBoss2Life(bool isnotAni = false, int isflower = 0)
     {
         Square square = Map.Instance.GetSquare(m_nStartBoss2Row, m_nStartBoss2Col);
-        BossAni bosAni = null;
+        BossAni bossAni = null;
         GameObject zombieHp = null;
         if (square != null)
         {
-            bosAni = square.blockObjects[0].GetComponent<BossAni>();
+            bossAni = square.blockObjects[0].GetComponent<BossAni>();
             if (isflower == 1)
             {
-                bosAni.PlayDamageAni();
+                bossAni.PlayDamageAni();
             }
             else if (isflower == 2)
             {
-                bosAni.PlayHealAni();
+                bossAni.PlayHealAni();
             }
             if (isnotAni == false)
             {
@@ -218,17 +217,17 @@ public partial class GamePlay : MonoBehaviour
                     onBoss2DamageCnt++;
                     if (onBoss2DamageCnt == 2)
                     {
-                        bosAni.PlayBossStunAni();
+                        bossAni.PlayBossStunAni();
                         onBoss2Stun = true;
                     }
                     else
                     {
-                        bosAni.PlayDamageAni();
+                        bossAni.PlayDamageAni();
                     }
                 }
                 else
                 {
-                    bosAni.PlayBossStunAni();
+                    bossAni.PlayBossStunAni();
                 }
             }
             UILabel[] nUILabels = square.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
@@ -255,8 +254,7 @@ public partial class GamePlay : MonoBehaviour
         }
 
 
-        int fMaxLife = m_nBoss2DataLife;
-        float fHp = (float)m_nBoss2Life / fMaxLife;
+        float fHp = (float)m_nBoss2Life / m_nBoss2DataLife;
 
         if (fHp <= 0.2f)
         {
@@ -264,7 +262,7 @@ public partial class GamePlay : MonoBehaviour
             {
                 m_IsBossHahaSound2 = true;
             }
-            StartCoroutine(OnUpdateBossDamage_3(bosAni));
+            StartCoroutine(OnUpdateBossDamage_3(bossAni));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nStartBoss2Row,
@@ -274,7 +272,7 @@ public partial class GamePlay : MonoBehaviour
         }
         else if (fHp <= 0.6f)
         {
-            StartCoroutine(OnUpdateBossDamage_2(bosAni));
+            StartCoroutine(OnUpdateBossDamage_2(bossAni));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nStartBoss2Row,
@@ -287,7 +285,7 @@ public partial class GamePlay : MonoBehaviour
         }
         else
         {
-            StartCoroutine(OnUpdateBossDamage_1(bosAni));
+            StartCoroutine(OnUpdateBossDamage_1(bossAni));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nStartBoss2Row,
@@ -305,18 +303,18 @@ public partial class GamePlay : MonoBehaviour
     public void UpdateBossLife(bool isnotAni = false, int isflower = 0)
     {
         Square square = Map.Instance.GetSquare(m_nStartBoss1Row, m_nStartBoss1Col);
-        BossAni bosAni = null;
+        BossAni bossAni = null;
         GameObject zombieHp = GameObject.Find("ZombieHP");
         if (square != null)
         {
-            bosAni = square.blockObjects[0].GetComponent<BossAni>();
+            bossAni = square.blockObjects[0].GetComponent<BossAni>();
             if (isflower == 1)
             {
-                bosAni.PlayDamageAni();
+                bossAni.PlayDamageAni();
             }
             else if (isflower == 2)
             {
-                bosAni.PlayHealAni();
+                bossAni.PlayHealAni();
             }
             if(isnotAni == false)
             {
@@ -325,17 +323,17 @@ public partial class GamePlay : MonoBehaviour
                     onBoss1DamageCnt++;
                     if (onBoss1DamageCnt == 2)
                     {
-                        bosAni.PlayBossStunAni();
+                        bossAni.PlayBossStunAni();
                         onBoss1Stun = true;
                     }
                     else
                     {
-                        bosAni.PlayDamageAni();
+                        bossAni.PlayDamageAni();
                     }
                 }
                 else
                 {
-                    bosAni.PlayBossStunAni();
+                    bossAni.PlayBossStunAni();
                 }
             }
             UILabel[] nUILabels = square.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
@@ -352,8 +350,7 @@ public partial class GamePlay : MonoBehaviour
                 }
             }
         }
-        int fMaxLife = m_nBoss1DataLife;
-        float fHp = (float)m_nBoss1Life / fMaxLife;
+        float fHp = (float)m_nBoss1Life / m_nBoss1DataLife;
 
         if (null == m_BossHpProgress)
         {
@@ -367,7 +364,7 @@ public partial class GamePlay : MonoBehaviour
             {
                 m_IsBossHahaSound1 = true;
             }
-            StartCoroutine(OnUpdateBossDamage_3(bosAni));
+            StartCoroutine(OnUpdateBossDamage_3(bossAni));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nStartBoss1Row,
@@ -377,7 +374,7 @@ public partial class GamePlay : MonoBehaviour
         }
         else if (fHp <= 0.6f)
         {
-            StartCoroutine(OnUpdateBossDamage_2(bosAni));
+            StartCoroutine(OnUpdateBossDamage_2(bossAni));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nStartBoss1Row,
@@ -390,7 +387,7 @@ public partial class GamePlay : MonoBehaviour
         }
         else
         {
-            StartCoroutine(OnUpdateBossDamage_1(bosAni));
+            StartCoroutine(OnUpdateBossDamage_1(bossAni));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nStartBoss1Row,
@@ -415,22 +412,22 @@ public partial class GamePlay : MonoBehaviour
     public void UpdateBigBossLife(bool isnotAni = false, int isflower = 0)
     {
         Square square = Map.Instance.GetSquare(m_nBigBoss1Row, m_nBigBoss1Col);
-        BossAni bosAni = null;
+        BossAni bossAni = null;
         GameObject zombieHp = GameObject.Find("ZombieHP");
         if (square != null)
         {
-            bosAni = square.blockObjects[0].GetComponent<BossAni>();
+            bossAni = square.blockObjects[0].GetComponent<BossAni>();
             if (isflower == 1)
             {
-                bosAni.PlayDamageAni();
+                bossAni.PlayDamageAni();
             }
             else if (isflower == 2)
             {
-                bosAni.PlayHealAni();
+                bossAni.PlayHealAni();
             }
             if (isnotAni == false)
             {
-                bosAni.PlayDamageAni();
+                bossAni.PlayDamageAni();
             }
             UILabel[] nUILabels = square.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
             if (nUILabels != null)
@@ -446,23 +443,22 @@ public partial class GamePlay : MonoBehaviour
                 }
             }
         }
-        int fMaxLife = m_nBigBoss1DataLife;
-        float fHp = (float)m_nBigBoss1Life / fMaxLife;
+        float fHp = (float)m_nBigBoss1Life / m_nBigBoss1DataLife;
 
         if (fHp <= 0.2f && isquabigbosslife == true)
         {
             isquabigbosslife = false;                         
             ishalfbigbosslife = false;
-            m_nCheckBigBoss1Attac1Turn = 0;
-            m_nCheckBigBoss1Attac2Turn = 0;
-            m_nCheckBigBoss1Attac3Turn = 0;
+            m_nCheckBigBoss1Attack1Turn = 0;
+            m_nCheckBigBoss1Attack2Turn = 0;
+            m_nCheckBigBoss1Attack3Turn = 0;
         }
         else if (fHp <= 0.6f && ishalfbigbosslife == true)
         {
             ishalfbigbosslife = false;
-            m_nCheckBigBoss1Attac1Turn = 0;
-            m_nCheckBigBoss1Attac2Turn = 0;
-            m_nCheckBigBoss1Attac3Turn = 0;
+            m_nCheckBigBoss1Attack1Turn = 0;
+            m_nCheckBigBoss1Attack2Turn = 0;
+            m_nCheckBigBoss1Attack3Turn = 0;
         }
 
         if (null == m_BigBossHpProgress)
@@ -477,7 +473,7 @@ public partial class GamePlay : MonoBehaviour
             {
                 m_IsBigBossHahaSound = true;
             }
-            StartCoroutine(OnUpdateBossDamage_3(bosAni, false, true));
+            StartCoroutine(OnUpdateBossDamage_3(bossAni, false, true));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nBigBoss1Row,
@@ -487,7 +483,7 @@ public partial class GamePlay : MonoBehaviour
         }
         else if (fHp <= 0.6f)
         {
-            StartCoroutine(OnUpdateBossDamage_2(bosAni, false, true));
+            StartCoroutine(OnUpdateBossDamage_2(bossAni, false, true));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nBigBoss1Row,
@@ -500,7 +496,7 @@ public partial class GamePlay : MonoBehaviour
         }
         else
         {
-            StartCoroutine(OnUpdateBossDamage_1(bosAni, false, true));
+            StartCoroutine(OnUpdateBossDamage_1(bossAni, false, true));
             UpdateBossDamage(
                         m_nBossDamage,
                         m_nBigBoss1Row,
@@ -522,7 +518,7 @@ public partial class GamePlay : MonoBehaviour
         int nIndex = UnityEngine.Random.Range(0,3);
         string pattern = string.Format("Damage-{0}", nIndex.ToString());
 
-        GameObject zombiDamage = GameObject.Find(pattern);
+        GameObject zombieDamage = GameObject.Find(pattern);
         Square square = Map.Instance.GetSquare(nBossRow, nBossCol);
         if (square != null)
         {
@@ -533,7 +529,7 @@ public partial class GamePlay : MonoBehaviour
                 {
                     if (nUILabels[nJ].name.CompareTo(pattern) == 0)
                     {
-                        zombiDamage = nUILabels[nJ].gameObject;
+                        zombieDamage = nUILabels[nJ].gameObject;
                         break;
                     }
 
@@ -551,7 +547,7 @@ public partial class GamePlay : MonoBehaviour
             goDamage = (GameObject)Instantiate(Resources.Load("Prefabs/Squares/BossDamage"));
         }
 
-        goDamage.SetParent(zombiDamage);
+        goDamage.SetParent(zombieDamage);
         Destroy(goDamage, 1f);
         UILabel DamageLabel = goDamage.GetComponentInChildren<UILabel>();
         DamageLabel.text = nDamage.ToString();
@@ -586,7 +582,7 @@ public partial class GamePlay : MonoBehaviour
         return nCheck;
     }
 
-    private void UPdateBossPlayDefaultAni(BossAni ani, int nType)
+    private void UpdateBossPlayDefaultAni(BossAni ani, int nType)
     {
         int nCheck = IsUpdateBossDamage();
         if (ani.name == "Boss1")
@@ -670,7 +666,7 @@ public partial class GamePlay : MonoBehaviour
             }
             else
             {
-                UPdateBossPlayDefaultAni(ani, 1);
+                UpdateBossPlayDefaultAni(ani, 1);
             }
         }
     }
@@ -702,7 +698,7 @@ public partial class GamePlay : MonoBehaviour
             }
             else
             {
-                UPdateBossPlayDefaultAni(ani, 2);
+                UpdateBossPlayDefaultAni(ani, 2);
             }
         }
     }
@@ -734,7 +730,7 @@ public partial class GamePlay : MonoBehaviour
             }
             else
             {
-                UPdateBossPlayDefaultAni(ani, 3);
+                UpdateBossPlayDefaultAni(ani, 3);
             }
         }
     }
@@ -752,10 +748,7 @@ public partial class GamePlay : MonoBehaviour
             m_RevivalPopup.name = "OutOfMovesPopup";
             MyInfo.Instance.popupstack.Push(m_RevivalPopup);
 
-            string PricePattern = string.Format(
-                "Label (Price)", new object[] { });
-
-            GameObject LabelPrice = GameObject.Find(PricePattern);
+            GameObject LabelPrice = GameObject.Find("Label (Price)");
             UILabel LabelPriceSt = LabelPrice.GetComponent<UILabel>();
             LabelPriceSt.text = string.Format("x{0}", 5);
 
@@ -883,8 +876,8 @@ public partial class GamePlay : MonoBehaviour
     }
     private void BGMONOFF(bool IsOnOff)
     {
-        GameObject GteGameObj = GameObject.Find("BGM");
-        GteGameObj.GetComponent<AudioSource>().enabled = IsOnOff;
+        GameObject bgmObj = GameObject.Find("BGM");
+        bgmObj.GetComponent<AudioSource>().enabled = IsOnOff;
     }
     private void AddFailPopup()
     {

@@ -833,7 +833,7 @@ public partial class GamePlay : MonoBehaviour
                 Square pSquare = Map.Instance.GetSquare(i, j);
                 if (null != pSquare && null != pSquare.item && pSquare.NewCahMoveItemOut())
                 {
-                    if ((int)pSquare.item.type <= 5)
+                    if (pSquare.item.type <= ItemType.orange)
                     {
                         if (IsSpecialImgType(pSquare.item.defaultImage) == SpecialType.none)
                         {
@@ -862,13 +862,13 @@ public partial class GamePlay : MonoBehaviour
 
         if ((null != square) && (null != square.item))
         {
-            int nNewCnt = UnityEngine.Random.Range(0, ITEM_BUY_PRICE);
+            int nRand = UnityEngine.Random.Range(0, 100);
 
-            if (0 <= nNewCnt && nNewCnt < 20)
+            if (0 <= nRand && nRand < 20)
             {
                 MakeLineSnack(square.row, square.col, 1, (int)square.item.type + 1);
             }
-            else if (20 <= nNewCnt && nNewCnt < 40)
+            else if (20 <= nRand && nRand < 40)
             {
                 MakeLineSnack(square.row, square.col, 2, (int)square.item.type + 1);
             }
@@ -973,7 +973,7 @@ public partial class GamePlay : MonoBehaviour
                     LevelData.limitAmount = 0;
                     if (IsTimeBreakCheck == false)
                     {
-                        timelimit = 0;
+                        secondTimer = 0;
                         m_IsStartTime = false;
 
                         if (MissionManager.Instance.IsWin() && IsCheckMission())

@@ -58,23 +58,23 @@ public partial class GamePlay : MonoBehaviour {
 			m_ClearPopup.name = "ClearPopup";
 			MyInfo.Instance.popupstack.Push(m_ClearPopup);
 
-            GameObject isclose = GameObject.Find("Button (Close)");
+            GameObject closetrigger = GameObject.Find("Button (Close)");
             UIEventTrigger uievent2;
-            uievent2 = uievent2 = isclose.AddComponent<UIEventTrigger>();
+            uievent2 = closetrigger.AddComponent<UIEventTrigger>();
             if (!uievent2.onClick.Exists(value => value == new EventDelegate(this, "OnExitClearPopup"))) {
                 uievent2.onClick.Add(new EventDelegate(this, "OnExitClearPopup"));
             }
 
             GameObject restarttrigger = GameObject.Find("Button (Restart)");
             UIEventTrigger uievent4;
-            uievent4 = uievent4 = restarttrigger.GetComponent<UIEventTrigger>();
+            uievent4 = restarttrigger.GetComponent<UIEventTrigger>();
             if (!uievent4.onClick.Exists(value => value == new EventDelegate(this, "OnClearReStart"))) {
                 uievent4.onClick.Add(new EventDelegate(this, "OnClearReStart"));
             }
 
             GameObject nexttrigger = GameObject.Find("Button (Next)");
             UIEventTrigger uievent;
-            uievent = uievent = nexttrigger.GetComponent<UIEventTrigger>();
+            uievent = nexttrigger.GetComponent<UIEventTrigger>();
             if (!uievent.onClick.Exists(value => value == new EventDelegate(this, "OnNext"))) {
                 uievent.onClick.Add(new EventDelegate(this, "OnNext"));
             }
@@ -127,9 +127,9 @@ public partial class GamePlay : MonoBehaviour {
                     percent = 0;
                 else
                 {
-					float flto = (float)curscore/(float)max;
-					flto = flto *100;
-                    percent = (int)flto;
+					float fPercent = (float)curscore/(float)max;
+					fPercent = fPercent *100;
+                    percent = (int)fPercent;
                 }
 
                 Transform rankalert = GameObject.Find("RankAlert").transform;                
@@ -346,7 +346,7 @@ public partial class GamePlay : MonoBehaviour {
         Time.timeScale = 1.0f;
 
         int mysaveval = MyInfo.Instance.SaveStage;
-        int nowstage = currentLevel / 300;
+        int nowarea = currentLevel / 300;
         for(int i = 0; i < 2; ++i)
         {
             if(mysaveval - 1 < 300 * (i + 1))
@@ -358,22 +358,22 @@ public partial class GamePlay : MonoBehaviour {
             {
                 if(MyInfo.Instance.GetSaveClearArea(i+1) == 0)
                 {
-                    MyInfo.Instance.m_nArea = nowstage + 1;
+                    MyInfo.Instance.m_nArea = nowarea + 1;
                     MyInfo.Instance.m_IsAreaFirstClear = true;
                     MyInfo.Instance.m_nRealNowstage = -1;
-                    SceneManager.LoadScene(string.Format("Map{0}", (nowstage + 2)));
+                    SceneManager.LoadScene(string.Format("Map{0}", (nowarea + 2)));
                     return;
                 }
             }
         }
 
-        SceneManager.LoadScene(string.Format("Map{0}", (nowstage +1)));
+        SceneManager.LoadScene(string.Format("Map{0}", (nowarea +1)));
     }
 
     void OnTutoClose()
     {
         Object.Destroy(m_TutorialPopup);
-        MyInfo.Instance.m_nTutoCnt = ITEM_BUY_PRICE; // 같은조건 다시 안나오게
+        MyInfo.Instance.m_nTutoCnt = 100; // 같은조건 다시 안나오게
     }
     public void AddTutorialPopup(int nStage, int nStep, bool IsClose)
     {
@@ -393,21 +393,21 @@ public partial class GamePlay : MonoBehaviour {
         
             if(IsClose == true)
             {
-                GameObject isclose = GameObject.Find("Fx-Circle_t1");
-                if(null != isclose )
+                GameObject circle = GameObject.Find("Fx-Circle_t1");
+                if(null != circle )
                 {
                     UIEventTrigger uievent;
-                    uievent = isclose.GetComponent<UIEventTrigger>();
+                    uievent = circle.GetComponent<UIEventTrigger>();
                     if (!uievent.onClick.Exists(value => value == new EventDelegate(this, "OnTuto1"))) {
                         uievent.onClick.Add(new EventDelegate(this, "OnTuto1"));
                     }
                 }
 
-                GameObject isclose2 = GameObject.Find("Fx-Circle_t4");
-                if(null != isclose2 )
+                GameObject circle2 = GameObject.Find("Fx-Circle_t4");
+                if(null != circle2 )
                 {
                     UIEventTrigger uievent;
-                    uievent = isclose2.GetComponent<UIEventTrigger>();
+                    uievent = circle2.GetComponent<UIEventTrigger>();
                     if (!uievent.onClick.Exists(value => value == new EventDelegate(this, "OnTuto4"))) {
                         uievent.onClick.Add(new EventDelegate(this, "OnTuto4"));
                     }
@@ -420,9 +420,9 @@ public partial class GamePlay : MonoBehaviour {
 
     void OnTuto1()
     {
-        GameObject isclose = GameObject.Find("Fx-Circle_t2");
+        GameObject circle = GameObject.Find("Fx-Circle_t2");
         UIEventTrigger uievent;
-        uievent = isclose.GetComponent<UIEventTrigger>();
+        uievent = circle.GetComponent<UIEventTrigger>();
         if (!uievent.onClick.Exists(value => value == new EventDelegate(this, "OnTuto2"))) {
             uievent.onClick.Add(new EventDelegate(this, "OnTuto2"));
         }
@@ -430,9 +430,9 @@ public partial class GamePlay : MonoBehaviour {
 
     void OnTuto2()
     {
-        GameObject isclose = GameObject.Find("Fx-Circle_t3");
+        GameObject circle = GameObject.Find("Fx-Circle_t3");
         UIEventTrigger uievent;
-        uievent = isclose.GetComponent<UIEventTrigger>();
+        uievent = circle.GetComponent<UIEventTrigger>();
         if (!uievent.onClick.Exists(value => value == new EventDelegate(this, "OnTuto3"))) {
             uievent.onClick.Add(new EventDelegate(this, "OnTuto3"));
         }
@@ -449,7 +449,7 @@ public partial class GamePlay : MonoBehaviour {
     {
         Object.Destroy(m_TutorialPopup);
         m_TutorialPopup = null;
-        MyInfo.Instance.m_nTutoCnt = ITEM_BUY_PRICE; // 같은조건 다시 안나오게
+        MyInfo.Instance.m_nTutoCnt = 100; // 같은조건 다시 안나오게
     }
 
     public void EndTutorialPopup()
@@ -484,7 +484,7 @@ public partial class GamePlay : MonoBehaviour {
 
         FindHintItems();
 
-        timelimit = 0;
+        secondTimer = 0;
         m_IsStartTime = false;
 
         isBlockedInput = false;
@@ -542,16 +542,16 @@ public partial class GamePlay : MonoBehaviour {
         m_nCheckBoss1MoveTurn = 0;
         m_nCheckBoss2MoveTurn = 0;
         m_nCheckBoss3MoveTurn = 0;
-        m_nCheckBigBoss1Attac1Turn = 0;
-        m_nCheckBigBoss1Attac2Turn = 0;
-        m_nCheckBigBoss1Attac3Turn = 0;
+        m_nCheckBigBoss1Attack1Turn = 0;
+        m_nCheckBigBoss1Attack2Turn = 0;
+        m_nCheckBigBoss1Attack3Turn = 0;
 
         _timeHintNextMove = timeHintNextMove;
         m_BossHpProgress = null;
 		m_Boss2HpProgress = null;
 		m_Boss3HpProgress = null;
         m_IsStartTime = false;
-        timelimit = 0;
+        secondTimer = 0;
 
         m_nBoss1Life = m_nBoss1DataLife;
         m_nBoss2Life = m_nBoss2DataLife;
@@ -589,7 +589,7 @@ public partial class GamePlay : MonoBehaviour {
         UpdateGradeProgress(0);
         Object.Destroy(m_GradeLevel);
 
-        InitBonusTrun();
+        InitBonusTurn();
 
 
         m_IsBossHahaSound1 = false;
@@ -616,28 +616,28 @@ public partial class GamePlay : MonoBehaviour {
                 if (square.item != null)
                 {
                     int nCheck = IsSpecialImgType(square.item.defaultImage);
-                    if (nCheck != 0)
+                    if (nCheck != SpecialType.none)
                     {
                         if (square.item.noReGenItem)
                             continue;
 
                         int idx = 0;
-                        bool IstestMaxShop = false;
+                        bool IsUnusedColor = false;
                         switch (square.item.type)
                         {
                             case ItemData.Type.BrownBear:
                                 {
                                     if (nCheck == 1)
                                     {
-                                        idx = 6;
+                                        idx = (int)ItemType.hbline;
                                     }
                                     else if (nCheck == 2)
                                     {
-                                        idx = 7;
+                                        idx = (int)ItemType.vbline;
                                     }
                                     else
                                     {
-                                        idx = 18;
+                                        idx = (int)ItemType.bcross;
                                     }
                                 }
                                 break;
@@ -645,15 +645,15 @@ public partial class GamePlay : MonoBehaviour {
                                 {
                                     if (nCheck == 1)
                                     {
-                                        idx = 8;
+                                        idx = (int)ItemType.hgline;
                                     }
                                     else if (nCheck == 2)
                                     {
-                                        idx = 9;
+                                        idx = (int)ItemType.vgline;
                                     }
                                     else
                                     {
-                                        idx = 19;
+                                        idx = (int)ItemType.gcross;
                                     }
                                 }
                                 break;
@@ -661,15 +661,15 @@ public partial class GamePlay : MonoBehaviour {
                                 {
                                     if (nCheck == 1)
                                     {
-                                        idx = 10;
+                                        idx = (int)ItemType.hpline;
                                     }
                                     else if (nCheck == 2)
                                     {
-                                        idx = 11;
+                                        idx = (int)ItemType.vpline;
                                     }
                                     else
                                     {
-                                        idx = 20;
+                                        idx = (int)ItemType.pcross;
                                     }
                                 }
                                 break;
@@ -677,15 +677,15 @@ public partial class GamePlay : MonoBehaviour {
                                 {
                                     if (nCheck == 1)
                                     {
-                                        idx = 12;
+                                        idx = (int)ItemType.hrline;
                                     }
                                     else if (nCheck == 2)
                                     {
-                                        idx = 13;
+                                        idx = (int)ItemType.vrline;
                                     }
                                     else
                                     {
-                                        idx = 21;
+                                        idx = (int)ItemType.rcross;
                                     }
                                 }
                                 break;
@@ -693,15 +693,15 @@ public partial class GamePlay : MonoBehaviour {
                                 {
                                     if (nCheck == 1)
                                     {
-                                        idx = 14;
+                                        idx = (int)ItemType.hyline;
                                     }
                                     else if (nCheck == 2)
                                     {
-                                        idx = 15;
+                                        idx = (int)ItemType.vyline;
                                     }
                                     else
                                     {
-                                        idx = 22;
+                                        idx = (int)ItemType.ycross;
                                     }
                                 }
                                 break;
@@ -709,31 +709,31 @@ public partial class GamePlay : MonoBehaviour {
                                 {
                                     if(m_nMaxCnt <= 5)
                                     {
-                                        IstestMaxShop = true;
+                                        IsUnusedColor = true;
                                     }
                                     if (nCheck == 1)
                                     {
-                                        idx = 16;
+                                        idx = (int)ItemType.holine;
                                     }
                                     else if (nCheck == 2)
                                     {
-                                        idx = 17;
+                                        idx = (int)ItemType.voline;
                                     }
                                     else
                                     {
-                                        idx = 23;
+                                        idx = (int)ItemType.ocross;
                                     }
                                 }
                                 break;
                             default:
                                 if (nCheck == 4)
                                 {
-                                    idx = 24;
+                                    idx = (int)ItemType.Special;
                                 }
                                 break;
                         }
 
-                        if(IstestMaxShop == false)
+                        if(IsUnusedColor == false)
                             m_nSpecialItems.Add(idx);
                     }
                 }
@@ -766,11 +766,11 @@ public partial class GamePlay : MonoBehaviour {
 
         if (null == m_BigBossHpProgress)
         {
-            Square _Squre = Map.Instance.GetSquare(m_nBigBoss1Row, m_nBigBoss1Col); 
+            Square _Square = Map.Instance.GetSquare(m_nBigBoss1Row, m_nBigBoss1Col); 
             GameObject BossHpProgressObj = null;
-            if (_Squre != null)
+            if (_Square != null)
             {
-                UILabel[] BossHpProgressObjs = _Squre.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
+                UILabel[] BossHpProgressObjs = _Square.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
                 if(BossHpProgressObjs != null)
                 {
                     for(int i = 0; i < BossHpProgressObjs.Length; ++i)
@@ -804,14 +804,14 @@ public partial class GamePlay : MonoBehaviour {
 
         {
 
-            Square _Squre = Map.Instance.GetSquare(m_nStartBoss1Row, m_nStartBoss1Col);
+            Square _Square = Map.Instance.GetSquare(m_nStartBoss1Row, m_nStartBoss1Col);
 
             GameObject BossHpProgressObj = null;
-            if (_Squre != null)
+            if (_Square != null)
 
 
             {
-            UILabel[] BossHpProgressObjs = _Squre.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
+            UILabel[] BossHpProgressObjs = _Square.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
                 if(BossHpProgressObjs != null)
                 {
                     for(int i = 0; i < BossHpProgressObjs.Length; ++i)
@@ -855,13 +855,13 @@ public partial class GamePlay : MonoBehaviour {
 		yield return new WaitForSeconds(delayTime);
 		if (null == m_Boss2HpProgress)
 		{
-			Square _Squre = Map.Instance.GetSquare(m_nStartBoss2Row, m_nStartBoss2Col);
+			Square _Square = Map.Instance.GetSquare(m_nStartBoss2Row, m_nStartBoss2Col);
 
 
             GameObject Boss2HpProgressObj = null;
-            if (_Squre != null)
+            if (_Square != null)
             {
-                UILabel[] Boss2HpProgressObjs = _Squre.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
+                UILabel[] Boss2HpProgressObjs = _Square.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
                 if(Boss2HpProgressObjs != null)
                 {
                     for(int i = 0; i < Boss2HpProgressObjs.Length; ++i)
@@ -901,12 +901,12 @@ public partial class GamePlay : MonoBehaviour {
 		yield return new WaitForSeconds(delayTime);
 		if (null == m_Boss3HpProgress)
 		{
-			Square _Squre = Map.Instance.GetSquare(m_nStartBoss3Row, m_nStartBoss3Col);
+			Square _Square = Map.Instance.GetSquare(m_nStartBoss3Row, m_nStartBoss3Col);
 
             GameObject Boss3HpProgressObj = null;
-			if (_Squre != null)
+			if (_Square != null)
 			{                
-                UILabel[] Boss3HpProgressObjs = _Squre.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
+                UILabel[] Boss3HpProgressObjs = _Square.blockObjects[0].gameObject.GetComponentsInChildren<UILabel>();
                 if(Boss3HpProgressObjs != null)
                 {
                     for(int i = 0; i < Boss3HpProgressObjs.Length; ++i)
