@@ -164,7 +164,7 @@ namespace Game.Tests
 			Assert.True(normal.CanMoveItemOut() && !normal.CanMoveItemIn());
 			Assert.True(glass.CanMoveItemOut() && !glass.CanMoveItemThrough());
 			Assert.True(glass.CanDropItemOut() && stone.CanDropItemOut());
-			Assert.False(stone.CanMoveItemIn() || stone.CanMoveItemThrough() || stone.NewCahMoveItemOut());
+			Assert.False(stone.CanMoveItemIn() || stone.CanMoveItemThrough() || stone.NewCanMoveItemOut());
 			Assert.True(spawner.CanMoveItemThrough() && !spawner.CanMoveItemIn() && !spawner.CanDropItemOut());
 			Assert.False(hole.CanMoveItemIn() || hole.CanMoveItemThrough() || hole.CanDropItemOut());
 

@@ -53,7 +53,7 @@ public partial class Map : MonoBehaviour
 			for (int col = 0; col < maxCol; ++col)
 			{
 				Square square = GetSquare(row, col);
-				if(square != null && square.NewCahMoveItemOut() && square.item==null)
+				if(square != null && square.NewCanMoveItemOut() && square.item==null)
 				{
 					_nRow=row;
 					_nCol=col;
@@ -367,7 +367,7 @@ public partial class Map : MonoBehaviour
 			for (int col = maxCol - 1; col >= 0; --col)
 			{
 				Square square = GetSquare(row, col);
-				if (!_IsEmptyDrop && square.NewCahMoveItemOut() && square.item == null)
+				if (!_IsEmptyDrop && square.NewCanMoveItemOut() && square.item == null)
 				{
 					Square square2 = GetSquare(row+1, col-1);
 					if (square2 != null && square2.item != null && !square2.CanDropItemOut())
@@ -414,7 +414,7 @@ public partial class Map : MonoBehaviour
 			for (int col = maxCol - 1; col >= 0; --col)
 			{
 				Square square = GetSquare(row, col);
-				if (!_IsEmptyDrop && square.NewCahMoveItemOut() && square.item == null)
+				if (!_IsEmptyDrop && square.NewCanMoveItemOut() && square.item == null)
 				{
 					Square square2 = GetSquare(row+1, col-1);
 					if (square2 != null && square2.item != null && !square2.CanDropItemOut())
@@ -470,7 +470,7 @@ public partial class Map : MonoBehaviour
 			for (int col = maxCol - 1; col >= 0; --col)
 			{
 				Square square = GetSquare(row, col);
-				if (!_IsEmptyDrop && square.NewCahMoveItemOut() && square.item == null)
+				if (!_IsEmptyDrop && square.NewCanMoveItemOut() && square.item == null)
 				{
 					Square square2 = GetSquare(row+1, col+1);
 					if (square2 != null && square2.item != null && !square2.CanDropItemOut())
@@ -517,7 +517,7 @@ public partial class Map : MonoBehaviour
 			for (int col = maxCol - 1; col >= 0; --col)
 			{
 				Square square = GetSquare(row, col);
-				if (!_IsEmptyDrop && square.NewCahMoveItemOut() && square.item == null)
+				if (!_IsEmptyDrop && square.NewCanMoveItemOut() && square.item == null)
 				{
 					Square square2 = GetSquare(row+1, col+1);
 					if (square2 != null && square2.item != null && !square2.CanDropItemOut())

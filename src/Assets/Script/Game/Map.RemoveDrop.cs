@@ -657,7 +657,7 @@ public partial class Map : MonoBehaviour
             for (int nCol = 0; nCol < maxCol; ++nCol)
             {
                 Square goSquare = GetSquare(nRow, nCol);
-                if (goSquare.NewCahMoveItemOut() && goSquare.item == null)
+                if (goSquare.NewCanMoveItemOut() && goSquare.item == null)
                 {
                     Square goRightDown = GetSquare(nRow + 1, nCol + 1);
                     if (goRightDown != null && goRightDown.item != null && !goRightDown.CanDropItemOut())
@@ -702,7 +702,7 @@ public partial class Map : MonoBehaviour
             for (int nCol = 0; nCol < maxCol; ++nCol)
             {
                 Square goSquare = GetSquare(nRow, nCol);
-                if (goSquare.NewCahMoveItemOut() && goSquare.item == null)
+                if (goSquare.NewCanMoveItemOut() && goSquare.item == null)
                 {
                     Square goLeftDown = GetSquare(nRow + 1, nCol - 1);
                     if (goLeftDown != null && goLeftDown.item != null && !goLeftDown.CanDropItemOut())
@@ -747,7 +747,7 @@ public partial class Map : MonoBehaviour
             for (int nCol = 0; nCol < maxCol; ++nCol)
             {
                 Square goSquare = GetSquare(nRow, nCol);
-                if (goSquare.NewCahMoveItemOut() && goSquare.item == null)
+                if (goSquare.NewCanMoveItemOut() && goSquare.item == null)
                 {
                     Square goRightDown = GetSquare(nRow + 1, nCol + 1);
                     if (goRightDown != null && goRightDown.item != null && !goRightDown.CanDropItemOut())
@@ -784,7 +784,7 @@ public partial class Map : MonoBehaviour
             for (int nCol = 0; nCol < maxCol; ++nCol)
             {
                 Square goSquare = GetSquare(nRow, nCol);
-                if (goSquare.NewCahMoveItemOut() && goSquare.item == null)
+                if (goSquare.NewCanMoveItemOut() && goSquare.item == null)
                 {
                     Square goLeftDown = GetSquare(nRow + 1, nCol - 1);
                     if (goLeftDown != null && goLeftDown.item != null && !goLeftDown.CanDropItemOut())
@@ -823,7 +823,7 @@ public partial class Map : MonoBehaviour
                 Square goSquare = GetSquare(nRow, nCol);
                 Square goRight = GetSquare(nRow, nCol + 1);
                 Square goLeft = GetSquare(nRow, nCol - 1);
-                if (goSquare.NewCahMoveItemOut() && goSquare.item == null)
+                if (goSquare.NewCanMoveItemOut() && goSquare.item == null)
                 {
                     Square goLeftDown = GetSquare(nRow + 1, nCol - 1);
                     if (goLeftDown != null && goLeftDown.item != null && !goLeftDown.CanDropItemOut())

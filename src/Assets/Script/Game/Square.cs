@@ -404,7 +404,7 @@ public class Square
 	}
 
 	// 아이템이 들어오고 나갈 수 있는 칸 (아이템이 있든 없든)
-	public bool NewCahMoveItemOut()
+	public bool NewCanMoveItemOut()
 	{
 		return IsItemSquare();
 	}

@@ -683,7 +683,7 @@ public partial class GamePlay : MonoBehaviour
 				IsOrange = true;
 			}
 			
-			if(_sq.item != null && _sq.NewCahMoveItemOut() && !_sq.item.isNotChangeitem2() && !IsOrange)
+			if(_sq.item != null && _sq.NewCanMoveItemOut() && !_sq.item.isNotChangeitem2() && !IsOrange)
 			{
 				int nSpecialType = IsSpecialImgType(_sq.item.defaultImage);
 

@@ -797,7 +797,7 @@ public partial class GamePlay : MonoBehaviour
                 Square _Square = Map.Instance.GetSquare(k, l);
                 if (_Square.item != null)
                 {
-                    if (_Square.NewCahMoveItemOut() == true)
+                    if (_Square.NewCanMoveItemOut() == true)
                     {
                         if (_Square.item.isNotChangeitem2() == false)
                         {
@@ -845,7 +845,7 @@ public partial class GamePlay : MonoBehaviour
                 {
                     if (_Square.item.itemObject != null)
                     {
-                        if (_Square.NewCahMoveItemOut() == true)
+                        if (_Square.NewCanMoveItemOut() == true)
                         {
                             if (_Square.item.isNotChangeitem2() == false)
                             {
@@ -967,7 +967,7 @@ public partial class GamePlay : MonoBehaviour
                 Square _Square = Map.Instance.GetSquare(k, l);
                 if (_Square.item != null)
                 {
-                    if (_Square.NewCahMoveItemOut() == true)
+                    if (_Square.NewCanMoveItemOut() == true)
                     {
                         if (_Square.item.isNotChangeitem2() == false)
                         {
@@ -1015,7 +1015,7 @@ public partial class GamePlay : MonoBehaviour
                 {
                     if (_Square.item.itemObject != null)
                     {
-                        if (_Square.NewCahMoveItemOut() == true)
+                        if (_Square.NewCanMoveItemOut() == true)
                         {
                             if (_Square.item.isNotChangeitem2() == false)
                             {
@@ -1170,7 +1170,7 @@ public partial class GamePlay : MonoBehaviour
                 Square _Square = Map.Instance.GetSquare(k, l);
                 if (_Square.item != null)
                 {
-                    if (_Square.NewCahMoveItemOut() == true)
+                    if (_Square.NewCanMoveItemOut() == true)
                     {
                         if (_Square.item.isNotChangeitem2() == false)
                         {
@@ -1223,7 +1223,7 @@ public partial class GamePlay : MonoBehaviour
                 {
                     if (_Square.item.itemObject != null)
                     {
-                        if (_Square.NewCahMoveItemOut() == true)
+                        if (_Square.NewCanMoveItemOut() == true)
                         {
                             if (_Square.item.isNotChangeitem2() == false)
                             {

@@ -19,7 +19,7 @@ public partial class GamePlay : MonoBehaviour
 			for(int j = 0; j < Map.maxCol; j++)
 			{
 				Square square = Map.Instance.GetSquare(i,j);
-				if(square.item != null && square.NewCahMoveItemOut() && !square.item.isNotChangeitem2())
+				if(square.item != null && square.NewCanMoveItemOut() && !square.item.isNotChangeitem2())
 				{
 					if(m_nMaxCnt <= 5 && square.item.type == ItemType.orange)
 						continue;
@@ -51,7 +51,7 @@ public partial class GamePlay : MonoBehaviour
 			nCol = UnityEngine.Random.Range(0,Map.maxCol);
 			
 			Square square = Map.Instance.GetSquare(nRow,nCol);
-			if(square != null && square.item != null && null != square.item.itemObject  && square.NewCahMoveItemOut() 
+			if(square != null && square.item != null && null != square.item.itemObject  && square.NewCanMoveItemOut() 
 			   && !square.item.isNotChangeitem2() && IsCheckMakeBossAttack(nRow,nCol))
 			{
 				if(m_nMaxCnt <= 5 && square.item.type == ItemType.orange)
@@ -142,7 +142,7 @@ public partial class GamePlay : MonoBehaviour
 			for(int j = 0; j < Map.maxCol; j++)
 			{
 				Square square = Map.Instance.GetSquare(i,j);
-				if(square.item != null && square.NewCahMoveItemOut())
+				if(square.item != null && square.NewCanMoveItemOut())
 				{
 					if(square.type == SquareType.normal || square.type == SquareType.block_emptynormal)
 					{
@@ -181,7 +181,7 @@ public partial class GamePlay : MonoBehaviour
 			nCol = UnityEngine.Random.Range(0,Map.maxCol);
 			
 			Square square = Map.Instance.GetSquare(nRow,nCol);
-			if(square != null && square.item != null && null != square.item.itemObject  && square.NewCahMoveItemOut())
+			if(square != null && square.item != null && null != square.item.itemObject  && square.NewCanMoveItemOut())
 			{
 				if(square.type == SquareType.normal || square.type == SquareType.block_emptynormal)
 				{
@@ -311,7 +311,7 @@ public partial class GamePlay : MonoBehaviour
 				if(square == null)
 					continue;
 					
-				if(square.item != null && null != square.item.itemObject  && square.NewCahMoveItemOut() && !square.item.isNotChangeitem2())
+				if(square.item != null && null != square.item.itemObject  && square.NewCanMoveItemOut() && !square.item.isNotChangeitem2())
 				{
 					if(IsCheckMakeBossAttack(i,j))
 					{
@@ -882,22 +882,22 @@ public partial class GamePlay : MonoBehaviour
 		
 		if(Map.Instance.GetSquare(_nRow,_nCol).type == SquareType.block_chocoplate_plate)
 		{
-			if(square1 != null && square1.item != null && square1.NewCahMoveItemOut() && 
+			if(square1 != null && square1.item != null && square1.NewCanMoveItemOut() && 
 			   !square1.item.isNotChangeitem2() && !isOrange && square1.type != SquareType.plateX2)
 			{
 				square = square1;
 			}
-			else if(square2 != null && square2.item != null && square2.NewCahMoveItemOut() 
+			else if(square2 != null && square2.item != null && square2.NewCanMoveItemOut() 
 			        && !square2.item.isNotChangeitem2() && !isOrange1 && square2.type != SquareType.plateX2)
 			{
 				square = square2;
 			}
-			else if(square3 != null && square3.item != null && square3.NewCahMoveItemOut() 
+			else if(square3 != null && square3.item != null && square3.NewCanMoveItemOut() 
 			        && !square3.item.isNotChangeitem2() && !isOrange2 && square3.type != SquareType.plateX2)
 			{
 				square = square3;
 			}
-			else if(square4 != null && square4.item != null && square4.NewCahMoveItemOut() 
+			else if(square4 != null && square4.item != null && square4.NewCanMoveItemOut() 
 			        && !square4.item.isNotChangeitem2() && !isOrange3 && square4.type != SquareType.plateX2)
 			{
 				square = square4;
@@ -905,19 +905,19 @@ public partial class GamePlay : MonoBehaviour
 		}
 		else
 		{
-			if(square1 != null && square1.item != null && square1.NewCahMoveItemOut() && !square1.item.isNotChangeitem2() && !isOrange)
+			if(square1 != null && square1.item != null && square1.NewCanMoveItemOut() && !square1.item.isNotChangeitem2() && !isOrange)
 			{
 				square = square1;
 			}
-			else if(square2 != null && square2.item != null && square2.NewCahMoveItemOut() && !square2.item.isNotChangeitem2() && !isOrange1)
+			else if(square2 != null && square2.item != null && square2.NewCanMoveItemOut() && !square2.item.isNotChangeitem2() && !isOrange1)
 			{
 				square = square2;
 			}
-			else if(square3 != null && square3.item != null && square3.NewCahMoveItemOut() && !square3.item.isNotChangeitem2() && !isOrange2)
+			else if(square3 != null && square3.item != null && square3.NewCanMoveItemOut() && !square3.item.isNotChangeitem2() && !isOrange2)
 			{
 				square = square3;
 			}
-			else if(square4 != null && square4.item != null && square4.NewCahMoveItemOut() && !square4.item.isNotChangeitem2() && !isOrange3)
+			else if(square4 != null && square4.item != null && square4.NewCanMoveItemOut() && !square4.item.isNotChangeitem2() && !isOrange3)
 			{
 				square = square4;
 			}

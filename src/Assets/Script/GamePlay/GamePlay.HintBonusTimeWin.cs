@@ -831,7 +831,7 @@ public partial class GamePlay : MonoBehaviour
             for (int j = 0; j < Map.maxCol; j++)
             {
                 Square pSquare = Map.Instance.GetSquare(i, j);
-                if (null != pSquare && null != pSquare.item && pSquare.NewCahMoveItemOut())
+                if (null != pSquare && null != pSquare.item && pSquare.NewCanMoveItemOut())
                 {
                     if (pSquare.item.type <= ItemType.orange)
                     {

@@ -70,7 +70,7 @@ public partial class GamePlay : MonoBehaviour
 					Map.Instance.LinkCheckCombine(_nRow, k, list, 1);
 				}
 			}
-			else if (square4 != null && square4.item == null && !square4.NewCahMoveItemOut())
+			else if (square4 != null && square4.item == null && !square4.NewCanMoveItemOut())
 			{
 				if (square4.type == SquareType.block_boss || square4.type == SquareType.block_BigBoss1)
 				{
@@ -212,7 +212,7 @@ public partial class GamePlay : MonoBehaviour
 					}
 				}
 			}
-			else if (square2 != null && square2.item == null && !square2.NewCahMoveItemOut())
+			else if (square2 != null && square2.item == null && !square2.NewCanMoveItemOut())
 			{
 				if (square2.type == SquareType.block_boss || square2.type == SquareType.block_BigBoss1)
 				{
@@ -392,7 +392,7 @@ public partial class GamePlay : MonoBehaviour
 					Map.Instance.LinkCheckCombine(k, _nCol, list, 2);
 				}
 			}
-			else if (square4 != null && square4.item == null && !square4.NewCahMoveItemOut())
+			else if (square4 != null && square4.item == null && !square4.NewCanMoveItemOut())
 			{
 				if (square4.type == SquareType.block_boss || square4.type == SquareType.block_BigBoss1)
 				{
@@ -534,7 +534,7 @@ public partial class GamePlay : MonoBehaviour
 					}
 				}
 			}
-			else if (square2 != null && square2.item == null && !square2.NewCahMoveItemOut())
+			else if (square2 != null && square2.item == null && !square2.NewCanMoveItemOut())
 			{
 				if (square2.type == SquareType.block_boss || square2.type == SquareType.block_BigBoss1)
 				{
@@ -754,7 +754,7 @@ public partial class GamePlay : MonoBehaviour
 					}
 				}
 			}
-			else if (item != null && item.item == null && !item.NewCahMoveItemOut() && item.type != SquareType.block_boss && item.type != SquareType.block_BigBoss1 && item.type != SquareType.plate && item.type != SquareType.plateX2 && item.type != SquareType.item_blockplate && item.type != SquareType.item_blockplate2)
+			else if (item != null && item.item == null && !item.NewCanMoveItemOut() && item.type != SquareType.block_boss && item.type != SquareType.block_BigBoss1 && item.type != SquareType.plate && item.type != SquareType.plateX2 && item.type != SquareType.item_blockplate && item.type != SquareType.item_blockplate2)
 			{
 				Map.Instance.LinkRemoveSquare.Add(item);
 			}
@@ -890,7 +890,7 @@ public partial class GamePlay : MonoBehaviour
 					}
 				}
 			}
-			else if (item != null && item.item == null && !item.NewCahMoveItemOut() && item.type != SquareType.block_boss && item.type != SquareType.block_BigBoss1 && item.type != SquareType.plate && item.type != SquareType.plateX2 && item.type != SquareType.item_blockplate && item.type != SquareType.item_blockplate2)
+			else if (item != null && item.item == null && !item.NewCanMoveItemOut() && item.type != SquareType.block_boss && item.type != SquareType.block_BigBoss1 && item.type != SquareType.plate && item.type != SquareType.plateX2 && item.type != SquareType.item_blockplate && item.type != SquareType.item_blockplate2)
 			{
 				Map.Instance.LinkRemoveSquare.Add(item);
 			}
