@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J7 to J14 on the board: specials, hint and reshuffle, obstacles, bosses, clear and fail, boosters,
+	// The board's jobs: specials, hint and reshuffle, obstacles, bosses, clear and fail, boosters,
 	// pause and the first guide
 	public class BoardJobsTests : BoardTest
 	{

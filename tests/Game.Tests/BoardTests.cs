@@ -88,7 +88,7 @@ namespace Game.Tests
 		}
 	}
 
-	// J5 and J6: a level starts, swaps match or go back; the rules of the squares
+	// A level starts, swaps match or go back; the rules of the squares
 	public class BoardTests : BoardTest
 	{
 		[Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J9 and J10: the blocks' and bosses' turns as the board ends each turn
+	// The blocks' and bosses' turns as the board ends each turn
 	public class ObstacleTests : BoardTest
 	{
 		static int Count(params SquareType[] types)
